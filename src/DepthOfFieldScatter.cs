@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+class DepthOfFieldScatter : Component
+{
+    internal bool enabled;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HidePressStartUntilXboxSaveIsReady : MonoBehaviour
+{
+    public GameObject PressStartLabel;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LoadingRanking : MonoBehaviour
+{
+    public LoadingRanking()
+    {
+
+    }
+}

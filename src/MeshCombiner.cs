@@ -1,0 +1,6 @@
+using UnityEngine;
+[RequireComponent (typeof(MeshFilter))]
+[RequireComponent (typeof(MeshRenderer))]
+public class MeshCombiner : MonoBehaviour {
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[RequireComponent (typeof(MeshFilter))]
+[RequireComponent (typeof(MeshRenderer))]
+[ExecuteInEditMode]
+public class MeshDesktopToMobile : MonoBehaviour {
+
+}

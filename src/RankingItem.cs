@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RankingItem : MonoBehaviour
+{
+    public UILabel nnid, position, score;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <remarks> NOT WORKING AT THE MOMENT</remarks>
+public class RankingManager : MonoBehaviour
+{
+}

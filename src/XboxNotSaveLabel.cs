@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class XboxNotSaveLabel : MonoBehaviour
+{
+    private void Awake()
+    {
+        gameObject.SetActive(false);
+    }
+}

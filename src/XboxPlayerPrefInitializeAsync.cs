@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[DefaultExecutionOrder(-1000)]
+public class XboxPlayerPrefInitializeAsync : MonoBehaviour
+{
+    private void Start()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class akjsdf : MonoBehaviour
+{
+	public UnityEngine.Events.UnityEvent onDie;
+	public AnimationCurve curve;
+}
