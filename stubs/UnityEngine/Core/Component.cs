@@ -1,0 +1,206 @@
+// Stand-in for the Unity engine: Component and Behaviour, the parts attached to a GameObject.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject go;
+        internal bool awoken;
+        internal bool onEnableCalled;
+        internal bool started;
+        internal int seq;
+
+        public GameObject gameObject
+        {
+            get { return go; }
+            internal set { go = value; }
+        }
+
+        public Transform transform
+        {
+            get { return go == null ? null : go.transform; }
+        }
+
+        public override string name
+        {
+            get { return go == null ? base.name : go.name; }
+            set
+            {
+                if (go == null)
+                    base.name = value;
+                else
+                    go.name = value;
+            }
+        }
+
+        public string tag
+        {
+            get { return go.tag; }
+            set { go.tag = value; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return go.tag == tag;
+        }
+
+        public T GetComponent<T>()
+        {
+            return go.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return go.GetComponent(type);
+        }
+
+        public Component GetComponent(string type)
+        {
+            return go.GetComponent(type);
+        }
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            return go.TryGetComponent(out component);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return go.GetComponents<T>();
+        }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            go.GetComponents(results);
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            return go.GetComponents(type);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return go.GetComponentInChildren<T>();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return go.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return go.GetComponentInChildren(type);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return go.GetComponentsInChildren<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return go.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public void GetComponentsInChildren<T>(List<T> results)
+        {
+            go.GetComponentsInChildren(results);
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            go.GetComponentsInChildren(includeInactive, results);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            return go.GetComponentsInChildren(type, includeInactive);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return go.GetComponentInParent<T>();
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            return go.GetComponentInParent(type);
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            return go.GetComponentsInParent<T>(includeInactive);
+        }
+
+        public void SendMessage(string methodName)
+        {
+            go.SendMessage(methodName);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            go.SendMessage(methodName, value);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            go.SendMessage(methodName, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            go.SendMessage(methodName, value, options);
+        }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            go.SendMessageUpwards(methodName, value, options);
+        }
+
+        public void BroadcastMessage(string methodName)
+        {
+            go.BroadcastMessage(methodName);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter)
+        {
+            go.BroadcastMessage(methodName, parameter);
+        }
+
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
+        {
+            go.BroadcastMessage(methodName, options);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            go.BroadcastMessage(methodName, parameter, options);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (value == isEnabled)
+                    return;
+                isEnabled = value;
+                Engine.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return isEnabled && go != null && go.activeInHierarchy; }
+        }
+    }
+}
