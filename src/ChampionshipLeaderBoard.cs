@@ -208,13 +208,13 @@ public class ChampionshipLeaderBoard : MonoBehaviour {
             }
             totalPoints[ i ].text = points[ i ].ToString();
             if ( gameMaster.TwoPlayers ) {
-                if ( !gameMaster.isTraining1 && gameManager.cType == gameType.F1 ) {
+                if ( !gameMaster.isTraining1 && gameManager.cType == ChampionType.Traditional ) {
                     if ( hasRaced == true ) {
                         GameManager.Instance.lastPlayersOrder[ i ] = i + 1;
                     }
                 }
             } else
-                if ( !gameMaster.isTraining && gameManager.cType == gameType.F1 ) {
+                if ( !gameMaster.isTraining && gameManager.cType == ChampionType.Traditional ) {
                 if ( hasRaced == true ) {
                     GameManager.Instance.lastPlayersOrder[ i ] = i + 1;
                 }
@@ -970,14 +970,14 @@ public class ChampionshipLeaderBoard : MonoBehaviour {
         case GameType.NASCAR:
 
             if ( gameMaster.TwoPlayers ) {
-                if ( gameManager.cType == gameType.F1 && !gameMaster.isTraining1 ) {
+                if ( gameManager.cType == ChampionType.Traditional && !gameMaster.isTraining1 ) {
                     //if in F1, status and order by F1
                     temp = gameManager.lastPlayersOrder[ from ];
                     gameManager.lastPlayersOrder[ from ] = gameManager.lastPlayersOrder[ to ];
                     gameManager.lastPlayersOrder[ to ] = temp;
                 }
             } else {
-                if ( gameManager.cType == gameType.F1 && !gameMaster.isTraining ) {
+                if ( gameManager.cType == ChampionType.Traditional && !gameMaster.isTraining ) {
 
                     //if in F1, status and order by F1
                     temp = gameManager.lastPlayersOrder[ from ];
@@ -987,7 +987,7 @@ public class ChampionshipLeaderBoard : MonoBehaviour {
             }
             break;
         case GameType.OR:
-            if ( gameManager.cType == gameType.F1 ) {
+            if ( gameManager.cType == ChampionType.Traditional ) {
                 //if in F1, status and order by F1
 
                 temp = gameManager.lastPlayersOrder[ from ];

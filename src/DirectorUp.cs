@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using Random = UnityEngine.Random;
 
-public class DirectorUp : MonoBehaviour
+public partial class DirectorUp : MonoBehaviour
 {
 	public GameType gameType;
 	public bool isWildTrax             = false;

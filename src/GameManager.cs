@@ -530,10 +530,10 @@ public class GameManager : ScriptableObject
 		}
 	}
 	#region Score
-	public string FormatTime (float TimeValue, bool ShowFraction, float FractionDecimals, bool FractionMinutes = false)
+	public string FormatTime (float TimeValue, bool edit = true, float FractionDecimals = 3f, bool FractionMinutes = false)
 	{
 		string Result = "--:--:---";
-		if (!ShowFraction)
+		if (!edit)
 		{
 			Result = "--:--";
 		}
@@ -557,7 +557,7 @@ public class GameManager : ScriptableObject
 			{
 				Milliseconds = 0f;
 			}
-			if (ShowFraction)
+			if (edit)
 			{
 				if (FractionDecimals == 2)
 				{

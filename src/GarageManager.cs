@@ -143,7 +143,7 @@ public class GarageManager : MonoBehaviour
         {
             switch(multiplayerGUI.playerState[playerId])
             {
-                case MultiplayerGUI.PlayerState.JOINING:
+                case MultiplayerGUI.PlayerState.JOIN:
                     continueRunning = false;
                     if(playerReadyGameObject != null)
                     {

@@ -18,7 +18,7 @@ public class HeroStatsUpdate : MonoBehaviour
 		else
 			gameMaster.AddLosesHeroStat();
 		
-		if (GameMaster.Instance.gameType == GameType.F1 && gameManager.DifficultyLevel == Difficulty.Speedy && gameManager.PlayerCars[0] == (CarProperties.CarName)((int)gameManager.DifficultyLevel - 1))
+		if (GameMaster.Instance.gameType == GameType.F1 && gameManager.DifficultyLevel == Difficulty.Speedy && gameManager.PlayerCars[0] == (CarType)((int)gameManager.DifficultyLevel - 1))
 		{
 			gameMaster.UnlockAchievement((int)gameManager.DifficultyLevel);	
 		}

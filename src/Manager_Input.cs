@@ -515,7 +515,7 @@ public class Manager_Input : MonoBehaviour
         }
 		return false;
     }
-    public static bool GetButton ( int controllerNumber, BUTTON [] buttons, bool allNeedToDown )
+    public static bool GetButton ( int controllerNumber, BUTTON [] buttons, bool allNeedToDown = false )
     {
         for ( int i = 0; i < buttons.Length; i++ )
         {
@@ -606,7 +606,7 @@ public class Manager_Input : MonoBehaviour
         }
 		return false;
     }
-    public static bool GetButtonDown ( int controllerNumber, BUTTON [] buttons, bool allNeedToDown )
+    public static bool GetButtonDown ( int controllerNumber, BUTTON [] buttons, bool allNeedToDown = false )
     {
         for ( int i = 0; i < buttons.Length; i++ )
         {
@@ -694,7 +694,7 @@ public class Manager_Input : MonoBehaviour
         }
 		return false;
     }
-    public static bool GetButtonUp ( int controllerNumber, BUTTON [] buttons, bool allNeedToDown )
+    public static bool GetButtonUp ( int controllerNumber, BUTTON [] buttons, bool allNeedToDown = false )
     {
         for ( int i = 0; i < buttons.Length; i++ )
         {

@@ -76,7 +76,7 @@ public class MenuManager : MonoBehaviour
         gameManager = GameManager.Instance;
         gameMaster = GameMaster.Instance;
         AudioListener.volume = 1f;
-        input = new PlayerInput(true);
+        input = new PlayerInput();
 
         fade.gameObject.SetActive(true);
         if (fade_3D != null)

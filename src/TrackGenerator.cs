@@ -139,7 +139,7 @@ public class TrackGenerator : MonoBehaviour
     public float NewWaypointWiderWidth = 5f;
     public bool addF1Waypoint = true;
     public F1WayPoint.WayPointPosition WayPointPosition = F1WayPoint.WayPointPosition.RANDOM;
-    public F1WayPoint.WayPointLogic WayPointLogic = F1WayPoint.WayPointLogic.Minum;
+    public F1WayPoint.WayPointLogic WayPointLogic = F1WayPoint.WayPointLogic.PREVIOUS;
     public float F1WayPointDistance = 4F;
 
 

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class WiiUNexPlugin : MonoBehaviour
+public partial class WiiUNexPlugin : MonoBehaviour
 {
     private struct WUNP_RANKINGRESULT_INT
     {

@@ -4,8 +4,6 @@ using UnityEngine;
 
 public partial class WiiUNexPlugin : MonoBehaviour
 {
-	[DllImport("WiiUNexPlugin", EntryPoint = "DataStore_ChangeMeta")]
-	private static extern bool DataStore_ChangeMetaInt(IntPtr pChangeMetaParam, ref uint pNetErrCode, ref int pReturnCode);
 
 	public static bool DataStore_ChangeMeta(ref WUNP_DATASTORECHANGEMETAPARAM pChangeMetaParam, ref uint pNetErrCode, ref int pReturnCode)
 	{
@@ -207,8 +205,6 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 
 
-	[DllImport("WiiUNexPlugin", EntryPoint = "DataStore_ChangeMetaAsync")]
-	private static extern bool DataStore_ChangeMetaAsyncInt(IntPtr pChangeMetaParam, UInt32 asyncId);
 
 	public static bool DataStore_ChangeMetaAsync(ref WUNP_DATASTORECHANGEMETAPARAM pChangeMetaParam, ref UInt32 asyncId)
 	{
@@ -411,8 +407,6 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 
 
-	[DllImport("WiiUNexPlugin", EntryPoint = "DataStore_RateObject")]
-	private static extern bool DataStore_RateObjectInt(IntPtr pTarget, IntPtr pRateParam, IntPtr pResult, ref uint pNetErrCode, ref int pReturnCode);
 
 	public static bool DataStore_RateObject(ref WUNP_DATASTORERATINGTARGET pTarget, ref WUNP_DATASTORERATOBJECTPARAM pRateParam, ref WUNP_DATASTORERATINGINFO pResult, ref uint pNetErrCode, ref int pReturnCode)
 	{
@@ -434,8 +428,6 @@ public partial class WiiUNexPlugin : MonoBehaviour
 	}
 
 
-	[DllImport("WiiUNexPlugin", EntryPoint = "DataStore_RateObjectAsync")]
-	private static extern bool DataStore_RateObjectAsyncInt(IntPtr pTarget, IntPtr pRateParam, UInt32 asyncId);
 
 	public static bool DataStore_RateObjectAsync(ref WUNP_DATASTORERATINGTARGET pTarget, ref WUNP_DATASTORERATOBJECTPARAM pRateParam, ref UInt32 asyncId)
 	{
@@ -452,8 +444,6 @@ public partial class WiiUNexPlugin : MonoBehaviour
 	}
 
 
-	[DllImport("WiiUNexPlugin", EntryPoint = "DataStore_GetRating")]
-	private static extern bool DataStore_GetRatingInt(IntPtr pTarget, IntPtr pResult, ref uint pNetErrCode, ref int pReturnCode, UInt64 accessPassword);
 
 	public static bool DataStore_GetRating(ref WUNP_DATASTORERATINGTARGET pTarget, ref WUNP_DATASTORERATINGINFO pResult, ref uint pNetErrCode, ref int pReturnCode, UInt64 accessPassword = 0)
 	{
@@ -471,8 +461,6 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		return retVal;
 	}
 
-	[DllImport("WiiUNexPlugin", EntryPoint = "DataStore_GetRatingAsync")]
-	private static extern bool DataStore_GetRatingAsyncInt(IntPtr pTarget, UInt64 accessPassword, UInt32 asyncId);
 
 	public static bool DataStore_GetRatingAsync(ref WUNP_DATASTORERATINGTARGET pTarget, UInt64 accessPassword, ref UInt32 asyncId)
 	{

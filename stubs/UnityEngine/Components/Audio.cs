@@ -1,6 +1,7 @@
 // Stand-in for Unity's audio: AudioClip, AudioSource and AudioListener hold the values the code
-// sets; no sound is made. A source counts as playing after Play() while it loops, or until its
-// clip's length has passed in unscaled time, so code that waits for a sound to end goes on.
+// sets; no sound is made. An active, enabled source counts as playing after Play() while it
+// loops, or until its clip's length has passed in unscaled time, so code that waits for a sound
+// to end goes on. AudioClip.Create makes a clip of a given length (others have length 0).
 using System;
 
 namespace UnityEngine
@@ -48,6 +49,11 @@ namespace UnityEngine
         {
             get
             {
+                if (!isActiveAndEnabled)
+                {
+                    Stop();
+                    return false;
+                }
                 float now = Time.unscaledTime;
                 if (now < oneShotEnd)
                     return true;
@@ -61,7 +67,7 @@ namespace UnityEngine
 
         public void Play()
         {
-            if (clip == null)
+            if (clip == null || !isActiveAndEnabled)
                 return;
             playing = true;
             paused = false;
@@ -98,7 +104,7 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
-            if (clip == null)
+            if (clip == null || !isActiveAndEnabled)
                 return;
             oneShotEnd = Math.Max(oneShotEnd, Time.unscaledTime + clip.length);
         }

@@ -260,6 +260,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             c.seq = ++creation;
+            InitSerialized(c, 0);
             if (deferAwake == 0 && c.gameObject.activeInHierarchy)
                 AwakeAndEnable(c);
         }
@@ -661,6 +662,43 @@ namespace UnityEngine
                     f.SetValue(to, CopyValue(f.GetValue(from), map, engine, 0));
                 }
             }
+        }
+
+        // As Unity's serializer does for a new object: serialized strings are "", arrays and
+        // lists are empty, and fields of [Serializable] classes hold an instance, never null.
+        internal static void InitSerialized(object obj, int depth)
+        {
+            if (obj.GetType().Assembly == typeof(Object).Assembly || depth > 7)
+                return;
+            for (Type t = obj.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!IsSerialized(f) || f.FieldType.IsValueType || f.GetValue(obj) != null)
+                        continue;
+                    object value = NewSerialized(f.FieldType, depth);
+                    if (value != null)
+                        f.SetValue(obj, value);
+                }
+            }
+        }
+
+        static object NewSerialized(Type type, int depth)
+        {
+            if (type == typeof(string))
+                return "";
+            if (type.IsArray)
+                return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                return Activator.CreateInstance(type);
+            if (typeof(Object).IsAssignableFrom(type) || !type.IsSerializable || type.IsAbstract || type.IsInterface
+                || (type.Namespace != null && type.Namespace.StartsWith("System"))
+                || typeof(Delegate).IsAssignableFrom(type) || type.IsGenericType
+                || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                return null;
+            object value = Activator.CreateInstance(type, true);
+            InitSerialized(value, depth + 1);
+            return value;
         }
 
         static bool IsSerialized(FieldInfo f)

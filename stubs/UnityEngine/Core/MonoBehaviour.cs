@@ -98,6 +98,7 @@ namespace UnityEngine
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
+            Engine.InitSerialized(so, 0);
             Engine.Invoke(so, "Awake", null, false);
             Engine.Invoke(so, "OnEnable", null, false);
             return so;

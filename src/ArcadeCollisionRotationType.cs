@@ -1,0 +1,5 @@
+// How an arcade crash turns the car (ArcadeSettingsObject.rotationType).
+public enum ArcadeCollisionRotationType
+{
+    LoolAtPoint
+}

@@ -1,0 +1,8 @@
+// How the grid of a championship race is ordered (GameManager.cType, GameMaster).
+public enum ChampionType
+{
+    Traditional,
+    LastRace,
+    LastRaceI,
+    AlwaysLast
+}

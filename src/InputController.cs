@@ -1,0 +1,4 @@
+// The kind of controller a PlayerInput reads (PlayerInput.InputType).
+public enum InputController
+{
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+// Shows the button images of the device the player uses: when WindowsInputManager detects
+// a gamepad or the keyboard, every ControlsImages of the scene shows that device's images
+// (ControlsImages order: 5 = Windows gamepad, 6 = Windows keyboard).
+public class Manager_ButtonImages : MonoBehaviour
+{
+    private static int currentController = -1;
+
+    void OnEnable()
+    {
+        WindowsInputManager.OnDetectInputChange += OnDetectInputChange;
+    }
+
+    void OnDisable()
+    {
+        WindowsInputManager.OnDetectInputChange -= OnDetectInputChange;
+    }
+
+    private void OnDetectInputChange(int gamepad, bool isGamepad)
+    {
+        currentController = isGamepad ? 5 : 6;
+        UpdateButtons();
+    }
+
+    public void UpdateButtons()
+    {
+        if (currentController == -1)
+        {
+            return;
+        }
+
+        foreach (ControlsImages images in FindObjectsOfType<ControlsImages>())
+        {
+            images.defaultController = currentController;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for NGUI's TweenAlpha: tweens the alpha of the widget or panel on its object.
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    protected override void OnUpdate(float factor)
+    {
+        UIRect rect = GetComponent<UIRect>();
+        if (rect != null)
+        {
+            rect.alpha = Mathf.Lerp(from, to, factor);
+        }
+    }
+}

@@ -1,0 +1,196 @@
+// Stand-in for the Xbox One plugin's Users namespace: a console on which nobody is signed in.
+// The user list is empty, a sign-in request ends with nobody signed in (the account picker is
+// dismissed), and the privacy and reputation services answer with the offline error and empty lists.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityAOT;
+using UnityPlugin;
+
+namespace Users
+{
+    public enum AccountPickerOptions
+    {
+        DisplaySignInPageOnAppLaunch,
+    }
+
+    public class User
+    {
+        public int Id { get; set; }
+        public string OnlineID;
+        public string UID;
+        public string ApplicationDisplayName;
+        public string GameDisplayName;
+        public string SponsorId;
+        public string OnlineHash;
+        public bool IsSignedIn;
+        public bool IsGuest;
+        public bool HasSponsor;
+        public uint GamerScore;
+        public int Reputation;
+        public int AgeGroup;
+        public List<ulong> pairedControllerIds = new List<ulong>();
+    }
+
+    public static class UsersManager
+    {
+        static List<User> users = new List<User>();
+
+        public static event Action<int, bool> OnUsersChanged;
+        public static event Action<int> OnUserSignIn;
+        public static event Action<int> OnUserSignOut;
+        public static event Action<int, IntPtr> OnSignOutStarted;
+        public static event Action<int> OnDisplayInfoChanged;
+        public static event Action OnAppCurrentUserChanged;
+        public static event Action<string, ulong, User, User> OnControllerPairingChanged;
+
+        public static List<User> Users
+        {
+            get { return users; }
+        }
+
+        public static bool IsSomeoneSignedIn
+        {
+            get { return users.Exists(u => u.IsSignedIn); }
+        }
+
+        public static void Create(int flags)
+        {
+        }
+
+        public static User FindUserById(int id)
+        {
+            return users.Find(u => u.Id == id);
+        }
+
+        public static User GetAppCurrentUser()
+        {
+            return users.Find(u => u.IsSignedIn);
+        }
+
+        public static void RequestSignIn()
+        {
+        }
+
+        public static void RequestSignIn(AccountPickerOptions options, ulong controllerId)
+        {
+        }
+    }
+
+    public class SignOutDeferral
+    {
+        public SignOutDeferral(IntPtr deferral)
+        {
+        }
+
+        public void Complete()
+        {
+        }
+    }
+
+    public static class PermissionIdConstants
+    {
+        public const string PlayMultiplayer = "PlayMultiplayer";
+    }
+
+    public class PermissionDenyReason
+    {
+        public string Reason;
+        public string RestrictedSetting;
+    }
+
+    public class PermissionCheckResult
+    {
+        public string PermissionRequested;
+        public bool IsAllowed;
+        public List<PermissionDenyReason> DenyReasons = new List<PermissionDenyReason>();
+    }
+
+    public class MuteList : IEnumerable<string>
+    {
+        List<string> xuids = new List<string>();
+
+        public IEnumerator<string> GetEnumerator()
+        {
+            return xuids.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public class AvoidList : IEnumerable<string>
+    {
+        List<string> xuids = new List<string>();
+
+        public IEnumerator<string> GetEnumerator()
+        {
+            return xuids.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public static class PrivacyService
+    {
+        public static GetObjectAsyncOp<MuteList> GetMuteListAsync(int userId, GetObjectAsyncOp<MuteList>.GetObjectAsyncCallback callback)
+        {
+            return GetObjectAsyncOp<MuteList>.Finish(false, XboxLive.Offline, new MuteList(), callback);
+        }
+
+        public static GetObjectAsyncOp<AvoidList> GetAvoidListAsync(int userId, GetObjectAsyncOp<AvoidList>.GetObjectAsyncCallback callback)
+        {
+            return GetObjectAsyncOp<AvoidList>.Finish(false, XboxLive.Offline, new AvoidList(), callback);
+        }
+
+        public static GetObjectAsyncOp<PermissionCheckResult> CheckPermissionWithTargetUserAsync(int userId, string permissionId, string targetXboxUserId, GetObjectAsyncOp<PermissionCheckResult>.GetObjectAsyncCallback callback)
+        {
+            PermissionCheckResult result = new PermissionCheckResult();
+            result.PermissionRequested = permissionId;
+            return GetObjectAsyncOp<PermissionCheckResult>.Finish(false, XboxLive.Offline, result, callback);
+        }
+    }
+
+    public class Reputation
+    {
+        public string XboxUserId;
+        public DateTime DateCreated;
+        public int OverallReputation;
+        public int FairplayReputation;
+        public int UserGeneratedContentReputation;
+        public int CommunicationsReputation;
+    }
+
+    public class ReputationList : IEnumerable<Reputation>
+    {
+        List<Reputation> reputations = new List<Reputation>();
+
+        public IEnumerator<Reputation> GetEnumerator()
+        {
+            return reputations.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public static class ReputationService
+    {
+        public static GetObjectAsyncOp<ReputationList> GetReputationHistoryAsync(int userId, GetObjectAsyncOp<ReputationList>.GetObjectAsyncCallback callback)
+        {
+            return GetObjectAsyncOp<ReputationList>.Finish(false, XboxLive.Offline, new ReputationList(), callback);
+        }
+
+        public static ActionAsyncOp SubmitReputationFeedbackAsync(int userId, string targetXboxUserId, ReputationFeedbackType feedbackType, string sessionName, string reasonMessage, string evidenceResourceId, ActionAsyncOp.ActionAsyncCallback callback)
+        {
+            return ActionAsyncOp.Finish(AsyncStatus.Error, false, XboxLive.Offline, callback);
+        }
+    }
+}
