@@ -5,5 +5,8 @@ public class XboxPlayerPrefInitializeAsync : MonoBehaviour
 {
     private void Start()
     {
+        SaveManager.Initialize();
+        SaveManager.MicrosftSaveIsInitialized = true;
+        SaveManager.MicrosftSaveIsReady = true;
     }
 }

@@ -19,9 +19,17 @@ namespace UnityEngine
         public static SystemLanguage SystemLanguage = SystemLanguage.English;
         public static bool QuitRequested;
 
+        static readonly Dictionary<string, int> printedAt = new Dictionary<string, int>();
+
+        // Prints a line of the log; a line that the last frame printed too is collapsed, as the
+        // console's Collapse does, so a message logged every frame shows once.
         internal static void Print(string line)
         {
-            Output.WriteLine(line);
+            int frame;
+            bool repeated = printedAt.TryGetValue(line, out frame) && frame >= Time.frameCount - 1;
+            printedAt[line] = Time.frameCount;
+            if (!repeated)
+                Output.WriteLine(line);
         }
 
         // ---- scenes

@@ -18,6 +18,7 @@ namespace UnityEngine
         public float outTangent { get; set; }
     }
 
+    [System.Serializable]
     public class AnimationCurve
     {
         Keyframe[] keys;

@@ -1,0 +1,29 @@
+// The game modes on each game's mode select: the button, and the first screen of the mode.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        static IEnumerable<(string, string, GameObject)> ModeButtons(MenuContext ctx)
+        {
+            GameType t = ctx.Game.Type;
+            if (t == GameType.RALLY)
+                yield return ("btn1 WorldRallyCup", "WORLD RALLY CUP", Placeholder(ctx, "WorldRallyCup DifficultySelect"));
+            if (t == GameType.NASCAR)
+                yield return ("btn1 Arcade", "ARCADE", Placeholder(ctx, "Arcade DifficultySelect"));
+            yield return ("btn2 Championship", "CHAMPIONSHIP", Placeholder(ctx, "Championship Menu"));
+            yield return ("btn3 TimeTrial", "TIME TRIAL", Placeholder(ctx, "TimeTrial RaceSelect"));
+            yield return ("btn4 Multiplayer", "MULTIPLAYER", Placeholder(ctx, "Multiplayer Local CarSelect"));
+            yield return ("btn5 Training", "TRAINING", Placeholder(ctx, "Training Menu"));
+            yield return ("btn6 Options", "OPTIONS", Placeholder(ctx, "Options"));
+        }
+
+        // A screen that a mode fills in; Cancel goes back to the mode select.
+        static GameObject Placeholder(MenuContext ctx, string name)
+        {
+            return ctx.Screen(name, name.ToUpperInvariant(), ctx.ModeSelect).gameObject;
+        }
+    }
+}

@@ -1,0 +1,116 @@
+// The start: plays Unity's part. It registers the scenes that the game loads, loads the first
+// one and steps frames, driven by lines on standard input:
+//   key <name>             tap a key or button for one frame (KeyCode name, e.g. Return, LeftArrow)
+//   hold <name> / release <name>
+//   axis <name> <value>    set an input axis (e.g. win_joystick1_right_trigger 1)
+//   pads <n>               connect n pads
+//   wait <frames> | wait <seconds>s
+//   click <object>         click a button (by name or path)
+//   enter <mover> <trigger> / exit <mover> <trigger> / stay <mover> <trigger>
+//   screen                 print the texts on screen
+//   scene                  print the active scene
+//   quit
+// Options: --data <folder> keeps the saves there (default: PersistentData beside the program).
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            for (int i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] == "--data")
+                    Host.DataPath = Path.GetFullPath(args[i + 1]);
+            }
+            Scenes.Register();
+            Host.Start();
+            Host.Step(1);
+            string line;
+            while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                    continue;
+                Console.WriteLine("> " + line);
+                try
+                {
+                    if (!Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)))
+                        break;
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("[host] " + e.Message);
+                }
+            }
+            return 0;
+        }
+
+        static bool Run(string[] w)
+        {
+            switch (w[0])
+            {
+                case "key":
+                    Host.Tap(w[1]);
+                    Host.Step(2);
+                    break;
+                case "hold":
+                    Host.Hold(w[1]);
+                    break;
+                case "release":
+                    Host.Release(w[1]);
+                    break;
+                case "axis":
+                    Host.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture));
+                    break;
+                case "pads":
+                    string[] names = new string[int.Parse(w[1])];
+                    for (int i = 0; i < names.Length; i++)
+                        names[i] = "Controller (Xbox One For Windows)";
+                    Host.Joysticks = names;
+                    break;
+                case "wait":
+                    if (w[1].EndsWith("s"))
+                        Host.Step(Mathf.CeilToInt(float.Parse(w[1].TrimEnd('s'), CultureInfo.InvariantCulture) / Time.unscaledDeltaTime));
+                    else
+                        Host.Step(int.Parse(w[1]));
+                    break;
+                case "click":
+                    Host.Click(Find(w[1]));
+                    Host.Step(2);
+                    break;
+                case "enter":
+                case "exit":
+                case "stay":
+                    string message = w[0] == "enter" ? "OnTriggerEnter" : w[0] == "exit" ? "OnTriggerExit" : "OnTriggerStay";
+                    Host.Trigger(Find(w[1]), Find(w[2]), message);
+                    Host.Step(1);
+                    break;
+                case "screen":
+                    Console.Write(Host.Screen());
+                    break;
+                case "scene":
+                    Console.WriteLine("[scene] " + Host.ActiveScene);
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine("[host] unknown command: " + w[0]);
+                    break;
+            }
+            return true;
+        }
+
+        static GameObject Find(string name)
+        {
+            GameObject go = Host.Find(name);
+            if (go == null)
+                throw new ArgumentException("no object " + name);
+            return go;
+        }
+    }
+}
