@@ -92,6 +92,8 @@ namespace Example
                     break;
                 case "screen":
                     Console.Write(Host.Screen());
+                    if (UICamera.selectedObject != null)
+                        Console.WriteLine("selected: " + Host.PathOf(UICamera.selectedObject));
                     break;
                 case "scene":
                     Console.WriteLine("[scene] " + Host.ActiveScene);
