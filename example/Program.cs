@@ -7,10 +7,14 @@
 //   wait <frames> | wait <seconds>s
 //   click <object>         click a button (by name or path)
 //   enter <mover> <trigger> / exit <mover> <trigger> / stay <mover> <trigger>
+//   hit <a> <b> <speed>    a collides with b at that speed (m/s)
 //   screen                 print the texts on screen
 //   scene                  print the active scene
 //   quit
+//   signin <name> / signout <name>   Xbox One: a user signs in or out at the console's home
+//   guide                  Xbox One: the guide opens or closes
 // Options: --data <folder> keeps the saves there (default: PersistentData beside the program).
+//          --scene <name> starts at that scene instead of the game selector (e.g. a console's scene).
 using System;
 using System.Globalization;
 using System.IO;
@@ -26,6 +30,8 @@ namespace Example
             {
                 if (args[i] == "--data")
                     Host.DataPath = Path.GetFullPath(args[i + 1]);
+                if (args[i] == "--scene")
+                    Scenes.First = args[i + 1];
             }
             Scenes.Register();
             Host.Start();
@@ -90,6 +96,10 @@ namespace Example
                     Host.Trigger(Find(w[1]), Find(w[2]), message);
                     Host.Step(1);
                     break;
+                case "hit":
+                    Host.Collide(Find(w[1]), Find(w[2]), float.Parse(w[3], CultureInfo.InvariantCulture));
+                    Host.Step(1);
+                    break;
                 case "screen":
                     Console.Write(Host.Screen());
                     if (UICamera.selectedObject != null)
@@ -101,6 +111,8 @@ namespace Example
                 case "quit":
                     return false;
                 default:
+                    if (Consoles.Run(w))
+                        break;
                     Console.WriteLine("[host] unknown command: " + w[0]);
                     break;
             }

@@ -31,6 +31,9 @@ namespace Example
     {
         public const string Selector = "GameSelector";
 
+        // The scene that the bundle's first scene loads (--scene): the game selector by default.
+        public static string First = Selector;
+
         public static readonly Game[] Games =
         {
             new Game("OffRoad", GameType.OR, "OffRoadMainMenuScene", "OR_", 8),
@@ -51,6 +54,7 @@ namespace Example
             }
             Host.AddScene("LoadingScene", LoadingScene);
             RegisterTracks();
+            RegisterConsoles();
         }
 
         // The bundle's first scene: the persistent managers, then on to the selector.
@@ -60,7 +64,7 @@ namespace Example
             Add<SteamCloud>("SteamCloud");
             GameObject user = Obj("Manager_User", null, "ManagerUser");
             Add<Manager_User>(user);
-            Add<IntroBundle>("IntroBundle").sceneName = Selector;
+            Add<IntroBundle>("IntroBundle").sceneName = First;
         }
 
         static void SelectorScene()

@@ -731,6 +731,17 @@ public class GameMaster : MonoBehaviour {
 	private void OnEnable() {
 		Debug.Log ("OnEnable called");
         SceneManager.sceneLoaded +=OnSceneLoaded;
+        UsersManager.Create(0);
+        UsersManager.OnUsersChanged += OnUsersChanged;
+        UsersManager.OnUserSignIn += OnUserSignIn;
+        UsersManager.OnUserSignOut += OnUserSignOut;
+        UsersManager.OnSignInComplete += OnSignInComplete;
+        UsersManager.OnSignOutStarted += OnUserSignOutStarted;
+        UsersManager.OnDisplayInfoChanged += OnUserDisplayInfoChange;
+        UsersManager.OnAppCurrentUserChanged += OnAppCurrentUserChange;
+        UnityPluginLog.PluginLogManager.OnLog += PluginLogManager_OnLog;
+        UnityEngine.XboxOne.XboxOnePLM.OnResourceAvailabilityChangedEvent += ResourceAvailabilityChangedEvent;
+        UnityEngine.XboxOne.XboxOneInput.OnGamepadStateChange += OnGamepadStateChangeEvent;
     }
 
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -1347,6 +1358,7 @@ public class GameMaster : MonoBehaviour {
 		
 		if (_currentUser != -1) {
 			OnScreenLog.Add("GameMaster: calling load data in PlayerProgression");
+			PlayerProgression.LoadData();
 		}
 		
 		if (gameType == GameType.F1 || gameType == GameType.RALLY || gameType == GameType.NASCAR) {

@@ -423,7 +423,7 @@ public class PlayerProgression
                 GameMaster.Instance.raceCircuit1 = dataInstance.raceCircuit1;
                 GameMaster.Instance.championshipSession1 = dataInstance.championshipSession1;
 
-                for (int i = 0; i < dataInstance.circuitOrder1.Length; i++)
+                for (int i = 0; i < GameMaster.Instance.circuitOrder1.Length; i++)
                 {
                     GameMaster.Instance.circuitOrder1[i] = dataInstance.circuitOrder1[i];
                     GameMaster.Instance.circuitPoints1[i] = dataInstance.circuitPoints1[i];
@@ -561,7 +561,7 @@ public class PlayerProgression
                     GameMaster.Instance.raceCircuit1 = dataInstance.raceCircuit1;
                     GameMaster.Instance.championshipSession1 = dataInstance.championshipSession1;
 
-                    for (int i = 0; i < dataInstance.circuitOrder1.Length; i++)
+                    for (int i = 0; i < GameMaster.Instance.circuitOrder1.Length; i++)
                     {
                         GameMaster.Instance.circuitOrder1[i] = dataInstance.circuitOrder1[i];
                         GameMaster.Instance.circuitPoints1[i] = dataInstance.circuitPoints1[i];
@@ -648,11 +648,11 @@ public class PlayerProgression
         dataInstance.raceCircuit = GameMaster.Instance.raceCircuit;
         dataInstance.lastUnlockedCircuit = GameMaster.Instance.lastUnlockedCircuit;
         dataInstance.championshipSession = GameMaster.Instance.championshipSession;
-        for (int i = 0; i < dataInstance.circuitOrder.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.circuitOrder.Length; i++)
         {
             dataInstance.circuitOrder[i] = GameMaster.Instance.circuitOrder[i];
         }
-        for (int i = 0; i < dataInstance.circuitPoints.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.circuitPoints.Length; i++)
         {
             dataInstance.circuitPoints[i] = GameMaster.Instance.circuitPoints[i];
         }
@@ -716,11 +716,11 @@ public class PlayerProgression
 
         dataInstance.raceCircuit1 = GameMaster.Instance.raceCircuit1;
         dataInstance.championshipSession1 = GameMaster.Instance.championshipSession1;
-        for (int i = 0; i < dataInstance.circuitPoints1.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.circuitPoints1.Length; i++)
         {
             dataInstance.circuitPoints1[i] = GameMaster.Instance.circuitPoints1[i];
         }
-        for (int i = 0; i < dataInstance.circuitOrder1.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.circuitOrder1.Length; i++)
         {
             dataInstance.circuitOrder1[i] = GameMaster.Instance.circuitOrder1[i];
         }

@@ -87,5 +87,6 @@ public class XboxPressStart : MonoBehaviour
 
     public void CanLoad()
     {
+        loaded = true;
     }
 }

@@ -11,6 +11,9 @@ namespace Tests
     {
         public readonly string DataPath = Path.Combine(Path.GetTempPath(), "racing-tests-" + Guid.NewGuid().ToString("N"));
 
+        // The scene to start at instead of the game selector (--scene), if any.
+        public string Scene;
+
         static string Program
         {
             get
@@ -28,6 +31,11 @@ namespace Tests
             start.ArgumentList.Add(Program);
             start.ArgumentList.Add("--data");
             start.ArgumentList.Add(DataPath);
+            if (Scene != null)
+            {
+                start.ArgumentList.Add("--scene");
+                start.ArgumentList.Add(Scene);
+            }
             start.RedirectStandardInput = true;
             start.RedirectStandardOutput = true;
             start.RedirectStandardError = true;

@@ -1,5 +1,8 @@
-// Stand-in for the Xbox One plugin samples' menu framework (IMenu, Menu, MenuLayout). Nothing in
-// the game drives a menu, so no button of a layout is ever pressed.
+// Stand-in for the Xbox One plugin samples' menu framework (IMenu, Menu, MenuLayout). The samples'
+// menu (the host's part) lays a screen's buttons out each frame through IMenu.HandleMenu, giving
+// the layout the focused button and whether it is pressed; only an enabled button takes a press.
+using System.Collections.Generic;
+
 public interface IMenu
 {
     void HandleMenu(MenuLayout layout, Menu self);
@@ -12,6 +15,18 @@ public class Menu
 public class MenuLayout
 {
     int buttonCount;
+    int index;
+    readonly int focus;
+    readonly bool press;
+
+    // The buttons laid out, as shown: "> " marks the focused one
+    public readonly List<string> Buttons = new List<string>();
+
+    public MenuLayout(int focus, bool press)
+    {
+        this.focus = focus;
+        this.press = press;
+    }
 
     public void Update(int buttonCount)
     {
@@ -20,6 +35,9 @@ public class MenuLayout
 
     public bool AddButtonWithIndex(string text, bool enabled)
     {
-        return false;
+        bool pressed = press && enabled && index == focus;
+        Buttons.Add((index == focus ? "> " : "") + text + (enabled ? "" : " (disabled)"));
+        index++;
+        return pressed;
     }
 }

@@ -1,6 +1,8 @@
-// Stand-in for the Xbox One plugin's Users namespace: a console on which nobody is signed in.
-// The user list is empty, a sign-in request ends with nobody signed in (the account picker is
-// dismissed), and the privacy and reputation services answer with the offline error and empty lists.
+// Stand-in for the Xbox One plugin's Users namespace: a console on which nobody is signed in
+// until the player signs a user in or out from the console's home (SignIn/SignOut, the host's
+// part), which raises the plugin's events. A sign-in request (the account picker) ends at once:
+// with the user who signed in last, or with nobody (user id -1: the picker is dismissed). The
+// privacy and reputation services answer with the offline error and empty lists.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,6 +37,10 @@ namespace Users
     public static class UsersManager
     {
         static List<User> users = new List<User>();
+        static List<User> accounts = new List<User>();
+
+        // Windows.Foundation.AsyncStatus.Completed
+        const int Completed = 1;
 
         public static event Action<int, bool> OnUsersChanged;
         public static event Action<int> OnUserSignIn;
@@ -43,6 +49,7 @@ namespace Users
         public static event Action<int> OnDisplayInfoChanged;
         public static event Action OnAppCurrentUserChanged;
         public static event Action<string, ulong, User, User> OnControllerPairingChanged;
+        public static event Action<int, int> OnSignInComplete;
 
         public static List<User> Users
         {
@@ -70,10 +77,57 @@ namespace Users
 
         public static void RequestSignIn()
         {
+            RequestSignIn(AccountPickerOptions.DisplaySignInPageOnAppLaunch, ulong.MaxValue);
         }
 
         public static void RequestSignIn(AccountPickerOptions options, ulong controllerId)
         {
+            User user = users.Count > 0 ? users[users.Count - 1] : null;
+            if (OnSignInComplete != null)
+                OnSignInComplete(Completed, user != null ? user.Id : -1);
+        }
+
+        // ---- the console's home, where the player signs a user in or out (not the plugin's API)
+
+        public static void SignIn(string onlineId)
+        {
+            User user = accounts.Find(u => u.OnlineID == onlineId);
+            if (user == null)
+            {
+                user = new User();
+                user.Id = accounts.Count + 1;
+                user.OnlineID = onlineId;
+                user.GameDisplayName = onlineId;
+                user.UID = user.Id.ToString();
+                accounts.Add(user);
+            }
+            if (user.IsSignedIn)
+                return;
+            user.IsSignedIn = true;
+            users.Add(user);
+            if (OnUsersChanged != null)
+                OnUsersChanged(user.Id, true);
+            if (OnUserSignIn != null)
+                OnUserSignIn(user.Id);
+            if (OnAppCurrentUserChanged != null)
+                OnAppCurrentUserChanged();
+        }
+
+        public static void SignOut(string onlineId)
+        {
+            User user = users.Find(u => u.OnlineID == onlineId);
+            if (user == null)
+                return;
+            if (OnSignOutStarted != null)
+                OnSignOutStarted(user.Id, IntPtr.Zero);
+            user.IsSignedIn = false;
+            users.Remove(user);
+            if (OnUserSignOut != null)
+                OnUserSignOut(user.Id);
+            if (OnUsersChanged != null)
+                OnUsersChanged(user.Id, false);
+            if (OnAppCurrentUserChanged != null)
+                OnAppCurrentUserChanged();
         }
     }
 

@@ -177,6 +177,26 @@ namespace UnityEngine
                 Engine.Send(body.gameObject, message, triggerCollider, true);
         }
 
+        // The physics engine's part: a and b collide at the given relative speed (along a's forward).
+        public static void Collide(GameObject a, GameObject b, float speed)
+        {
+            Vector3 velocity = a.transform.forward * speed;
+            Engine.Send(a, "OnCollisionEnter", Hit(b, velocity), true);
+            Engine.Send(b, "OnCollisionEnter", Hit(a, velocity), true);
+        }
+
+        static Collision Hit(GameObject other, Vector3 velocity)
+        {
+            Collision c = new Collision();
+            c.hitCollider = other.GetComponentInChildren<Collider>(true);
+            c.hitRelativeVelocity = velocity;
+            c.hitImpulse = velocity;
+            ContactPoint contact = new ContactPoint();
+            contact.contactNormal = velocity.normalized * -1f;
+            c.hitContacts = new[] { contact };
+            return c;
+        }
+
         // ---- the screen: the texts of the active, enabled components that show one
 
         public static string Screen()

@@ -1,0 +1,205 @@
+// The console code paths, which the PC build does not take: the Xbox One build's F1 main menu and
+// the Xbox One plugin's Users samples (against the Xbox stand-in), and the Wii U online ranking
+// (against the Wii U library stand-in). Start them with --scene XboxOne_F1Intro, XboxOneUsers or
+// WiiURanking.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.XboxOne;
+using static Example.Build;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        // F1 as the Xbox One build has it: its intro, then its main menu.
+        static readonly Game XboxF1 = new Game("XboxOne_F1", GameType.F1, "XboxOne_F1MainScene", "F1_", 16);
+
+        static void RegisterConsoles()
+        {
+            Host.AddScene(XboxF1.Intro, () => IntroScene(XboxF1));
+            Host.AddScene(XboxF1.MainMenu, XboxOneScene);
+            Host.AddScene("XboxOneUsers", XboxUsersScene);
+            Host.AddScene("WiiURanking", WiiURankingScene);
+        }
+
+        // F1's main menu as the Xbox One build has it: the title asks for a user, and the mode
+        // select leads to the change-user screen, where the player can also save.
+        static void XboxOneScene()
+        {
+            MainMenuScene(XboxF1);
+            GameObject title = Host.Find("Main Screen");
+            Add<XboxTitleSignIn>(title);
+            MenuBehaviour modes = Host.Find("Main ModeSelect").GetComponent<MenuBehaviour>();
+
+            MenuContext ctx = new MenuContext();
+            ctx.Game = XboxF1;
+            ctx.Manager = Host.Find("MenuManager").GetComponent<MenuManager>();
+            ctx.ModeSelect = modes.gameObject;
+            MenuBehaviour change = ctx.Screen("Main ChangeUser", null, modes.gameObject);
+            XboxChangeUser user = Add<XboxChangeUser>(change.gameObject);
+            user.labelText = Label("Who", change.gameObject).gameObject;
+            user.notSaveText = Label("NotSaved", change.gameObject, "PROGRESS WILL NOT BE SAVED").gameObject;
+            user.mainScreen = title;
+            Add<XboxSaveButton>(Label("Save", change.gameObject, "SAVE").gameObject);
+
+            List<UIButton> buttons = new List<UIButton>(modes._buttonMenu);
+            List<GameObject> next = new List<GameObject>(modes._nextMenu);
+            buttons.Insert(buttons.Count - 1, Button("btn ChangeUser", modes.gameObject, "CHANGE USER"));
+            next.Insert(next.Count - 1, change.gameObject);
+            modes._buttonMenu = buttons.ToArray();
+            modes._nextMenu = next.ToArray();
+
+            Add<XboxOneSystem>("XboxOneSystem");
+        }
+
+        // The plugin's Users and ReputationService samples, each in its window with the samples' menu.
+        static void XboxUsersScene()
+        {
+            GameObject users = Obj("Users Example");
+            Add<DisplayWindow>(users);
+            Add<Users.UsersMainMenu>(users);
+            Add<SampleMenu>(users);
+            GameObject reputation = Obj("ReputationService Example");
+            Add<DisplayWindow>(reputation);
+            Add<Users.ReputationServiceMainMenu>(reputation);
+            Add<SampleMenu>(reputation);
+        }
+
+        // A WUNA_Ranking as the game's ranking would have it; Z uploads a score, X downloads the ranking.
+        static void WiiURankingScene()
+        {
+            WUNA_Ranking ranking = Add<WUNA_Ranking>("WUNA_Ranking");
+            ranking.m_UpCategory = "1";
+            ranking.m_GetCategory = "1";
+            Add<WiiURankingRequests>(ranking.gameObject).score = 83500;
+        }
+    }
+
+    // The console's system, for the host's commands: users sign in and out from the home, the guide
+    // opens and closes. Returns false for a command that is not one of these.
+    public static class Consoles
+    {
+        static bool guideOpen;
+
+        public static bool Run(string[] w)
+        {
+            switch (w[0])
+            {
+                case "signin":
+                    Users.UsersManager.SignIn(w[1]);
+                    break;
+                case "signout":
+                    Users.UsersManager.SignOut(w[1]);
+                    break;
+                case "guide":
+                    guideOpen = !guideOpen;
+                    XboxOnePLM.RaiseResourceAvailabilityChanged(guideOpen);
+                    break;
+                default:
+                    return false;
+            }
+            Host.Step(1);
+            return true;
+        }
+    }
+
+    // The Xbox One system in the scene: a pad that is connected or lost (the host's "pads" command)
+    // is reported to the game.
+    public class XboxOneSystem : MonoBehaviour
+    {
+        int pads;
+
+        void Update()
+        {
+            int now = Input.GetJoystickNames().Length;
+            for (int i = pads + 1; i <= now; i++)
+                XboxOneInput.RaiseGamepadStateChange((uint)i, true);
+            for (int i = now + 1; i <= pads; i++)
+                XboxOneInput.RaiseGamepadStateChange((uint)i, false);
+            pads = now;
+        }
+    }
+
+    // The Xbox One title asks for a user each time it shows (the account picker at launch and after
+    // a change of user): nothing in src calls GameMaster's PreRequest and CallRequestUser.
+    public class XboxTitleSignIn : MonoBehaviour
+    {
+        void OnEnable()
+        {
+            Invoke("Ask", 0.1f);
+        }
+
+        void Ask()
+        {
+            GameMaster.Instance.PreRequest();
+            GameMaster.Instance.CallRequestUser();
+        }
+    }
+
+    // The change-user screen's SAVE button: stores the signed-in user's progress in the console's
+    // storage (nothing in src calls PlayerProgression.SaveData).
+    public class XboxSaveButton : MonoBehaviour
+    {
+        void OnClick()
+        {
+            PlayerProgression.SaveData();
+        }
+    }
+
+    // The plugin samples' menu: lays the sample's buttons out each frame through IMenu.HandleMenu;
+    // Up and Down move the focus, Return or Z presses the focused button.
+    public class SampleMenu : MonoBehaviour
+    {
+        readonly Menu menu = new Menu();
+        int focus;
+        int count;
+
+        public string text { get; private set; } = "";
+
+        void Update()
+        {
+            if (Input.GetKeyDown(KeyCode.DownArrow))
+                focus++;
+            if (Input.GetKeyDown(KeyCode.UpArrow))
+                focus--;
+            focus = Mathf.Clamp(focus, 0, Mathf.Max(count - 1, 0));
+            MenuLayout layout = new MenuLayout(focus, Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.Z));
+            foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
+            {
+                if (b is IMenu)
+                    ((IMenu)b).HandleMenu(layout, menu);
+            }
+            count = layout.Buttons.Count;
+            text = count > 0 ? "buttons: " + string.Join(" | ", layout.Buttons) : "";
+        }
+    }
+
+    // What the game's ranking asks of the Wii U ranking: Z uploads the score, X downloads the
+    // ranking of the same category; the callbacks print what comes back.
+    public class WiiURankingRequests : MonoBehaviour
+    {
+        public uint score;
+
+        void Update()
+        {
+            WUNA_Ranking ranking = GetComponent<WUNA_Ranking>();
+            if (Input.GetKeyDown(KeyCode.Z))
+            {
+                WUNA_Ranking.UPLOADRANK_ARG upload = new WUNA_Ranking.UPLOADRANK_ARG();
+                ranking.GetScoreParam(ref upload.param);
+                upload.param.score = score;
+                upload.callback = (ret, netErrCode, returnCode) =>
+                    Debug.Log("[WiiU] upload of " + score + ": " + ret + ", network error " + netErrCode + ", return code 0x" + returnCode.ToString("x"));
+                ranking.UploadAsync(upload);
+            }
+            if (Input.GetKeyDown(KeyCode.X))
+            {
+                WUNA_Ranking.GETRANK_ARG get = new WUNA_Ranking.GETRANK_ARG();
+                ranking.GetOrderParam(ref get.param);
+                get.callback = (ret, result, netErrCode, returnCode) =>
+                    Debug.Log("[WiiU] ranking: " + ret + ", " + result.rankDataCount + " rows, network error " + netErrCode + ", return code 0x" + returnCode.ToString("x"));
+                ranking.GetRankAsync(get);
+            }
+        }
+    }
+}
