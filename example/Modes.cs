@@ -15,9 +15,9 @@ namespace Example
                 yield return ("btn1 Arcade", "ARCADE", Placeholder(ctx, "Arcade DifficultySelect"));
             yield return ("btn2 Championship", "CHAMPIONSHIP", Placeholder(ctx, "Championship Menu"));
             yield return ("btn3 TimeTrial", "TIME TRIAL", Placeholder(ctx, "TimeTrial RaceSelect"));
-            yield return ("btn4 Multiplayer", "MULTIPLAYER", Placeholder(ctx, "Multiplayer Local CarSelect"));
+            yield return ("btn4 Multiplayer", "MULTIPLAYER", Multiplayer(ctx));
             yield return ("btn5 Training", "TRAINING", Placeholder(ctx, "Training Menu"));
-            yield return ("btn6 Options", "OPTIONS", Placeholder(ctx, "Options"));
+            yield return ("btn6 Options", "OPTIONS", Options(ctx));
         }
 
         // A screen that a mode fills in; Cancel goes back to the mode select.

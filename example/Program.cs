@@ -10,6 +10,8 @@
 //   hit <a> <b> <speed>    a collides with b at that speed (m/s)
 //   screen                 print the texts on screen
 //   scene                  print the active scene
+//   display                print the window's size and mode and the quality level
+//   inspect <object> <Component>.<member>   print a value, as the inspector shows it
 //   quit
 //   signin <name> / signout <name>   Xbox One: a user signs in or out at the console's home
 //   guide                  Xbox One: the guide opens or closes
@@ -18,6 +20,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 namespace Example
@@ -108,6 +111,12 @@ namespace Example
                 case "scene":
                     Console.WriteLine("[scene] " + Host.ActiveScene);
                     break;
+                case "display":
+                    Console.WriteLine("[display] " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " full screen" : " windowed") + ", quality " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
+                    break;
+                case "inspect":
+                    Console.WriteLine(Inspect(Find(w[1]), w[2]));
+                    break;
                 case "quit":
                     return false;
                 default:
@@ -117,6 +126,26 @@ namespace Example
                     break;
             }
             return true;
+        }
+
+        // A field or property of a component or of the object (Component.member or GameObject.member,
+        // then .member of that value...).
+        static string Inspect(GameObject go, string path)
+        {
+            string[] names = path.Split('.');
+            object value = names[0] == "GameObject" ? go : (object)go.GetComponent(names[0]);
+            if (value == null)
+                throw new ArgumentException(go.name + " has no " + names[0]);
+            for (int i = 1; i < names.Length; i++)
+            {
+                BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+                PropertyInfo p = value.GetType().GetProperty(names[i], any);
+                FieldInfo f = p == null ? value.GetType().GetField(names[i], any) : null;
+                if (p == null && f == null)
+                    throw new ArgumentException(value.GetType().Name + " has no " + names[i]);
+                value = p != null ? p.GetValue(value) : f.GetValue(value);
+            }
+            return Host.PathOf(go) + " " + path + ": " + value;
         }
 
         static GameObject Find(string name)

@@ -55,6 +55,8 @@ namespace Example
             Host.AddScene("LoadingScene", LoadingScene);
             RegisterTracks();
             RegisterConsoles();
+            Host.AddScene("Credits", CreditsScene);
+            Host.AddScene("TrackGenerator", TrackGeneratorScene);
         }
 
         // The bundle's first scene: the persistent managers, then on to the selector.
@@ -95,6 +97,7 @@ namespace Example
             loader.transition = Add<Animator>(loader.gameObject);
             loader.loadingText = Obj("LoadingText", loader.gameObject);
             Add<Text>(loader.loadingText).text = "LOADING...";
+            LocalizeSelector(canvas.transform.Find("SelectText").GetComponent<Text>(), loader.loadingText.GetComponent<Text>());
             loader.transitionTime = 1f;
 
             bundle.bundleSelectorScene = Selector;
@@ -127,8 +130,10 @@ namespace Example
             enabler.managers = managers;
             Add<Managers_SingletonMonoBehaviour>(managers);
             Director(g, Add<DirectorUp>("DirectorUp", managers));
-            Add<Manager_Boost>("Manager_Boost", managers).possibleResolutions = new[] { "1280x720", "1920x1080", "2560x1440" };
-            Add<Manager_Language>("Manager_Language", managers);
+            Manager_Boost boost = Add<Manager_Boost>("Manager_Boost", managers);
+            boost.possibleResolutions = new[] { "1280x720", "1920x1080", "2560x1440" };
+            boost.hideLanguageOptionsOnPc = false;
+            Add<Manager_Language>("Manager_Language", managers).fileName = "Languages";
             Add<Manager_Input>("Manager_Input", managers);
             GameObject ranking = Obj("Manager_Ranking", managers, false);
             Add<Manager_Ranking>(ranking);

@@ -399,7 +399,7 @@ public class CameraRig : MonoBehaviour
                 }
 
                 {
-                    Transform carCameraTarget = null;
+                    Transform carCameraTarget = playerObjects[0].transform.Find("_CameraTarget");
 
                     if (gameMaster.gameType == GameType.RALLY || gameMaster.gameType == GameType.NASCAR)
                     {
@@ -474,7 +474,7 @@ public class CameraRig : MonoBehaviour
 
 
                 {
-                    Transform carCameraTarget = null;
+                    Transform carCameraTarget = playerObjects[0].transform.Find("_CameraTarget");
 
                     if (gameMaster.gameType == GameType.RALLY || gameMaster.gameType == GameType.NASCAR || gameMaster.gameType == GameType.F1)
                     {
@@ -565,7 +565,7 @@ public class CameraRig : MonoBehaviour
 
 
                 {
-                    Transform carCameraTarget = null;
+                    Transform carCameraTarget = playerObjects[1].transform.Find("_CameraTarget");
 
                     if (gameMaster.gameType == GameType.RALLY || gameMaster.gameType == GameType.NASCAR || gameMaster.gameType == GameType.F1)
                     {
@@ -1005,6 +1005,9 @@ public class CameraRig : MonoBehaviour
         aux = playerObjects[from];
         playerObjects[from] = playerObjects[to];
         playerObjects[to] = aux;
+        int auxId = auxIds[from];
+        auxIds[from] = auxIds[to];
+        auxIds[to] = auxId;
     }
 
     public void DisableAllMinimap()

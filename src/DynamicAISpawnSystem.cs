@@ -153,7 +153,7 @@ public class DynamicAISpawnSystem : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
         var allRacers = FindObjectsOfType<RGK_Racer_Pro_AI>();
-        racersList = new RGK_Racer_Pro_AI[allRacers.Length - 1];
+        racersList = new RGK_Racer_Pro_AI[allRacers.Length];
 
         int tempRacers = 0;
         for (int i = 0; i < allRacers.Length; i++)
@@ -164,6 +164,7 @@ public class DynamicAISpawnSystem : MonoBehaviour
                 tempRacers++;
             }
         }
+        System.Array.Resize(ref racersList, tempRacers);
 
         activeAIs = racersList.Length;
     }

@@ -712,13 +712,13 @@ public class GameManager : ScriptableObject
 	{
 		LastUnlock = difficulty;
 
-		SaveManager.SetInt ( difficulty.ToString (), 1 );
+		SaveManager.SetInt ( difficulty == Difficulty.VeryHard ? "Very Hard" : difficulty.ToString (), 1 );
 		SavePlayerPrefs ();
 	}
 
 	public bool CheckCup (Difficulty difficulty)
 	{ 
-		return System.Convert.ToBoolean ( (SaveManager.GetInt ( difficulty.ToString (), 0 )) );
+		return System.Convert.ToBoolean ( (SaveManager.GetInt ( difficulty == Difficulty.VeryHard ? "Very Hard" : difficulty.ToString (), 0 )) );
 	}
 
 	#region ChampionType

@@ -290,9 +290,9 @@ public class Manager_Boost : MonoBehaviour
     private void InitWindowsSettings()
     {
         string[] qualities = new string[3] { qualityLow, qualityMedium, qualityHigh };
-        int resolutionIndex = PlayerPrefs.GetInt("ResolutionIndex", defaultResolutionIndex);
-        int fullscreen = PlayerPrefs.GetInt("Fullscreen", defaultFullScreen ? 1:0);
-        int qualityIndex = PlayerPrefs.GetInt("QualityIndex", 2);
+        int resolutionIndex = SaveManager.GetInt("ResolutionIndex", defaultResolutionIndex);
+        int fullscreen = SaveManager.GetInt("Fullscreen", defaultFullScreen ? 1:0);
+        int qualityIndex = SaveManager.GetInt("QualityIndex", 2);
 
         Screen.fullScreen = fullscreen == 1;
 

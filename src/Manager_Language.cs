@@ -24,6 +24,7 @@ public class Manager_Language : MonoBehaviour
     public string fileName;
     [SerializeField]
     private Dictionary<string, Dictionary<string, object>> _data;
+    private string systemLangCode;
     public Dictionary<string, Dictionary<string, object>> data
     {
         get
@@ -54,7 +55,7 @@ public class Manager_Language : MonoBehaviour
     {
         Debug.Log("Awaking ManagerLanguage...");
 
-        string systemLangCode = CountryConverter.ToCountryCode(Application.systemLanguage);
+        systemLangCode = CountryConverter.ToCountryCode(Application.systemLanguage);
 
     }
 
@@ -121,7 +122,7 @@ public class Manager_Language : MonoBehaviour
             return theString;
         }
 
-        
+        theString = GetTextByKeyAndLanguageCode(key, systemLangCode);
 
         return theString;
     }

@@ -1257,9 +1257,9 @@ public class TrackGenerator : MonoBehaviour
     {
         List<int> curvas = new List<int>();
 
-        for (int i = 1; i < piecesList.Count; i++)
+        for (int i = 1; i <= piecesList.Count; i++)
         {
-            if (piecesList[i].angle > 0)
+            if (i < piecesList.Count && piecesList[i].angle > 0)
             {
                 curvas.Add(i);
             }

@@ -1,0 +1,140 @@
+// J15-J16: split-screen multiplayer and the garage, from the start; then the rules they rest on.
+using System.Linq;
+using System.Reflection;
+using System.Collections;
+using RacingGameKit;
+using RacingGameKit.Racers;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class MultiplayerTests
+    {
+        // From the game selector to the rally mode select's MULTIPLAYER screen, with four pads.
+        static readonly string[] RallyMultiplayer =
+        {
+            "pads 4", "wait 50", "key RightArrow", "wait 20", "key RightArrow", "wait 20", "key Return", "wait 300",
+            "key Return", "wait 30", "key DownArrow", "wait 20", "key DownArrow", "wait 20", "key DownArrow", "wait 20",
+            "key Z", "wait 30",
+        };
+
+        // A pad's D-pad pressed for a few frames (1 = right/up, -1 = left/down).
+        static string[] DPad(int pad, string axis, int value)
+        {
+            return new[] { "axis win_dpad" + pad + axis + " " + value, "wait 3", "axis win_dpad" + pad + axis + " 0", "wait 10" };
+        }
+
+        static string[] Play(params string[][] parts)
+        {
+            using (Game game = new Game())
+            {
+                string output = game.Play(parts.SelectMany(p => p).ToArray());
+                return output.Split("> screen").Skip(1).ToArray();
+            }
+        }
+
+        [Fact]
+        public void ThreePadsJoinGetReadyChooseTheTrackAndLapsAndTheRaceLoads()
+        {
+            string[] screens = Play(RallyMultiplayer,
+                new[] { "key win_joystick2_button_0", "wait 30", "key win_joystick3_button_0", "wait 30", "key win_joystick4_button_0", "wait 30",
+                    "key win_joystick2_button_1", "wait 20", "key win_joystick3_button_1", "wait 20", "key win_joystick4_button_1", "wait 20",
+                    "screen", "key win_joystick2_button_1", "wait 20", "key DownArrow", "wait 20", "key Z", "wait 20",
+                    "key RightArrow", "wait 20", "screen", "key Return", "wait 200", "scene" });
+            for (int i = 1; i <= 3; i++)
+                Assert.Contains("Player" + i + "/Ready: READY", screens[0]);
+            Assert.Contains("Player4/Waiting: Player 4 ready", screens[0]);
+            Assert.Contains("Multiplayer TrackConfiguration/Laps: 5", screens[1]);
+            Assert.Contains("Multiplayer TrackConfiguration/Icon2: TRACK BRASIL", screens[1]);
+            Assert.Contains("[scene] LoadingScene", screens[1]);
+        }
+
+        [Fact]
+        public void GarageMovesATokenKeepsTheStatsAndTheModeSelectResetsThem()
+        {
+            string[] screens = Play(RallyMultiplayer,
+                new[] { "key win_joystick2_button_0", "wait 30", "key win_joystick3_button_0", "wait 30" },
+                DPad(2, "vertical", -1), DPad(2, "horizontal", -1), DPad(2, "vertical", 1), DPad(2, "horizontal", 1),
+                new[] { "screen", "key win_joystick2_button_1", "wait 20", "key win_joystick3_button_1", "wait 20",
+                    "key win_joystick2_button_1", "wait 20", "key X", "wait 40", "screen",
+                    "key win_joystick2_button_0", "wait 40", "key Z", "wait 30", "key win_joystick2_button_0", "wait 40", "screen" });
+            const string bars = "Multiplayer Local CarSelect/Player1/Garage/";
+            Assert.Contains(bars + "MaxSpeed/6: #", screens[0]);
+            Assert.DoesNotContain(bars + "Acceleration/5: #", screens[0]);
+            Assert.Contains("selected: MenuManager/Multiplayer TrackSelect/", screens[1]);
+            Assert.Contains(bars + "MaxSpeed/6: #", screens[1]);
+            Assert.DoesNotContain(bars + "Acceleration/5: #", screens[1]);
+            Assert.DoesNotContain(bars + "MaxSpeed/6: #", screens[2]);
+            Assert.Contains(bars + "Acceleration/5: #", screens[2]);
+        }
+    
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        // CameraRig.Setup sorts the "Player" cars by PlayerNum and gives camera k player k+1's car.
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(4)]
+        public void EachCameraOfAnOffroadRigFollowsItsOwnPlayersCar(int players)
+        {
+            GameManager.Instance.Players = players;
+            GameMaster.Instance.gameType = GameType.OR;
+            Transform[] targets = new Transform[4];
+            foreach (int num in new[] { 3, 1, 4, 2 }.Where(n => n <= players))
+            {
+                GameObject car = new GameObject("Car" + num);
+                car.tag = "Player";
+                CarController controller = car.AddComponent<CarController>();
+                Set(controller, "playerNum", num);
+                Set(controller, "playerInitialized", true);
+                targets[num - 1] = new GameObject("_CameraTarget").transform;
+                targets[num - 1].SetParent(car.transform, false);
+            }
+            CameraRig rig = new GameObject("Rig").AddComponent<CameraRig>();
+            Set(rig, "gameManager", GameManager.Instance);
+            Set(rig, "gameMaster", GameMaster.Instance);
+            rig.gameCameras = new Camera[4];
+            rig.UI = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                rig.gameCameras[i] = new GameObject("Camera" + i, typeof(Camera), typeof(Race_Camera)).GetComponent<Camera>();
+                rig.UI[i] = new GameObject("UI" + i, typeof(UIPanel), typeof(CarUI));
+                new GameObject("UICamera", typeof(Camera)).transform.SetParent(rig.UI[i].transform, false);
+            }
+            rig.Setup();
+            foreach (GameObject car in GameObject.FindGameObjectsWithTag("Player"))
+                car.tag = "Untagged";
+            for (int i = 0; i < players; i++)
+                Assert.Same(targets[i], rig.gameCameras[i].GetComponent<Race_Camera>().target);
+        }
+    
+        // Each car's DynamicAISpawnSystem lists the AI cars, whatever the number of human cars.
+        [Fact]
+        public void TheAISpawnListOfASplitScreenRaceHoldsEveryAICarAndNoEmptySlot()
+        {
+            DynamicAISpawnSystem spawn = null;
+            RGK_Racer_Pro_AI[] ai = new RGK_Racer_Pro_AI[2];
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject car = new GameObject("SpawnCar" + i);
+                car.AddComponent<CarController>().isPlayer = i < 2;
+                RGK_Racer_Pro_AI driver = car.AddComponent<RGK_Racer_Pro_AI>();
+                driver.carController = car.GetComponent<CarController>();
+                if (i >= 2)
+                    ai[i - 2] = driver;
+                else
+                    spawn = car.AddComponent<DynamicAISpawnSystem>();
+            }
+            IEnumerator list = (IEnumerator)typeof(DynamicAISpawnSystem).GetMethod("GetRacersList", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(spawn, null);
+            while (list.MoveNext())
+            {
+            }
+            RGK_Racer_Pro_AI[] racers = (RGK_Racer_Pro_AI[])typeof(DynamicAISpawnSystem).GetField("racersList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(spawn);
+            Assert.Equal(ai.OrderBy(r => r.name), racers.OrderBy(r => r == null ? "" : r.name));
+        }
+    }
+}
