@@ -13,7 +13,7 @@ namespace Example
                 yield return ("btn1 WorldRallyCup", "WORLD RALLY CUP", Placeholder(ctx, "WorldRallyCup DifficultySelect"));
             if (t == GameType.NASCAR)
                 yield return ("btn1 Arcade", "ARCADE", Placeholder(ctx, "Arcade DifficultySelect"));
-            yield return ("btn2 Championship", "CHAMPIONSHIP", Placeholder(ctx, "Championship Menu"));
+            yield return ("btn2 Championship", "CHAMPIONSHIP", Championship(ctx));
             yield return ("btn3 TimeTrial", "TIME TRIAL", Placeholder(ctx, "TimeTrial RaceSelect"));
             yield return ("btn4 Multiplayer", "MULTIPLAYER", Multiplayer(ctx));
             yield return ("btn5 Training", "TRAINING", Placeholder(ctx, "Training Menu"));

@@ -104,6 +104,7 @@ namespace Example
                 Add<Camera>("UICamera", ui);
                 CarUI hud = Add<CarUI>(ui);
                 hud.PlayerNumber = i;
+                hud.enabled = false;
                 hud.position = Label("Position", ui);
                 hud.positionName = Label("PositionName", ui);
                 hud.velocity = Label("Speed", ui);
@@ -114,8 +115,7 @@ namespace Example
                 hud.nitroLabel = Label("Nitro", hud.nitroBar.gameObject);
                 cr.finishPosLabels[i] = Label("FinishPos", ui, "", false);
                 cr.finishPosLabelNames[i] = Label("FinishPosName", ui);
-                Label("CurveSign", Obj("CurveSign" + i, ui));
-                Add<UITexture>(hud.gameObject.transform.Find("CurveSign" + i).gameObject);
+                Add<UITexture>(Obj("CurveSign" + i, ui));
             }
         }
 
@@ -180,6 +180,11 @@ namespace Example
                 presentation.duration = 1f;
             }
             TrackTriggers();
+        }
+
+        // One of each trigger of a track, for the player's car to enter.
+        static void TrackTriggers()
+        {
         }
 
         static void SoundBank(GameObject go)
@@ -264,8 +269,8 @@ namespace Example
             }
             ui.finishLabel = Label("FinishLabel", ui.endContainer);
             ui.newRecordLabel = Label("NewRecord", ui.endContainer);
-            ui.continueButton = Obj("ContinueButton", ui.endContainer, false);
-            Label("Label", ui.continueButton, "CONTINUE");
+            ui.continueButton = Obj("ContinueButton", root);
+            Label("Label", ui.continueButton);
             ui.exitButton = Obj("ExitButton", ui.endContainer, false);
             Label("Label", ui.exitButton, "EXIT");
 
@@ -298,55 +303,6 @@ namespace Example
             UIButton button = Button(name, parent, text);
             button.onClick.Add(new EventDelegate(click));
             return button.gameObject;
-        }
-
-        // The race settings of each game's DirectorUp: the camera rigs, the human cars of rally and
-        // NASCAR, the HUD and results colours and textures.
-        static void RaceSettings(Game g, DirectorUp du)
-        {
-            du.useCameraFromScene = g.Type == GameType.OR;
-            du.cameraRigNamePrefix = "Camerarig_" + g.Key;
-            du.cameraRigPrefab1Player = CameraRigPrefab(du.cameraRigNamePrefix + "_1Player", 1);
-            du.cameraRigPrefab2Players = CameraRigPrefab(du.cameraRigNamePrefix + "_2Players", 2);
-            du.cameraRigPrefab3Players = CameraRigPrefab(du.cameraRigNamePrefix + "_3Players", 3);
-            du.cameraRigPrefab4Players = CameraRigPrefab(du.cameraRigNamePrefix + "_4Players", 4);
-            du.canPauseOnPresentationCamera = true;
-            du.numbers321 = "Num_";
-            du.numbersGO = "GO";
-            du.positionTexture = new Texture[MaxRacers];
-            for (int i = 0; i < MaxRacers; i++)
-                du.positionTexture[i] = Texture("position" + (i + 1));
-            du.IAColor = new[] { Color.black, Color.blue, Color.red, Color.green, Color.yellow, Color.magenta, Color.cyan, Color.gray };
-            du.newRecordClips = Clips("new_record", 2);
-            du.automaticTractionTexture = Texture("automatic");
-            du.manualTractionTexture = Texture("manual");
-            du.trainingCup = TrainingCup(g);
-            if (g.Type == GameType.RALLY)
-            {
-                du.humanCarPrefabs = new[]
-                {
-                    Car("Rally1", true, CarType.Rally1), Car("Rally2", true, CarType.Rally2), Car("Rally3", true, CarType.Rally3),
-                    Car("Corsa", true, CarType.Corsa), Car("Renault", true, CarType.Renault), Car("BMW", true, CarType.BMW),
-                    Car("Sport", true, CarType.Sport),
-                };
-            }
-            else if (g.Type == GameType.NASCAR)
-            {
-                du.humanCarPrefabs = new GameObject[7];
-                for (int i = 0; i < 7; i++)
-                {
-                    du.humanCarPrefabs[i] = Car("Nascar" + (i + 1), true, CarType.Nascar1 + i);
-                    du.humanCarPrefabs[i].GetComponent<CarController>().idCarSelectorOrder = i;
-                }
-            }
-            else if (g.Type == GameType.F1)
-            {
-                du.humanCarPrefabs = new[] { Car("F1", true, CarType.Black), Car("F1_2", true, CarType.Blue) };
-            }
-            else
-            {
-                du.humanCarPrefabs = new GameObject[0];
-            }
         }
     }
 }

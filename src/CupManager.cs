@@ -280,6 +280,7 @@ public class CupManager : MonoBehaviour
 		switch(GameMaster.Instance.gameType)
 		{
 		case GameType.ARCADE:
+		case GameType.OR:
 		case GameType.RALLY:
 		case GameType.NASCAR:
 		case GameType.F1:

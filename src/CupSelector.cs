@@ -107,7 +107,7 @@ public class CupSelector : MonoBehaviour
                         DirectorUp._useTriggersCameraFinish = true;
                     }
 
-                    if (gameMaster.gameType == GameType.RALLY || gameMaster.gameType == GameType.NASCAR || gameMaster.gameType == GameType.F1)
+                    if (gameMaster.gameType == GameType.RALLY || gameMaster.gameType == GameType.NASCAR || gameMaster.gameType == GameType.F1 || gameMaster.gameType == GameType.OR)
                     {
                         if (DirectorUp._cup != cup)
                         {

@@ -1270,11 +1270,10 @@ public class GameMaster : MonoBehaviour {
 			SaveManager.SetFloat("musicVolume",_musicVolume);
 			SaveManager.SetFloat("effectsVolume",_effectsVolume);
 
-			SaveManager.Save ();
-
 			UnityEngine.Debug.Log ("DATA SAVED");
 			
 		}
+		SaveManager.Save ();
 	}
 	
 	// Xbox User Methods

@@ -72,6 +72,15 @@ namespace UnityEngine
             return go;
         }
 
+        // An animation clip asset of the given length (a clip's length comes from its curves).
+        public static AnimationClip AnimationClip(string name, float length)
+        {
+            AnimationClip clip = new AnimationClip();
+            clip.name = name;
+            clip.clipLength = length;
+            return clip;
+        }
+
         public static void AddResource(string path, Object asset)
         {
             Resources.assets[path] = asset;
