@@ -34,7 +34,7 @@ namespace Example
             List<CupInfo> cups = new List<CupInfo>();
             if (g.Type == GameType.F1)
             {
-                cups.Add(new CupInfo { Name = "GRAND PRIX SEASON", Difficulty = Difficulty.Easy, Car = CarType.Black, Tracks = f1Tracks, Laps = new[] { 2, 1, 1, 1, 1, 1, 1, 1, 1, 1 }, Racers = 8, Season = true });
+                cups.Add(new CupInfo { Name = "GRAND PRIX SEASON", Difficulty = Difficulty.Easy, Car = CarType.Black, Tracks = f1Tracks, Laps = new[] { 2, 1, 1, 1, 1, 1, 1, 1, 1, 1 }, Racers = g.ChampionshipPlayers, Season = true });
                 return cups.ToArray();
             }
             int count = g.Type == GameType.NASCAR ? 4 : 5;
@@ -44,38 +44,41 @@ namespace Example
                 cup.Name = cupNames[i];
                 cup.Difficulty = (Difficulty)i;
                 cup.Laps = new[] { 2, 1 };
+                cup.Racers = g.ChampionshipPlayers;
                 if (g.Type == GameType.OR)
                 {
                     cup.Car = (CarType)i;
                     cup.Tracks = new[] { offroadTracks[i], offroadTracks[i + 1] };
-                    cup.Racers = 8;
                 }
                 else if (g.Type == GameType.RALLY)
                 {
                     cup.Car = CarType.Rally1;
                     cup.Tracks = new[] { "Rally_Stage_" + (2 * i + 1), "Rally_Stage_" + (2 * i + 2) };
-                    cup.Racers = 4;
                 }
                 else
                 {
                     cup.Car = CarType.Nascar1;
                     cup.Tracks = new[] { "Nascar_Speedway_" + (2 * i + 1), "Nascar_Speedway_" + (2 * i + 2) };
-                    cup.Racers = 6;
                 }
                 cups.Add(cup);
             }
             return cups.ToArray();
         }
 
-        // The cups as the menu scene holds them.
-        static CupManager[] CupObjects(Game g, GameObject parent)
+        static readonly Dictionary<GameType, CupManager[]> cupAssets = new Dictionary<GameType, CupManager[]>();
+
+        // The cups: assets (prefabs) that the menus refer to, so that they outlive the scenes.
+        public static CupManager[] CupObjects(Game g)
         {
+            CupManager[] cups;
+            if (cupAssets.TryGetValue(g.Type, out cups))
+                return cups;
             CupInfo[] infos = Cups(g);
-            CupManager[] cups = new CupManager[infos.Length];
+            cups = new CupManager[infos.Length];
             for (int i = 0; i < infos.Length; i++)
             {
                 CupInfo info = infos[i];
-                CupManager cup = Add<CupManager>(info.Name.Replace(" ", ""), parent);
+                CupManager cup = Add<CupManager>(Host.Prefab(g.Key + "Cup_" + info.Difficulty));
                 cup.cupName = info.Name;
                 cup.cupIndex = i;
                 cup.difficulty = info.Difficulty;
@@ -91,6 +94,12 @@ namespace Example
                 cup.lastplayerTimer = 10f;
                 cup.secondsToShowUIFinish = 1f;
                 cup.includeAI = true;
+                cup.useJumpButton = true;
+                cup.useTriggersCameraFinish = true;
+                cup.useDynamicAISpawnSystem = true;
+                cup.disableFarawayAI = false;
+                cup.forwardAISpawnWaypoints = 2;
+                cup.backwardAISpawnWaypoints = 2;
                 if (g.Type == GameType.RALLY || g.Type == GameType.NASCAR || g.Type == GameType.F1)
                 {
                     cup.aiCarPrefabs = new GameObject[info.Racers];
@@ -104,6 +113,7 @@ namespace Example
                 cup.carsToUnlock = new GameObject[0];
                 cups[i] = cup;
             }
+            cupAssets[g.Type] = cups;
             return cups;
         }
 
@@ -111,7 +121,7 @@ namespace Example
         static GameObject Championship(MenuContext ctx)
         {
             Game g = ctx.Game;
-            CupManager[] cups = CupObjects(g, Obj("Cups", ctx.Manager.gameObject));
+            CupManager[] cups = CupObjects(g);
 
             MenuBehaviour select = ctx.Screen("Championship Menu", "CHOOSE A CUP", ctx.ModeSelect);
             select.useInputs = false;
@@ -121,17 +131,16 @@ namespace Example
             carSelect.useInputs = false;
 
             UIButton[] buttons = new UIButton[cups.Length];
-            GameObject[] icons = new GameObject[cups.Length];
             for (int i = 0; i < cups.Length; i++)
             {
                 buttons[i] = Button("Cup" + i, select.gameObject, cups[i].cupName);
+
                 CupSelector selector = Add<CupSelector>(buttons[i].gameObject);
                 selector.cup = cups[i];
                 selector.cupIcon = Label("CupIcon", buttons[i].gameObject, "> " + cups[i].cupName, false).gameObject;
                 selector.lockPreviewCup = Label("Locked", buttons[i].gameObject, "LOCKED", false).gameObject;
                 if (g.Type != GameType.OR)
                     selector.previewCup = CupPreview(cups[i], buttons[i].gameObject, false);
-                icons[i] = Label("Cup" + i, Obj("CupIcons", null), cups[i].cupName, false).gameObject;
             }
             buttons[0].GetComponent<UIKeyNavigation>().startsSelected = true;
             select._buttonMenu = buttons;
@@ -151,6 +160,11 @@ namespace Example
                 preview._lastMenu = carSelect.gameObject;
                 carSelect._nextMenu = new[] { preview.gameObject };
                 OffroadCarSelect(carSelect);
+            }
+            else if (g.Type == GameType.F1)
+            {
+                select._nextMenu = new[] { preview.gameObject };
+                preview._lastMenu = select.gameObject;
             }
             else
             {

@@ -14,7 +14,7 @@ namespace Example
             if (t == GameType.NASCAR)
                 yield return ("btn1 Arcade", "ARCADE", Placeholder(ctx, "Arcade DifficultySelect"));
             yield return ("btn2 Championship", "CHAMPIONSHIP", Championship(ctx));
-            yield return ("btn3 TimeTrial", "TIME TRIAL", Placeholder(ctx, "TimeTrial RaceSelect"));
+            yield return ("btn3 TimeTrial", "TIME TRIAL", TimeTrial(ctx));
             yield return ("btn4 Multiplayer", "MULTIPLAYER", Multiplayer(ctx));
             yield return ("btn5 Training", "TRAINING", Placeholder(ctx, "Training Menu"));
             yield return ("btn6 Options", "OPTIONS", Options(ctx));

@@ -13,20 +13,21 @@ namespace Example
         {
             if (t == GameType.NASCAR)
                 return new[] { "Nascar1", "Nascar2", "Nascar3" };
-            if (t == GameType.F1)
-                return new[] { "Black" };
             return new[] { "Rally1", "Rally2", "Rally3" };
         }
 
         // Tracks of the multiplayer track select: scene, name (TrackConfiguration's icon key), index.
-        public static readonly List<(GameType game, string scene, string name, int index)> MultiplayerTracks =
+        static readonly List<(GameType game, string scene, string name, int index)> MultiplayerTracks =
             new List<(GameType, string, string, int)>
             {
-                (GameType.RALLY, "RallyTrack1", "Canada", 1),
-                (GameType.RALLY, "RallyTrack2", "Brasil", 2),
-                (GameType.F1, "F1Track1", "Canada", 0),
-                (GameType.OR, "ORTrack1", "Canada", 0),
-                (GameType.NASCAR, "NascarTrack1", "Canada", 1),
+                (GameType.RALLY, "Rally_Stage_1", "Stage 1", 1),
+                (GameType.RALLY, "Rally_Stage_2", "Stage 2", 2),
+                (GameType.NASCAR, "Nascar_Speedway_1", "Speedway 1", 1),
+                (GameType.NASCAR, "Nascar_Speedway_2", "Speedway 2", 2),
+                (GameType.OR, "Track_Canyon", "Canyon", 0),
+                (GameType.OR, "Track_Forest", "Forest", 1),
+                (GameType.F1, "GP_Canada", "Canada", 1),
+                (GameType.F1, "GP_USA", "USA", 2),
             };
 
         static GameObject Multiplayer(MenuContext ctx)
@@ -175,40 +176,39 @@ namespace Example
             return slots;
         }
 
-        // The track select: RALLY/NASCAR pick a cup of one track (CupSelector), OR/F1 a track (TrackSelector).
+        // The track select: RALLY/NASCAR/F1 pick a one-track multiplayer cup (TimeTrialConfig; RALLY/NASCAR
+        // buttons hold their lock in a TrackSelector), OR a track (TrackSelector).
         static void TrackSelect(MenuContext ctx, MenuBehaviour screen, GameObject options)
         {
             GameType t = ctx.Game.Type;
             List<(string, string, GameObject)> buttons = new List<(string, string, GameObject)>();
-            foreach ((GameType game, string scene, string name, int index) track in MultiplayerTracks)
-            {
-                if (track.game == t)
-                    buttons.Add(("Track " + track.name, track.name.ToUpperInvariant(), options));
-            }
-            if (buttons.Count == 0)
-                return;
+            List<(GameType game, string scene, string name, int index)> tracks = MultiplayerTracks.FindAll(track => track.game == t);
+            foreach ((GameType game, string scene, string name, int index) track in tracks)
+                buttons.Add(("Track " + track.name, track.name.ToUpperInvariant(), options));
             UIButton[] list = ctx.Buttons(screen, buttons.ToArray());
-            int b = 0;
-            foreach ((GameType game, string scene, string name, int index) track in MultiplayerTracks)
+            TimeTrialConfig config = null;
+            if (t != GameType.OR)
             {
-                if (track.game != t)
+                config = screen.gameObject.AddComponent<TimeTrialConfig>();
+                config.cupsList = list;
+                config.carsList = new UIButton[0];
+                config.cups = new CupManager[list.Length];
+                config.mainMenu = ctx.ModeSelect;
+            }
+            for (int i = 0; i < list.Length; i++)
+            {
+                GameObject button = list[i].gameObject;
+                GameObject locked = Label("Lock", button, "LOCKED", false).gameObject;
+                if (config != null)
+                    config.cups[i] = MultiplayerCup(tracks[i].scene, tracks[i].name, tracks[i].index);
+                if (t == GameType.F1)
                     continue;
-                GameObject button = list[b++].gameObject;
-                if (t == GameType.RALLY || t == GameType.NASCAR)
-                {
-                    CupSelector cup = Add<CupSelector>(button);
-                    cup.cup = MultiplayerCup(track.scene, track.name, track.index);
-                    cup.previewCup = Label("Preview", button, track.name, false).gameObject;
-                }
-                else
-                {
-                    TrackSelector selector = Add<TrackSelector>(button);
-                    selector.sceneName = track.scene;
-                    selector.trackName = track.name;
-                    selector.trackIndex = track.index;
-                    selector.locked = Label("Locked", button, "LOCKED", false).gameObject;
-                    selector.trackIcon = Add<TweenRotation>(button);
-                }
+                TrackSelector selector = Add<TrackSelector>(button);
+                selector.sceneName = tracks[i].scene;
+                selector.trackName = tracks[i].name;
+                selector.trackIndex = tracks[i].index;
+                selector.locked = locked;
+                selector.trackIcon = Add<TweenRotation>(button);
             }
         }
 
@@ -222,6 +222,9 @@ namespace Example
             cup.trackNames = new[] { name };
             cup.trackScenes = new[] { scene };
             cup.laps = new[] { 3 };
+            cup.useDynamicAISpawnSystem = true;
+            cup.finalDriveHuman = 0.1f;
+            cup.engineTorqueHuman = 10f;
             return cup;
         }
 
@@ -248,7 +251,10 @@ namespace Example
                 "morocco", "south africa", "nigeria", "ghana", "greenland", "ecuador", "argentina", "xile", "australia", "colombia", "italy", "new zealand" };
             config.trackIcons = new GameObject[icons.Length];
             for (int i = 0; i < icons.Length; i++)
-                config.trackIcons[i] = Label("Icon" + (i + 1), screen.gameObject, "TRACK " + icons[i].ToUpperInvariant(), false).gameObject;
+            {
+                string icon = t == GameType.RALLY || t == GameType.NASCAR ? "TRACK " + (i + 1) : icons[i].ToUpperInvariant();
+                config.trackIcons[i] = Label("Icon" + (i + 1), screen.gameObject, icon, false).gameObject;
+            }
         }
     }
 }

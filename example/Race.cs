@@ -35,7 +35,7 @@ namespace Example
         }
 
         // A car prefab: the controller, the RGK engine, setup, racer and AI driver, the performance
-        // tuning, the chassis collider the triggers look for and the camera target.
+        // tuning, the body and chassis colliders the triggers look for and the camera target.
         public static GameObject Car(string name, bool human, CarType type = CarType.Jeep)
         {
             string key = (human ? "H:" : "A:") + name;
@@ -55,7 +55,7 @@ namespace Example
             setup.Nitro.maxNitroStock = 3;
             Add<RGKCar_Engine>(car);
             Add<RGKCar_CarAudioAdvanced>(car);
-            Add<Racer_Register>(car);
+            Add<Racer_Register>(car).RacerName = human ? "Player" : "";
             Add<RGK_Racer_Pro_AI>(car);
             Add<LightsSetup>(car);
             CarController controller = Add<CarController>(car);
@@ -64,8 +64,21 @@ namespace Example
             controller.leaderboardName = name;
             controller.canCarRespawn = true;
             Add<CarPerfomance>(car).isPlayer = human;
+            Add<BoxCollider>(car);
+            Add<BoxCollider>(car);
             Add<BoxCollider>("ChasisCollider", car);
+            Add<BoxCollider>("SignalChecker", car).isTrigger = true;
             Obj("_CameraTarget", car);
+            LightsSetup lights = car.GetComponent<LightsSetup>();
+            lights.useFrontLights = true;
+            lights.frontLightsOne = new[] { Add<Light>("HeadLight", car) };
+            Set(Add<TriggerSide>("SideRight", car), "side", TriggerSide.TRIGGER_SIDE.DERECHA);
+            Set(Add<TriggerSide>("SideLeft", car), "side", TriggerSide.TRIGGER_SIDE.IZQUIREDA);
+            if (human)
+            {
+                Add<Jump>(car);
+                Add<DynamicAISpawnSystem>(car);
+            }
             Add<WheelMaterial>("Wheels", car);
             cars[key] = car;
             return car;
@@ -111,11 +124,20 @@ namespace Example
                 hud.velocityName = Label("SpeedUnit", ui);
                 hud.lapUI = Label("Lap", Obj("LapCounter", ui));
                 hud.gearLabel = Label("Gear", ui);
+                hud.rpmSlotRoot = Obj("Slots", Obj("Rpm", ui)).transform;
+                for (int j = 0; j < 8; j++)
+                    Obj("Slot" + j, hud.rpmSlotRoot.gameObject);
                 hud.nitroBar = Add<UIProgressBar>("NitroBar", ui);
                 hud.nitroLabel = Label("Nitro", hud.nitroBar.gameObject);
                 cr.finishPosLabels[i] = Label("FinishPos", ui, "", false);
                 cr.finishPosLabelNames[i] = Label("FinishPosName", ui);
                 Add<UITexture>(Obj("CurveSign" + i, ui));
+                if (i == 0)
+                {
+                    GameObject sign = Obj("NavigationSign0", ui);
+                    Add<UITexture>("Sign", sign);
+                    Label("Text", sign);
+                }
             }
         }
 
@@ -166,6 +188,7 @@ namespace Example
             lightsAnimation.AddClip(Host.AnimationClip("Semaforo_Start", 3f), "Semaforo_Start");
             Add<F1SemaforoFix>(lights).delayTime = 4f;
 
+            Add<AudioSource>("Lanzador_Fireworks").clip = Clip("fireworks", 5f);
             RaceUI(g);
 
             if (DirectorUp._useCameraFromScene)
@@ -182,9 +205,85 @@ namespace Example
             TrackTriggers();
         }
 
-        // One of each trigger of a track, for the player's car to enter.
+        // One of each trigger of a track, for the player's car to enter ("enter <car> <trigger>";
+        // the turbo, terrain and signal triggers look for the car's "ChasisCollider" or
+        // "SignalChecker": "enter <car>/ChasisCollider Turbo").
         static void TrackTriggers()
         {
+            GameObject root = Obj("_Triggers");
+            Trigger<TriggerTurbo>("Turbo", root);
+            Trigger<TriggerTurboRefill>("TurboRefill", root).oneShot = true;
+            Trigger<TriggerRespawnCarOutOfBounds>("TrackBounds", root);
+            TriggerLights lights = Trigger<TriggerLights>("Tunnel", root);
+            lights.affectOnFrontLights = true;
+            TriggerSkybox sky = Trigger<TriggerSkybox>("Sunset", root);
+            sky.dayTimeToChange = TriggerSkybox.DAY_TIME.DAY_TO_SUNSET;
+            sky.useSkyboxBlending = false;
+            sky.skyboxSunsetMaterial = new Material();
+            sky.skyboxSunsetMaterial.name = "SkyboxMat_Sunset";
+            sky.itemsToAffect = new TriggerItem[0];
+            sky.fogSettings = ScriptableObject.CreateInstance<FogSettings>();
+            sky.fogSettings.fogDensity = 0.05f;
+            sky.fogSettings.duration = 0f;
+            Trigger<TriggerSounds>("Crowd", root).clipsFXToPlay = new[] { Clip("crowd_cheer", 5f) };
+            TriggerCamera finish = Trigger<TriggerCamera>("FinishCamera", root);
+            finish.transformToTeleportCamera = Obj("CameraSpot", finish.gameObject).transform;
+            finish.transformToTeleportCamera.position = new Vector3(10f, 5f, 0f);
+            Trigger<TriggerUI>("CurveWarning", root).curveSignTexture = Texture("curve_left");
+            NavigationSystem navigation = Add<NavigationSystem>("NavigationSystem");
+            navigation.CurveSignTextures = new Texture[7];
+            for (int i = 0; i < 7; i++)
+                navigation.CurveSignTextures[i] = Texture("curve_sign" + i);
+            navigation.showText = true;
+            navigation.signSoundsLeft = new NavigationSystem.SignSound[7];
+            navigation.signSoundsRight = new NavigationSystem.SignSound[6];
+            for (int i = 0; i < 7; i++)
+            {
+                navigation.signSoundsLeft[i] = new NavigationSystem.SignSound();
+                navigation.signSoundsLeft[i].sonidos = Clips("voice_left" + i, 1, 1f);
+                if (i < 6)
+                {
+                    navigation.signSoundsRight[i] = new NavigationSystem.SignSound();
+                    navigation.signSoundsRight[i].sonidos = Clips("voice_right" + i, 1, 1f);
+                }
+            }
+            Trigger<NextSignalTrigger>("Signal", Obj("Curve", root)).signalType = NavigationSystem.SIGNAL_TYPE.LEFT_90;
+            TriggerSwapGameObject swap = Trigger<TriggerSwapGameObject>("BridgeSwap", root);
+            swap.targetGameObject = Label("Bridge", root, "BRIDGE: STANDING").gameObject;
+            swap.sourceGameObject = Label("BrokenBridge", root, "BRIDGE: FALLEN").gameObject;
+            swap.useTranformPosAndEnable = true;
+            swap.disableTargetObject = true;
+            Add<BoxCollider>("Barrier", root);
+            Trigger<WaypointsRouteSelection>("Shortcut", root).exRoute = true;
+            GameObject ex = Obj("_WayPointsEx");
+            for (int i = 0; i < WayPointCount; i++)
+                Obj("WPEx" + i, ex).transform.position = new Vector3(20f, 0f, 100f * i);
+            GameObject barrel = Obj("Barrel", root);
+            Add<BoxCollider>(barrel);
+            Add<MeshRenderer>(barrel);
+            Animation breaking = Add<Animation>(barrel);
+            breaking.clip = Host.AnimationClip("Barrel_Break", 2f);
+            DestructibleObject destructible = Add<DestructibleObject>(barrel);
+            destructible.minCollisionSpeed = 0f;
+            destructible.clipsFXToPlayBreakObject = new AudioClip[0];
+            GameObject sparks = Obj("SparksManager");
+            Add<SparksManager>(sparks);
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject spark = Obj("Spark" + i, sparks, false);
+                Add<ParticleSystem>(spark);
+                Add<ParticleKiller>(spark).timeAlive = 1f;
+            }
+            Trigger<ChangeTerrainSettings>("Mud", root);
+            Add<ChangeTerrainTrigger>(root.transform.Find("Mud").gameObject);
+        }
+
+        static T Trigger<T>(string name, GameObject parent) where T : Component
+        {
+            GameObject go = Obj(name, parent);
+            go.transform.position = new Vector3(0f, 0f, 50f);
+            Add<BoxCollider>(go).isTrigger = true;
+            return Add<T>(go);
         }
 
         static void SoundBank(GameObject go)
@@ -278,6 +377,7 @@ namespace Example
             ui.timeTrialPanel_Title = Label("Title", ui.timeTrialPanel);
             ui.timeTrialBestTime = Label("BestTime", ui.timeTrialPanel);
             ui.timeTrialTrackCounter = Label("TrackCounter", ui.timeTrialPanel);
+            TimeTrialUI(ui, count);
 
             GameObject board = Obj("ChampionshipLeaderboard", root, false);
             ui.championshipLeaderboard = Add<UIPanel>(board);

@@ -120,7 +120,7 @@ public partial class CarController
             racerRegister.IsPlayer = true;
         }
 
-        // Route: the race's waypoints, or the Ex route
+        // Route: the race's waypoints, or the Ex route ("_WayPointsEx")
         if (pointsContainerNormal == null)
         {
             if (raceManager != null && raceManager.Waypoints != null)
@@ -132,6 +132,10 @@ public partial class CarController
                 pointsContainerNormal = GameObject.Find("_WayPoints").transform;
             }
         }
+        if (pointsContainerEx == null && GameObject.Find("_WayPointsEx") != null)
+        {
+            pointsContainerEx = GameObject.Find("_WayPointsEx").transform;
+        }
         WaypointArrayNormal = GetWaypoints(pointsContainerNormal);
         WaypointArrayEx = GetWaypoints(pointsContainerEx);
         SetWaypoints();
@@ -140,6 +144,22 @@ public partial class CarController
     void Start()
     {
         InitPlayer(true);
+
+        // A new race: the human driver has not finished it yet
+        if (input != null)
+        {
+            switch (joystickNum)
+            {
+                case 1:
+                    gameManager.isPlayer1finished = false; break;
+                case 2:
+                    gameManager.isPlayer2finished = false; break;
+                case 3:
+                    gameManager.isPlayer3finished = false; break;
+                case 4:
+                    gameManager.isPlayer4finished = false; break;
+            }
+        }
 
         if (GameObject.Find("_UI") != null)
         {

@@ -40,6 +40,7 @@ public class DestructibleObject : MonoBehaviour
     {
         CarAudio = GetComponent(typeof(RGKCar_CarAudioAdvanced)) as RGKCar_CarAudioAdvanced;
         rend = GetComponent<MeshRenderer>();
+        animation = GetComponent<Animation>();
     }
 
     private void Update()

@@ -71,6 +71,7 @@ public class DynamicAISpawnSystem : MonoBehaviour
     void UpdateAISpawnSystem()
     {
         if (enabled == false) return;
+        isRaceStarted = raceManager.IsRaceStarted;
 
         if (racersList != null && !raceManager.IsRaceFinished && !carController.racerFinished)
         {

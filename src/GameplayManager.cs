@@ -316,6 +316,8 @@ public class GameplayManager : MonoBehaviour
 
         GeneratePlayers();
         RaceInit();
+        if (!DirectorUp._useCameraFromScene)
+            DirectorUp.InstantiateCameraRigByNumPlayers();
 
         AudioListener.volume = 1f;
         if (gameManager.GameplayMode != GameMode.Training)

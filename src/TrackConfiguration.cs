@@ -402,6 +402,7 @@ public class TrackConfiguration : MonoBehaviour
 		{
 			this.gameManager.GameplayMode = GameMode.Multiplayer;
 			DirectorUp._gameMode = GameMode.Multiplayer;
+			DirectorUp._numLaps = this.allowedLaps[this.lapsIndex];
 			if (GameMaster.Instance.gameType == GameType.RALLY || GameMaster.Instance.gameType == GameType.NASCAR)
 			{
 				GameManager.Instance.IncludeIA = false;

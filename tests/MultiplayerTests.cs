@@ -34,20 +34,48 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void ThreePadsJoinGetReadyChooseTheTrackAndLapsAndTheRaceLoads()
+        // Camera k of the rig: the position of the car it follows, and the player and car of HUD k.
+        static string[] Cameras(string rig, int players)
         {
+            return Enumerable.Range(0, players).SelectMany(k => new[]
+            {
+                "inspect " + rig + "/MainCamera" + k + " Race_Camera.target.parent.position",
+                "inspect " + rig + "/_UI" + k + " CarUI.controller.PlayerNum",
+                "inspect " + rig + "/_UI" + k + " CarUI.targetPlayer.transform.position",
+            }).ToArray();
+        }
+
+        static string Value(string screen, string line)
+        {
+            int i = screen.IndexOf(line + ": ");
+            return i < 0 ? null : screen.Substring(i + line.Length + 2).Split('\n')[0];
+        }
+
+        [Fact]
+        public void ThreePadsJoinGetReadyChooseTrackAndLapsAndRaceWithACameraAndHudEach()
+        {
+            const string rig = "Camerarig_Rally_3Players(Clone)";
             string[] screens = Play(RallyMultiplayer,
                 new[] { "key win_joystick2_button_0", "wait 30", "key win_joystick3_button_0", "wait 30", "key win_joystick4_button_0", "wait 30",
                     "key win_joystick2_button_1", "wait 20", "key win_joystick3_button_1", "wait 20", "key win_joystick4_button_1", "wait 20",
                     "screen", "key win_joystick2_button_1", "wait 20", "key DownArrow", "wait 20", "key Z", "wait 20",
-                    "key RightArrow", "wait 20", "screen", "key Return", "wait 200", "scene" });
+                    "key RightArrow", "wait 20", "screen", "key Return", "wait 300", "scene", "screen" },
+                Cameras(rig, 3));
             for (int i = 1; i <= 3; i++)
                 Assert.Contains("Player" + i + "/Ready: READY", screens[0]);
             Assert.Contains("Player4/Waiting: Player 4 ready", screens[0]);
             Assert.Contains("Multiplayer TrackConfiguration/Laps: 5", screens[1]);
-            Assert.Contains("Multiplayer TrackConfiguration/Icon2: TRACK BRASIL", screens[1]);
-            Assert.Contains("[scene] LoadingScene", screens[1]);
+            Assert.Contains("Multiplayer TrackConfiguration/Icon2: TRACK 2", screens[1]);
+            Assert.Contains("[scene] Rally_Stage_2", screens[1]);
+            Assert.DoesNotContain("[exception]", screens[1]);
+            for (int k = 0; k < 3; k++)
+            {
+                Assert.Contains(rig + "/_UI" + k + "/LapCounter/Lap: 1 / 5", screens[2]);
+                Assert.Equal((k + 1).ToString(), Value(screens[2], rig + "/_UI" + k + " CarUI.controller.PlayerNum"));
+                string car = Value(screens[2], rig + "/_UI" + k + " CarUI.targetPlayer.transform.position");
+                Assert.NotNull(car);
+                Assert.Equal(car, Value(screens[2], rig + "/MainCamera" + k + " Race_Camera.target.parent.position"));
+            }
         }
 
         [Fact]
@@ -69,6 +97,28 @@ namespace Tests
             Assert.Contains(bars + "Acceleration/5: #", screens[2]);
         }
     
+        // F1: two players join by themselves; the laps chosen in the race options are the race's laps.
+        [Fact]
+        public void F1PlayersJoinByThemselvesAndRaceTheChosenLapsOnTwoScreens()
+        {
+            const string rig = "Camerarig_F1_2Players(Clone)";
+            string[] screens = Play(
+                new[] { "pads 2", "wait 50", "key RightArrow", "wait 20", "key Return", "wait 300", "key Return", "wait 30",
+                    "key DownArrow", "wait 20", "key DownArrow", "wait 20", "key Z", "wait 30", "screen", "key Z", "wait 20",
+                    "key DownArrow", "wait 20", "key LeftArrow", "wait 20", "screen", "key Z", "wait 400", "screen" },
+                Cameras(rig, 2));
+            Assert.Contains("Multiplayer TrackSelect/Title: SELECT TRACK", screens[0]);
+            Assert.Contains("Multiplayer TrackConfiguration/Laps: 2", screens[1]);
+            Assert.Contains("[scene] GP_Canada", screens[1]);
+            for (int k = 0; k < 2; k++)
+            {
+                Assert.Contains(rig + "/_UI" + k + "/LapCounter/Lap: 1 / 2", screens[2]);
+                Assert.Equal((k + 1).ToString(), Value(screens[2], rig + "/_UI" + k + " CarUI.controller.PlayerNum"));
+                Assert.Equal(Value(screens[2], rig + "/_UI" + k + " CarUI.targetPlayer.transform.position"),
+                    Value(screens[2], rig + "/MainCamera" + k + " Race_Camera.target.parent.position"));
+            }
+        }
+
         static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);

@@ -1,7 +1,8 @@
 // Stand-in for Racing Game Kit's Race_Manager (on "_RaceManager"): spawns and registers the racers
 // of AIRacerPrefab, counts down from TimerCountdownFrom once StartRace() is called, runs the race
 // time, ranks the racers by their progress each frame and finishes the race when every human racer
-// has finished. Progress comes from the racers passing the points of Waypoints (see WayPointItem).
+// has finished (at the end of the frame). Progress comes from the racers passing the points of
+// Waypoints (see WayPointItem). A racer's name is its Racer_Register's RacerName, or its object's.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -43,7 +44,7 @@ namespace RacingGameKit
                     register = racer.AddComponent<Racer_Register>();
                 }
                 Racer_Detail detail = new Racer_Detail();
-                detail.RacerName = racer.name;
+                detail.RacerName = string.IsNullOrEmpty(register.RacerName) ? racer.name : register.RacerName;
                 register.Register(this, detail, racers.Count);
                 racers.Add(register);
                 RegisteredRacers.Add(detail);
@@ -94,7 +95,22 @@ namespace RacingGameKit
             if (IsRaceStarted && !IsRaceFinished)
             {
                 TimeTotal += Time.deltaTime;
+            }
 
+            List<Racer_Register> standing = new List<Racer_Register>(racers);
+            standing.Sort(CompareProgress);
+            for (int i = 0; i < standing.Count; i++)
+            {
+                standing[i].RacerStanding = i + 1;
+            }
+        }
+
+        // After the racers' own updates of the frame, so that a human racer ends its race before
+        // the others are stopped by the race end.
+        void LateUpdate()
+        {
+            if (IsRaceStarted && !IsRaceFinished)
+            {
                 bool anyHuman = false;
                 bool humansFinished = true;
                 foreach (Racer_Register racer in racers)
@@ -109,13 +125,6 @@ namespace RacingGameKit
                 {
                     IsRaceFinished = true;
                 }
-            }
-
-            List<Racer_Register> standing = new List<Racer_Register>(racers);
-            standing.Sort(CompareProgress);
-            for (int i = 0; i < standing.Count; i++)
-            {
-                standing[i].RacerStanding = i + 1;
             }
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for Racing Game Kit's Racer_Detail: one entry of Race_Manager.RegisteredRacers, the
-// racer's name (its car object's name), whether it finished and its race time when it did.
+// racer's name (see Race_Manager), whether it finished and its race time when it did.
 namespace RacingGameKit
 {
     public class Racer_Detail

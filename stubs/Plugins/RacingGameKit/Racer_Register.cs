@@ -1,7 +1,7 @@
-// Stand-in for Racing Game Kit's Racer_Register, on each racer's car: counts the points of the
-// race's Waypoints that the car passes in order (CurrentDistancePointIndex) and the laps, a lap
-// being done when the car passes the first point after all the others; the racer has finished
-// after RaceLaps laps. Race_Manager gives it its RacerStanding. While Race_Manager's
+// Stand-in for Racing Game Kit's Racer_Register, on each racer's car, with the racer's name: counts
+// the points of the race's Waypoints that the car passes in order (CurrentDistancePointIndex) and
+// the laps, a lap being done when the car passes the first point after all the others; the racer
+// has finished after RaceLaps laps. Race_Manager gives it its RacerStanding. While Race_Manager's
 // EnableCheckpointArrow is on, it turns CheckpointArrow towards the next point.
 using UnityEngine;
 
@@ -9,6 +9,7 @@ namespace RacingGameKit
 {
     public class Racer_Register : MonoBehaviour
     {
+        public string RacerName;
         public bool IsPlayer;
         public bool IsRacerFinished;
         public bool IsWrongWay;

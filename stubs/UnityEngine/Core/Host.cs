@@ -174,12 +174,13 @@ namespace UnityEngine
                 target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
 
-        // The physics engine's part: mover enters, stays in or leaves the trigger.
+        // The physics engine's part: mover enters, stays in or leaves the trigger. The trigger hears of
+        // each of the mover's colliders (e.g. a car's body and its chassis), the mover once.
         public static void Trigger(GameObject mover, GameObject trigger, string message = "OnTriggerEnter")
         {
-            Collider moverCollider = mover.GetComponentInChildren<Collider>(true);
             Collider triggerCollider = trigger.GetComponentInChildren<Collider>(true);
-            Engine.Send(trigger, message, moverCollider, true);
+            foreach (Collider moverCollider in mover.GetComponentsInChildren<Collider>(true))
+                Engine.Send(trigger, message, moverCollider, true);
             Engine.Send(mover, message, triggerCollider, true);
             Rigidbody body = mover.GetComponentInParent<Rigidbody>();
             if (body != null && body.gameObject != mover)
