@@ -12,7 +12,8 @@ namespace Example
     {
         static void CreditsScene()
         {
-            ManagersAutoEnabler enabler = Managers(Games[0]);
+            bool alone = First == "Credits";
+            ManagersAutoEnabler enabler = Managers(alone ? Games[0] : Current);
             DirectorUp du = enabler.managers.GetComponentInChildren<DirectorUp>(true);
             CupManager cup = Host.Prefab("Cup Credits").AddComponent<CupManager>();
             cup.cupName = "CUP_1";
@@ -20,7 +21,7 @@ namespace Example
             cup.trackScenes = new[] { "Track_1" };
             cup.laps = new[] { 3 };
             cup.gameMode = GameMode.Championship;
-            du.forceGameplayRaceSettings = true;
+            du.forceGameplayRaceSettings = alone;
             du.forcedGameMode = GameMode.Championship;
             du.forcedCup = cup;
 

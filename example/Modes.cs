@@ -10,13 +10,13 @@ namespace Example
         {
             GameType t = ctx.Game.Type;
             if (t == GameType.RALLY)
-                yield return ("btn1 WorldRallyCup", "WORLD RALLY CUP", Placeholder(ctx, "WorldRallyCup DifficultySelect"));
+                yield return ("btn1 WorldRallyCup", "WORLD RALLY CUP", TimeAttack(ctx));
             if (t == GameType.NASCAR)
-                yield return ("btn1 Arcade", "ARCADE", Placeholder(ctx, "Arcade DifficultySelect"));
+                yield return ("btn1 Arcade", "ARCADE", TimeAttack(ctx));
             yield return ("btn2 Championship", "CHAMPIONSHIP", Championship(ctx));
             yield return ("btn3 TimeTrial", "TIME TRIAL", TimeTrial(ctx));
             yield return ("btn4 Multiplayer", "MULTIPLAYER", Multiplayer(ctx));
-            yield return ("btn5 Training", "TRAINING", Placeholder(ctx, "Training Menu"));
+            yield return ("btn5 Training", "TRAINING", Training(ctx));
             yield return ("btn6 Options", "OPTIONS", Options(ctx));
         }
 

@@ -65,7 +65,6 @@ namespace Example
             controller.canCarRespawn = true;
             Add<CarPerfomance>(car).isPlayer = human;
             Add<BoxCollider>(car);
-            Add<BoxCollider>(car);
             Add<BoxCollider>("ChasisCollider", car);
             Add<BoxCollider>("SignalChecker", car).isTrigger = true;
             Obj("_CameraTarget", car);
@@ -100,6 +99,7 @@ namespace Example
         static void FillRig(GameObject rig, int players)
         {
             CameraRig cr = Add<CameraRig>(rig);
+            TimeAttackHud(rig);
             cr.gameCameras = new Camera[players];
             cr.UI = new GameObject[players];
             cr.UIPanels = new UIPanel[players];
@@ -203,6 +203,7 @@ namespace Example
                 presentation.duration = 1f;
             }
             TrackTriggers();
+            TimeAttackTrack(g);
         }
 
         // One of each trigger of a track, for the player's car to enter ("enter <car> <trigger>";

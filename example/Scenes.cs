@@ -163,6 +163,7 @@ namespace Example
             du.unlockedCarSelectorCars = new bool[7];
             du.unlockedCarSelectorCars[0] = true;
             RaceSettings(g, du);
+            ModeSettings(g, du);
         }
 
         static void IntroScene(Game g)

@@ -11,12 +11,19 @@ namespace Example
 {
     public static partial class Scenes
     {
-        // A cup of a mode other than the championship, under parent; named as its ranking save id. A
-        // race is laid out for the game's number of championship racers (DirectorUp sets them in each
-        // scene), whether or not AI cars take the other places.
-        public static CupManager ModeCup(Game g, GameObject parent, string name, GameMode mode, Difficulty difficulty, string[] tracks, int laps)
+        static readonly Dictionary<string, CupManager> modeCups = new Dictionary<string, CupManager>();
+
+        // A cup of a mode other than the championship: a prefab (the race reads it after the menu is
+        // gone), named as its ranking save id. A race is laid out for the game's number of
+        // championship racers (DirectorUp sets them in each scene), whether or not AI cars take the
+        // other places.
+        public static CupManager ModeCup(Game g, string name, GameMode mode, Difficulty difficulty, string[] tracks, int laps)
         {
-            CupManager cup = Add<CupManager>(name, parent);
+            CupManager cup;
+            if (modeCups.TryGetValue(g.Key + "/" + name, out cup))
+                return cup;
+            cup = Host.Prefab(name).AddComponent<CupManager>();
+            modeCups[g.Key + "/" + name] = cup;
             cup.cupName = name.Replace("_", " ");
             cup.gameMode = mode;
             cup.difficulty = difficulty;
@@ -51,14 +58,13 @@ namespace Example
         {
             Game g = ctx.Game;
             bool rally = g.Type == GameType.RALLY || g.Type == GameType.NASCAR;
-            GameObject parent = Obj("TimeTrialCups", ctx.Manager.gameObject);
             List<CupManager> cups = new List<CupManager>();
             if (g.Type == GameType.OR)
             {
                 // A cup per difficulty, with its car and tracks (the championship's)
                 foreach (CupInfo info in Cups(g))
                 {
-                    CupManager cup = ModeCup(g, parent, "TT_" + info.Difficulty, GameMode.TimeTrial, info.Difficulty, info.Tracks, 1);
+                    CupManager cup = ModeCup(g, "TT_" + info.Difficulty, GameMode.TimeTrial, info.Difficulty, info.Tracks, 1);
                     cup.playerCar = info.Car;
                     cups.Add(cup);
                 }
@@ -70,7 +76,7 @@ namespace Example
                 for (int i = 0; i < 3; i++)
                 {
                     string track = g.Type == GameType.F1 ? infos[0].Tracks[i] : infos[i / 2].Tracks[i % 2];
-                    CupManager cup = ModeCup(g, parent, "TT_" + track, GameMode.TimeTrial, (Difficulty)i, new[] { track }, 3);
+                    CupManager cup = ModeCup(g, "TT_" + track, GameMode.TimeTrial, (Difficulty)i, new[] { track }, 3);
                     cup.numTrack = i;
                     cup.playerCar = g.Type == GameType.F1 ? CarType.Black : infos[0].Car;
                     cups.Add(cup);

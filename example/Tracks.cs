@@ -9,10 +9,15 @@ namespace Example
     {
         // Every track scene the code loads by name: the cups' tracks (offroad tracks also as
         // "_night" and "_Atardece", which GameManager.NextScene picks at random) and the training
-        // tracks. A track is built for the game that is running.
+        // tracks (also with the suffixes). A track is built for the game that is running.
         static void RegisterTracks()
         {
             List<string> names = new List<string> { "Track_Training", "Track_Rush_00_Training" };
+            foreach (string training in names.ToArray())
+            {
+                names.Add(training + "_night");
+                names.Add(training + "_Atardece");
+            }
             foreach (Game g in Games)
             {
                 foreach (CupInfo cup in Cups(g))

@@ -240,6 +240,11 @@ public partial class CarController
             {
                 goalManager.ChangeFirstGoalText(gameManager.GameplayMode, 1, raceManager.RaceLaps);
             }
+            // Arcade: the first checkpoint opens with the race
+            if (input != null && goalManager != null)
+            {
+                StartCoroutine(goalManager.EnableNextCheckPoint(0f));
+            }
         }
 
         if (input != null)
@@ -600,6 +605,12 @@ public partial class CarController
         if (gameplayUI != null)
         {
             position = gameplayUI.RacerFinished(PlayerNum.ToString(), GetRacerName(), time, human);
+        }
+
+        // Time attack: a finished run keeps its time if it is the best (and unlocks the cup's prize)
+        if (human && finished && IsTimeAttack() && !TimeAttackManager.isGameOver)
+        {
+            gameManager.SetTimeAttackTimes(TimeAttackManager.totalTime, false);
         }
 
         if (human)

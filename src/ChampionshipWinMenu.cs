@@ -19,7 +19,6 @@ public class ChampionshipWinMenu : MonoBehaviour
         menuManager = FindObjectOfType(typeof(MenuManager)) as MenuManager;
         menuBehaviour = GetComponent<MenuBehaviour>();
 
-        Debug.Log("DBG cup " + gameManager.Cup.name + " " + gameManager.Cup.difficulty + " " + gameManager.Cup.cupName);
         cupIcons[(int)gameManager.Cup.difficulty].SetActive(true);
 
         int nextCup = (int)gameManager.Cup.difficulty + 1;

@@ -79,6 +79,7 @@ public class TrainingMenu : MonoBehaviour
 				this.gameManager.NextScene = "Track_Training";
 				this.gameManager.StageName = Localization.instance.Get("LABEL_TRAINING_MENU");
 				this.gameManager.GameplayMode = GameMode.Training;
+				DirectorUp._cup = this.cup;
 				for (int j = 0; j < this.cars.Length; j++)
 				{
 					if (this.cars[j].state == UIButtonColor.State.Hover)

@@ -174,13 +174,21 @@ namespace UnityEngine
                 target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
 
-        // The physics engine's part: mover enters, stays in or leaves the trigger. The trigger hears of
-        // each of the mover's colliders (e.g. a car's body and its chassis), the mover once.
+        // The physics engine's part: mover enters, stays in or leaves the trigger. A mover that enters
+        // is where the trigger is. The trigger hears of each of the mover's colliders (e.g. a car's
+        // body and its chassis), the mover once; a disabled collider takes no part.
         public static void Trigger(GameObject mover, GameObject trigger, string message = "OnTriggerEnter")
         {
             Collider triggerCollider = trigger.GetComponentInChildren<Collider>(true);
+            if (triggerCollider != null && !triggerCollider.enabled)
+                return;
+            if (message == "OnTriggerEnter")
+                mover.transform.position = trigger.transform.position;
             foreach (Collider moverCollider in mover.GetComponentsInChildren<Collider>(true))
-                Engine.Send(trigger, message, moverCollider, true);
+            {
+                if (moverCollider.enabled)
+                    Engine.Send(trigger, message, moverCollider, true);
+            }
             Engine.Send(mover, message, triggerCollider, true);
             Rigidbody body = mover.GetComponentInParent<Rigidbody>();
             if (body != null && body.gameObject != mover)
