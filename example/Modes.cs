@@ -13,7 +13,7 @@ namespace Example
                 yield return ("btn1 WorldRallyCup", "WORLD RALLY CUP", TimeAttack(ctx));
             if (t == GameType.NASCAR)
                 yield return ("btn1 Arcade", "ARCADE", TimeAttack(ctx));
-            yield return ("btn2 Championship", "CHAMPIONSHIP", Championship(ctx));
+            yield return ("btn2 Championship", "CHAMPIONSHIP", t == GameType.F1 ? F1Season(ctx) : Championship(ctx));
             yield return ("btn3 TimeTrial", "TIME TRIAL", TimeTrial(ctx));
             yield return ("btn4 Multiplayer", "MULTIPLAYER", Multiplayer(ctx));
             yield return ("btn5 Training", "TRAINING", Training(ctx));

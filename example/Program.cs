@@ -15,6 +15,7 @@
 //   quit
 //   signin <name> / signout <name>   Xbox One: a user signs in or out at the console's home
 //   guide                  Xbox One: the guide opens or closes
+//   steam offline|online   the Steam client loses or regains its connection (leaderboards fail)
 // Options: --data <folder> keeps the saves there (default: PersistentData beside the program).
 //          --scene <name> starts at that scene instead of the game selector (e.g. a console's scene).
 using System;
@@ -116,6 +117,9 @@ namespace Example
                     break;
                 case "inspect":
                     Console.WriteLine(Inspect(Find(w[1]), w[2]));
+                    break;
+                case "steam":
+                    Steamworks.SteamAPI.Offline = w[1] == "offline";
                     break;
                 case "quit":
                     return false;

@@ -153,7 +153,7 @@ namespace Example
             du.isF1 = g.Type == GameType.F1;
             du.isOffRoad = g.Type == GameType.OR;
             du.championshipPlayers = g.ChampionshipPlayers;
-            du.championshipPlayers2pMode = g.Type == GameType.F1 ? 10 : g.ChampionshipPlayers;
+            du.championshipPlayers2pMode = g.ChampionshipPlayers;
             du.mainMenuScene = g.MainMenu;
             du.loadingScene = "LoadingScene";
             du.creditsScene = "Credits";

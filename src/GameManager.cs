@@ -545,7 +545,7 @@ public class GameManager : ScriptableObject
 
 		if (TimeValue > 0)
 		{
-			System.TimeSpan T = System.TimeSpan.FromSeconds ((double)TimeValue);
+			System.TimeSpan T = System.TimeSpan.FromMilliseconds (System.Math.Round (TimeValue * 1000.0));
 			float Minutes = T.Minutes;
 			if (Minutes > 9 && FractionMinutes == true)
 			{
@@ -590,7 +590,7 @@ public class GameManager : ScriptableObject
 
 		if (TimeValue > 0)
 		{
-			System.TimeSpan T = System.TimeSpan.FromSeconds ((double)TimeValue);
+			System.TimeSpan T = System.TimeSpan.FromMilliseconds (System.Math.Round (TimeValue * 1000.0));
 			float Minutes = T.Minutes;
 			float Seconds = T.Seconds;
 			float Milliseconds = ((TimeValue * 100f) % 100f);

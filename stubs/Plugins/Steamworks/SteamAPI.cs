@@ -1,6 +1,7 @@
 // Stand-in for Steamworks.NET's SteamAPI, CallResult<T>, Callback<T> and SteamAPICall_t:
 // a Steam client that is running. A call result is delivered to its handler on the next
-// SteamAPI.RunCallbacks() (SteamManager runs callbacks every frame).
+// SteamAPI.RunCallbacks() (SteamManager runs callbacks every frame). The host can cut the client's
+// connection (Offline): then the online calls fail with an IO failure.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +12,9 @@ namespace Steamworks
         static ulong lastCall;
         static Dictionary<ulong, object> results = new Dictionary<ulong, object>();
         static List<Action> pending = new List<Action>();
+
+        // Not the Steamworks API: the host cuts or restores the connection to Steam's servers
+        public static bool Offline;
 
         public static bool Init()
         {

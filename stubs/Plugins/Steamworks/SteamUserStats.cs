@@ -1,7 +1,8 @@
 // Stand-in for Steamworks.NET's SteamUserStats leaderboards and their handles and result structs.
 // Leaderboards live for this run: FindLeaderboard finds or creates one by name, an upload keeps the
 // user's best score (lower is better: the game uploads times in milliseconds), and downloads return
-// the uploaded entries ranked. Results arrive through CallResult<T> on SteamAPI.RunCallbacks().
+// the uploaded entries ranked. Results arrive through CallResult<T> on SteamAPI.RunCallbacks();
+// while SteamAPI.Offline, each call fails with an IO failure.
 using System.Collections.Generic;
 
 namespace Steamworks
@@ -98,6 +99,8 @@ namespace Steamworks
 
         public static SteamAPICall_t FindLeaderboard(string pchLeaderboardName)
         {
+            if (SteamAPI.Offline)
+                return SteamAPI.Complete(null);
             int index = boards.FindIndex(b => b.name == pchLeaderboardName);
             if (index < 0)
             {
@@ -113,6 +116,8 @@ namespace Steamworks
 
         public static SteamAPICall_t UploadLeaderboardScore(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardUploadScoreMethod eLeaderboardUploadScoreMethod, int nScore, int[] pScoreDetails, int cScoreDetailsCount)
         {
+            if (SteamAPI.Offline)
+                return SteamAPI.Complete(null);
             LeaderboardScoreUploaded_t result = new LeaderboardScoreUploaded_t();
             result.m_nScore = nScore;
 
@@ -157,7 +162,7 @@ namespace Steamworks
         public static SteamAPICall_t DownloadLeaderboardEntries(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardDataRequest eLeaderboardDataRequest, int nRangeStart, int nRangeEnd)
         {
             Board board = FindBoard(hSteamLeaderboard);
-            if (board == null)
+            if (board == null || SteamAPI.Offline)
                 return SteamAPI.Complete(null);
 
             List<LeaderboardEntry_t> entries = board.entries;
