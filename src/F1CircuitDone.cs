@@ -413,7 +413,7 @@ public class F1CircuitDone : MonoBehaviour
             {
                 textLabel[0].text = "You didn't win any token";
             }
-            if (positionTexture.Length > 1 && positionTexture[1] != null && positionTexture[2] != null)
+            if (positionTexture.Length > 2 && positionTexture[1] != null && positionTexture[2] != null)
             {
                 positionLabel[0].transform.localPosition = new Vector3(-300f, positionLabel[0].transform.localPosition.y, positionLabel[0].transform.localPosition.z);
                 positionLabel[0].fontSize = 50;

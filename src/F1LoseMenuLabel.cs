@@ -15,7 +15,7 @@ public class F1LoseMenuLabel : MonoBehaviour
         {
             position2.gameObject.SetActive(true);
             int num;
-            switch (num = gameMaster.finalPosition + 1)
+            switch (num = gameMaster.finalPosition)
             {
                 case 1:
                     position1.text = "Player 1: 1st";
@@ -34,7 +34,7 @@ public class F1LoseMenuLabel : MonoBehaviour
                     position1.gradientBottom = new Color32(19, 38, 89, byte.MaxValue);
                     break;
             }
-            switch (num = gameMaster.finalPosition2 + 1)
+            switch (num = gameMaster.finalPosition2)
             {
                 case 1:
                     position2.text = "Player 2: 1st";
@@ -57,7 +57,7 @@ public class F1LoseMenuLabel : MonoBehaviour
         else
         {
             int num;
-            switch (num = gameMaster.finalPosition + 1)
+            switch (num = gameMaster.finalPosition)
             {
                 case 1:
                     position1.text = Localization.instance.Get("BANNER_YOURPOSITION") + ": 1st";

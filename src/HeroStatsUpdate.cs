@@ -25,7 +25,7 @@ public class HeroStatsUpdate : MonoBehaviour
 
 		if (GameMaster.Instance.TwoPlayers && win)
 		{
-			if (GameMaster.Instance.finalPosition > GameMaster.Instance.finalPosition2)
+			if (GameMaster.Instance.finalPosition < GameMaster.Instance.finalPosition2)
 				playerText.text = "Player 1 win the Championship!";
 			else
 			playerText.text = "Player 2 win the Championship!";
