@@ -86,6 +86,7 @@ namespace Example
                 buttons.Add(b);
             buttons.Add(("btn7 Quit", "QUIT", null));
             ctx.Buttons(modes, buttons.ToArray());
+            MenuScenery(ctx);
         }
     }
 }

@@ -79,6 +79,7 @@ namespace Example
                 Add<DynamicAISpawnSystem>(car);
             }
             Add<WheelMaterial>("Wheels", car);
+            CarScenery(car, human);
             cars[key] = car;
             return car;
         }
@@ -204,6 +205,7 @@ namespace Example
             }
             TrackTriggers();
             TimeAttackTrack(g);
+            TrackScenery();
         }
 
         // One of each trigger of a track, for the player's car to enter ("enter <car> <trigger>";
