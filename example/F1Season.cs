@@ -64,16 +64,15 @@ namespace Example
             next.firstIndex = Label("Continue", go, "A: CONTINUE").gameObject;
             next.secondIndex = Label("RaceOrTraining", go, "A: RACE  Y: TRAINING", false).gameObject;
             next.thirdIndex = Label("Confirm", go, "A: GO  B: BACK", false).gameObject;
-            next.leaderboard = Standings(go);
+            next.leaderboard = Standings(Obj("Standings", go));
             F1PlayersMenu drivers = Add<F1PlayersMenu>(go);
             drivers._1playerObjects = new[] { Label("Driver", go, "DRIVER: PLAYER").gameObject };
             drivers._2playersObjects = new[] { Label("Drivers", go, "DRIVERS: PLAYER 1, PLAYER 2", false).gameObject };
         }
 
-        // The season's standings (ChampionshipLeaderBoard): a row per car.
-        static ChampionshipLeaderBoard Standings(GameObject parent)
+        // The standings (ChampionshipLeaderBoard) on board: a row per car.
+        static ChampionshipLeaderBoard Standings(GameObject board)
         {
-            GameObject board = Obj("Standings", parent);
             ChampionshipLeaderBoard standings = Add<ChampionshipLeaderBoard>(board);
             standings.playerNames = new UILabel[MaxRacers];
             standings.pointsVariations = new UILabel[MaxRacers];

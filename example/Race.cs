@@ -385,20 +385,8 @@ namespace Example
             GameObject board = Obj("ChampionshipLeaderboard", root, false);
             ui.championshipLeaderboard = Add<UIPanel>(board);
             Add<TweenPosition>(board).enabled = false;
-            ChampionshipLeaderBoard standings = Add<ChampionshipLeaderBoard>(board);
             Label("Title", board, "STANDINGS");
-            standings.playerNames = new UILabel[MaxRacers];
-            standings.pointsVariations = new UILabel[MaxRacers];
-            standings.totalPoints = new UILabel[MaxRacers];
-            standings.numbers = new UILabel[MaxRacers];
-            for (int i = 0; i < MaxRacers; i++)
-            {
-                GameObject row = Obj("Row" + (i + 1), board);
-                standings.numbers[i] = Label("Number", row, (i + 1).ToString());
-                standings.playerNames[i] = Label("Name", row);
-                standings.pointsVariations[i] = Label("Won", row);
-                standings.totalPoints[i] = Label("Points", Obj("Total", row));
-            }
+            Standings(board);
         }
 
         static GameObject PauseButton(string name, GameObject parent, string text, EventDelegate.Callback click)
