@@ -29,6 +29,25 @@ namespace Tests
         // After the results, Continue shows the standings, Continue again goes on.
         static readonly string[] Continue = { "wait 150", "key Z", "wait 150", "screen", "key Z", "wait 400" };
 
+        // J4 in the race: the keyboard's throttle (G), steering (arrows), brake (F) and nitro (Z, once
+        // the tank is refilled) drive the player's engine.
+        [Fact]
+        public void ThePlayersKeysDriveTheEngine()
+        {
+            using (Game game = new Game())
+            {
+                string engine = "inspect Jeep(Clone) RGKCar_Engine.";
+                string output = game.Play(OffroadRace.Concat(new[] {
+                    "hold G", "hold LeftArrow", "wait 5", engine + "throttle", engine + "steer", "release G", "release LeftArrow",
+                    "hold F", "wait 5", engine + "brake", "release F",
+                    "enter Jeep(Clone) TurboRefill", "hold Z", "wait 5", engine + "UseNitro", "release Z" }).ToArray());
+                Assert.Contains("RGKCar_Engine.throttle: 1", output);
+                Assert.Contains("RGKCar_Engine.steer: -1", output);
+                Assert.Contains("RGKCar_Engine.brake: 1", output);
+                Assert.Contains("RGKCar_Engine.UseNitro: True", output);
+            }
+        }
+
         [Fact]
         public void OffroadRaceRunsFromTheGridToTheResultsAndTheNextTrack()
         {
