@@ -1062,7 +1062,7 @@ public class GameMaster : MonoBehaviour {
 			break;
 		}
 
-		if (cup <= SaveManager.GetInt (difficulty, 0)) {
+		if (cup == 0 || SaveManager.GetInt (difficulty, 0) == 1) {
 			Debug.Log("GameMaster: checking if "+difficulty+" cup is unlocked. Result: true");
 			check = true;
 		} else {

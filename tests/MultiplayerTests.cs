@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("In-process engine")]
     public class MultiplayerTests
     {
         // From the game selector to the rally mode select's MULTIPLAYER screen, with four pads.

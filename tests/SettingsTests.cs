@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("In-process engine")]
     public class SettingsTests
     {
         // The selector (RightArrow: F1), the title, and OPTIONS on the mode select.
@@ -165,6 +166,21 @@ namespace Tests
                 SaveManager.DeleteKey("Corsa");
                 Assert.False(SaveManager.HasKey("Corsa"));
                 Assert.Equal(-1, SaveManager.GetInt("Corsa", -1));
+            });
+        }
+
+        // GameMaster.CheckCup (the time trial's locks): the Easy cup is always open, another cup
+        // once its key is saved (1), whatever its number.
+        [Fact]
+        public void TheTimeTrialOpensEachCupWhoseKeyIsSaved()
+        {
+            WithProfile("OR_", () =>
+            {
+                SaveManager.SetInt("Normal", 1);
+                SaveManager.SetInt("Hard", 1);
+                Assert.True(GameMaster.Instance.CheckCup(0));
+                Assert.True(GameMaster.Instance.CheckCup(2));
+                Assert.False(GameMaster.Instance.CheckCup(3));
             });
         }
 
