@@ -21,6 +21,7 @@ public class GameMaster : MonoBehaviour {
 	private ChampionType _championTypeSelect;
 	private CameraRenderPath _cameraRenderPath;
 	public enum CameraRenderPath {DEFERRED, FORWARD, VERTEX}
+	public enum ChampionType {Traditional, LastRace, LastRaceInverted, AlwaysLast}
 	private int frameRate;
 	public GameType gameType;
 	public bool forceReloadGame;

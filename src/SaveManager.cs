@@ -24,7 +24,6 @@ public static class SaveManager {
 
     public static bool HasKey(string key)
     {
-        key = BundleSaveNamePrefix() + key;
         if (SteamCloud.IsEnabledForAccount && SteamCloud.IsEnabledForApp)
         {
             return SteamCloud.HasKey(key);
@@ -171,7 +170,6 @@ public static class SaveManager {
 
     public static void DeleteKey(string keyToDel)
     {
-        keyToDel = BundleSaveNamePrefix() + keyToDel;
         if (SteamCloud.IsEnabledForAccount && SteamCloud.IsEnabledForApp)
         {
             SteamCloud.DeleteKey(keyToDel);

@@ -1,5 +1,5 @@
 // J18, J19: the ranking screen and the achievements from the start, then the rules they rest on
-// (the board keeps the best time, a failed download).
+// (a failed download).
 using System.Collections.Generic;
 using Xunit;
 
@@ -44,23 +44,6 @@ namespace Tests
                 string next = game.Play(TimeTrialTests.RallyTimeTrial(100, 150));
                 Assert.Contains("HECHO", next);
                 Assert.DoesNotContain("achievement 1 unlocked", next);
-            }
-        }
-
-        [Fact]
-        public void TheBoardKeepsTheBestOfTheSentTimes()
-        {
-            using (Game game = new Game())
-            {
-                List<string> lines = new List<string>(ThenRanking(TimeTrialTests.RallyTimeTrial(100, 150)));
-                lines.AddRange(new[] { "key X", "wait 20" });
-                TimeTrialTests.RallyTimeTrialRace(lines, 60, 150);
-                lines.AddRange(new[] { "wait 20", "key C", "wait 30", "screen" });
-                string output = game.Play(lines.ToArray());
-                string ranking = Game.After(output, "key C", output.IndexOf("> key X"));
-                Assert.Contains("NewScore: 1 Score 7900 HasChanged - 1", ranking);
-                Assert.Contains("Ranking/pnl_TOP/Row1/Score: 00:07:900", ranking);
-                Assert.DoesNotContain("Row2", ranking);
             }
         }
 

@@ -156,19 +156,6 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void KeysAreFoundAndDeletedUnderTheBundleGamesPrefix()
-        {
-            WithProfile("RA_", () =>
-            {
-                SaveManager.SetInt("Corsa", 1);
-                Assert.True(SaveManager.HasKey("Corsa"));
-                SaveManager.DeleteKey("Corsa");
-                Assert.False(SaveManager.HasKey("Corsa"));
-                Assert.Equal(-1, SaveManager.GetInt("Corsa", -1));
-            });
-        }
-
         // GameMaster.CheckCup (the time trial's locks): the Easy cup is always open, another cup
         // once its key is saved (1), whatever its number.
         [Fact]

@@ -42,7 +42,7 @@ namespace Tests
         }
 
         // From the race select: the stage, the car, the race.
-        public static void RallyTimeTrialRace(List<string> lines, int lap1, int lap2)
+        static void RallyTimeTrialRace(List<string> lines, int lap1, int lap2)
         {
             lines.AddRange(new[] { "key Z", "wait 20", "key Z", "wait 20", "key Z", "wait 400", "hold G" });
             Lap(lines, "Rally1(Clone)", lap1);
