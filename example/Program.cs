@@ -5,7 +5,7 @@
 //   axis <name> <value>    set an input axis (e.g. win_joystick1_right_trigger 1)
 //   pads <n>               connect n pads
 //   wait <frames> | wait <seconds>s
-//   click <object>         click a button (by name or path)
+//   click <object>         click a button (by name or path; name#2 is the second object of that name)
 //   enter <mover> <trigger> / exit <mover> <trigger> / stay <mover> <trigger>
 //   hit <a> <b> <speed>    a collides with b at that speed (m/s)
 //   screen                 print the texts on screen
@@ -116,7 +116,7 @@ namespace Example
                     Console.WriteLine("[display] " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " full screen" : " windowed") + ", quality " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
                     break;
                 case "inspect":
-                    Console.WriteLine(Inspect(Find(w[1]), w[2]));
+                    Console.WriteLine(Inspect(w[1], w[2]));
                     break;
                 case "steam":
                     Steamworks.SteamAPI.Offline = w[1] == "offline";
@@ -134,8 +134,9 @@ namespace Example
 
         // A field or property of a component or of the object (Component.member or GameObject.member,
         // then .member of that value...).
-        static string Inspect(GameObject go, string path)
+        static string Inspect(string name, string path)
         {
+            GameObject go = Find(name);
             string[] names = path.Split('.');
             object value = names[0] == "GameObject" ? go : (object)go.GetComponent(names[0]);
             if (value == null)
@@ -149,7 +150,7 @@ namespace Example
                     throw new ArgumentException(value.GetType().Name + " has no " + names[i]);
                 value = p != null ? p.GetValue(value) : f.GetValue(value);
             }
-            return Host.PathOf(go) + " " + path + ": " + value;
+            return (name.Contains("#") ? name : Host.PathOf(go)) + " " + path + ": " + value;
         }
 
         static GameObject Find(string name)

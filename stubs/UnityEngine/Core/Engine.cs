@@ -120,7 +120,8 @@ namespace UnityEngine
             return found;
         }
 
-        internal static GameObject FindByName(string path)
+        // The first active object at the path, or the one after `skip` others there.
+        internal static GameObject FindByName(string path, int skip = 0)
         {
             bool fromRoot = path.StartsWith("/");
             string[] parts = path.Trim('/').Split('/');
@@ -135,7 +136,7 @@ namespace UnityEngine
                     t = t.parent;
                     match = t != null && t.name == parts[i];
                 }
-                if (match && (!fromRoot || t.parent == null))
+                if (match && (!fromRoot || t.parent == null) && skip-- == 0)
                     return go;
             }
             return null;

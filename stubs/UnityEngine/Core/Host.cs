@@ -150,8 +150,14 @@ namespace UnityEngine
 
         // ---- objects
 
+        // An object by name or path; "name#n" is the n-th active one of that name (or path), in the
+        // order they were made.
         public static GameObject Find(string path)
         {
+            int hash = path.LastIndexOf('#');
+            int n;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n) && n > 0)
+                return Engine.FindByName(path.Substring(0, hash), n - 1);
             GameObject go = Engine.FindByName(path);
             if (go != null)
                 return go;
