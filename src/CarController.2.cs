@@ -208,7 +208,7 @@ public partial class CarController
             input = gameManager.GetController(playerNum);
             if (input == null)
             {
-                input = new PlayerInput(playerNum);
+                input = new PlayerInput(DirectorUp._gameMode != GameMode.Multiplayer, playerNum);
             }
         }
 

@@ -340,18 +340,18 @@ public class CarSelector : MonoBehaviour {
 
                     if (input.Confirm()) {
 
-                        if (multiplayerGUI != null) {
-                            multiplayerGUI.ApplyConfirmByPlayer(playerNumber);
-                        }
-                        else if (f1ChampionshipMultiplayerGUI != null) {
-                            f1ChampionshipMultiplayerGUI.ApplyConfirmByPlayer(playerNumber);
-                        }
-
                         if (isLocked) {
                             if (!noSound)
                                 NGUITools.PlaySound(menuManager.lockedSound, NGUITools.soundVolume * 1f);
                         }
                         else {
+
+                            if (multiplayerGUI != null) {
+                                multiplayerGUI.ApplyConfirmByPlayer(playerNumber);
+                            }
+                            else if (f1ChampionshipMultiplayerGUI != null) {
+                                f1ChampionshipMultiplayerGUI.ApplyConfirmByPlayer(playerNumber);
+                            }
 
                             int carIndex = currentScrollIndex;
 

@@ -52,31 +52,56 @@ namespace Tests
             return i < 0 ? null : screen.Substring(i + line.Length + 2).Split('\n')[0];
         }
 
+        // Pads 2-4 join as players 1-3 (pad 4 first confirms the locked RALLY2: LOCKED, not ready);
+        // in the race each pad throttles its own player's car (the grid is shuffled: car #k is
+        // player[k]), and the results list the players in the order their cars finish (#3, #1, #2).
         [Fact]
         public void ThreePadsJoinGetReadyChooseTrackAndLapsAndRaceWithACameraAndHudEach()
         {
             const string rig = "Camerarig_Rally_3Players(Clone)";
+            const string car = "Rally1(Clone)#";
+            string[] race = Enumerable.Range(1, 3).Select(k => "inspect " + car + k + " CarController.playerNum")
+                .Concat(Enumerable.Range(2, 3).SelectMany(pad => new[] { "axis win_joystick" + pad + "_right_trigger 1", "wait 2" }
+                    .Concat(Enumerable.Range(1, 3).Select(k => "inspect " + car + k + " RGKCar_Engine.throttle"))
+                    .Concat(new[] { "axis win_joystick" + pad + "_right_trigger 0" })))
+                .Concat(new[] { 3, 1, 2 }.SelectMany(k => Enumerable.Repeat(new[] { "WP1", "WP2", "WP3", "WP0" }, 5)
+                    .SelectMany(lap => lap.Select(wp => "enter " + car + k + " " + wp))))
+                .Concat(new[] { "wait 150", "screen" }).ToArray();
             string[] screens = Play(RallyMultiplayer,
                 new[] { "key win_joystick2_button_0", "wait 30", "key win_joystick3_button_0", "wait 30", "key win_joystick4_button_0", "wait 30",
-                    "key win_joystick2_button_1", "wait 20", "key win_joystick3_button_1", "wait 20", "key win_joystick4_button_1", "wait 20",
+                    "key win_joystick2_button_1", "wait 20", "key win_joystick3_button_1", "wait 20" },
+                DPad(4, "horizontal", 1), new[] { "key win_joystick4_button_1", "wait 20", "screen" }, DPad(4, "horizontal", -1),
+                new[] { "key win_joystick4_button_1", "wait 20",
                     "screen", "key win_joystick2_button_1", "wait 20", "key DownArrow", "wait 20", "key Z", "wait 20",
                     "key RightArrow", "wait 20", "screen", "key Return", "wait 300", "scene", "screen" },
-                Cameras(rig, 3));
+                Cameras(rig, 3), race);
+            Assert.Contains("Player3/CarSelector/Locked: LOCKED", screens[0]);
+            Assert.DoesNotContain("Player3/Ready: READY", screens[0]);
             for (int i = 1; i <= 3; i++)
-                Assert.Contains("Player" + i + "/Ready: READY", screens[0]);
-            Assert.Contains("Player4/Waiting: Player 4 ready", screens[0]);
-            Assert.Contains("Multiplayer TrackConfiguration/Laps: 5", screens[1]);
-            Assert.Contains("Multiplayer TrackConfiguration/Icon2: TRACK 2", screens[1]);
-            Assert.Contains("[scene] Rally_Stage_2", screens[1]);
-            Assert.DoesNotContain("[exception]", screens[1]);
+                Assert.Contains("Player" + i + "/Ready: READY", screens[1]);
+            Assert.Contains("Player4/Waiting: Player 4 ready", screens[1]);
+            Assert.Contains("Multiplayer TrackConfiguration/Laps: 5", screens[2]);
+            Assert.Contains("Multiplayer TrackConfiguration/Icon2: TRACK 2", screens[2]);
+            Assert.Contains("[scene] Rally_Stage_2", screens[2]);
+            Assert.DoesNotContain("[exception]", screens[2]);
             for (int k = 0; k < 3; k++)
             {
-                Assert.Contains(rig + "/_UI" + k + "/LapCounter/Lap: 1 / 5", screens[2]);
-                Assert.Equal((k + 1).ToString(), Value(screens[2], rig + "/_UI" + k + " CarUI.controller.PlayerNum"));
-                string car = Value(screens[2], rig + "/_UI" + k + " CarUI.targetPlayer.transform.position");
-                Assert.NotNull(car);
-                Assert.Equal(car, Value(screens[2], rig + "/MainCamera" + k + " Race_Camera.target.parent.position"));
+                Assert.Contains(rig + "/_UI" + k + "/LapCounter/Lap: 1 / 5", screens[3]);
+                Assert.Equal((k + 1).ToString(), Value(screens[3], rig + "/_UI" + k + " CarUI.controller.PlayerNum"));
+                string position = Value(screens[3], rig + "/_UI" + k + " CarUI.targetPlayer.transform.position");
+                Assert.NotNull(position);
+                Assert.Equal(position, Value(screens[3], rig + "/MainCamera" + k + " Race_Camera.target.parent.position"));
             }
+            int[] player = Enumerable.Range(1, 3).Select(k => int.Parse(Value(screens[3], car + k + " CarController.playerNum"))).ToArray();
+            string[] throttle = screens[3].Split('\n').Where(l => l.Contains(" RGKCar_Engine.throttle: ")).Select(l => l.Split(": ")[1]).ToArray();
+            for (int pad = 2; pad <= 4; pad++)
+            {
+                for (int k = 0; k < 3; k++)
+                    Assert.Equal(player[k] == pad - 1 ? "1" : "0", throttle[(pad - 2) * 3 + k]);
+            }
+            Assert.Contains("_UI/Results/Names/P1: Player " + player[2], screens[4]);
+            Assert.Contains("_UI/Results/Names/P2: Player " + player[0], screens[4]);
+            Assert.Contains("_UI/Results/Names/P3: Player " + player[1], screens[4]);
         }
 
         [Fact]
