@@ -22,13 +22,13 @@ namespace Example
             Host.AddScene("WiiURanking", WiiURankingScene);
         }
 
-        // F1's main menu as the Xbox One build has it: the title asks for a user, and the mode
-        // select leads to the change-user screen, where the player can also save.
+        // F1's main menu as the Xbox One build has it: the title asks for a user each time it shows
+        // (XboxPressStart's canWork), and the mode select leads to the change-user screen.
         static void XboxOneScene()
         {
             MainMenuScene(XboxF1);
             GameObject title = Host.Find("Main Screen");
-            Add<XboxTitleSignIn>(title);
+            Set(title.GetComponent<XboxPressStart>(), "canWork", true);
             MenuBehaviour modes = Host.Find("Main ModeSelect").GetComponent<MenuBehaviour>();
 
             MenuContext ctx = new MenuContext();
@@ -40,7 +40,6 @@ namespace Example
             user.labelText = Label("Who", change.gameObject).gameObject;
             user.notSaveText = Label("NotSaved", change.gameObject, "PROGRESS WILL NOT BE SAVED").gameObject;
             user.mainScreen = title;
-            Add<XboxSaveButton>(Label("Save", change.gameObject, "SAVE").gameObject);
 
             List<UIButton> buttons = new List<UIButton>(modes._buttonMenu);
             List<GameObject> next = new List<GameObject>(modes._nextMenu);
@@ -117,32 +116,6 @@ namespace Example
             for (int i = now + 1; i <= pads; i++)
                 XboxOneInput.RaiseGamepadStateChange((uint)i, false);
             pads = now;
-        }
-    }
-
-    // The Xbox One title asks for a user each time it shows (the account picker at launch and after
-    // a change of user): nothing in src calls GameMaster's PreRequest and CallRequestUser.
-    public class XboxTitleSignIn : MonoBehaviour
-    {
-        void OnEnable()
-        {
-            Invoke("Ask", 0.1f);
-        }
-
-        void Ask()
-        {
-            GameMaster.Instance.PreRequest();
-            GameMaster.Instance.CallRequestUser();
-        }
-    }
-
-    // The change-user screen's SAVE button: stores the signed-in user's progress in the console's
-    // storage (nothing in src calls PlayerProgression.SaveData).
-    public class XboxSaveButton : MonoBehaviour
-    {
-        void OnClick()
-        {
-            PlayerProgression.SaveData();
         }
     }
 

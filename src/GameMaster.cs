@@ -1217,6 +1217,7 @@ public class GameMaster : MonoBehaviour {
 	public void SaveData(){
 		OnScreenLog.Add("GameMaster: forcing to save data");
 		SavePlayerPrefs ();
+		PlayerProgression.SaveData();
 
 	}
 	

@@ -618,6 +618,7 @@ public class PlayerProgression
             CreateDataInstance();
 
             SaveStorage();
+            dataInstance = null;
 
             OnScreenLog.Add("PP-SaveData: storage successful [" + GameMaster.Instance.currentUser.ToString() + "]");
 

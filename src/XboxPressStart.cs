@@ -38,6 +38,14 @@ public class XboxPressStart : MonoBehaviour
         secondIndex.SetActive(true);
         firstIndex.SetActive(false);
         OnScreenLog.Add("XboxPressStart: re-initialization complete");
+        if (canWork)
+            Invoke("RequestUser", 0.1f);
+    }
+
+    void RequestUser()
+    {
+        gameMaster.PreRequest();
+        gameMaster.CallRequestUser();
     }
 
     void Update()
