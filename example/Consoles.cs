@@ -20,10 +20,15 @@ namespace Example
             Host.AddScene(XboxF1.MainMenu, XboxOneScene);
             Host.AddScene("XboxOneUsers", XboxUsersScene);
             Host.AddScene("WiiURanking", WiiURankingScene);
+            // The title's ids on the console: those the samples suggest for the development sandbox
+            ConsoleUtils.ConsoleUtilsManager.ServiceConfigId = "00000000-0000-0000-0000-000000000000";
+            ConsoleUtils.ConsoleUtilsManager.TitleId = "00000000";
+            ConsoleUtils.ConsoleUtilsManager.Sandbox = "UTDK.0";
         }
 
         // F1's main menu as the Xbox One build has it: the title asks for a user each time it shows
-        // (XboxPressStart's canWork), and the mode select leads to the change-user screen.
+        // (XboxPressStart's canWork), the mode select leads to the change-user screen, and the time
+        // trial's ranking is the Xbox One one.
         static void XboxOneScene()
         {
             MainMenuScene(XboxF1);
@@ -48,7 +53,48 @@ namespace Example
             modes._buttonMenu = buttons.ToArray();
             modes._nextMenu = next.ToArray();
 
+            XboxRanking(ctx, Host.Find("TimeTrial RaceSelect").GetComponent<MenuBehaviour>());
             Add<XboxOneSystem>("XboxOneSystem");
+        }
+
+        // The Xbox One ranking in place of the PC one: "Time Trial Ranking" (Leaderboard hands it the
+        // boards by that name), which the race select's ranking key opens and the menu finds by its
+        // tag. LeaderboardLogic shows "Loading" until the boards come; RankingMenu shows the board of
+        // the hovered tab (Up/Down), eight rows each.
+        static void XboxRanking(MenuContext ctx, MenuBehaviour select)
+        {
+            Object.DestroyImmediate(Host.Find("Ranking"));
+            MenuBehaviour mb = ctx.Screen("Time Trial Ranking", null, select.gameObject);
+            GameObject screen = mb.gameObject;
+            screen.tag = "MenuRanking";
+            mb.useInputs = false;
+            RankingMenu menu = Add<RankingMenu>(screen);
+            LeaderboardLogic logic = Add<LeaderboardLogic>(screen);
+            menu.cupTitle = Label("Cup", screen);
+            string[] tabs = { "GLOBAL", "FRIENDS", "YOUR POSITION" };
+            List<RankingItem>[] boards = { menu.globalRanking = new List<RankingItem>(), menu.friendsRanking = new List<RankingItem>(), menu.yourPosition = new List<RankingItem>() };
+            menu.buttons = new UIButton[tabs.Length];
+            logic.listObjects = new GameObject[tabs.Length];
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                menu.buttons[i] = Button("Tab" + i, screen, tabs[i]);
+                logic.listObjects[i] = Obj("List" + i, screen);
+                for (int r = 0; r < 8; r++)
+                {
+                    RankingItem item = Add<RankingItem>("Row" + (r + 1), logic.listObjects[i]);
+                    item.position = Label("Position", item.gameObject);
+                    item.nnid = Label("Name", item.gameObject);
+                    item.score = Label("Score", item.gameObject);
+                    boards[i].Add(item);
+                }
+            }
+            menu.buttons[0].GetComponent<UIKeyNavigation>().startsSelected = true;
+            mb._buttonMenu = menu.buttons;
+            mb._nextMenu = new[] { select.gameObject };
+            logic.loadingObject = Label("Loading", screen, "LOADING...", false).gameObject;
+            Obj("pnl_ErrorRanking", screen, false);
+            select._nextMenu[select._nextMenu.Length - 1] = screen;
+            screen.SetActive(true);
         }
 
         // The plugin's Users and ReputationService samples, each in its window with the samples' menu.

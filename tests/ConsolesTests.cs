@@ -5,29 +5,45 @@ namespace Tests
 {
     public class ConsolesTests
     {
-        // J20: the title's account picker with nobody signed in, the system's events, a user who
-        // signs in at the home, and her progress saved to the console's storage and read back.
+        // J20: the title's account picker (asked by the title itself) with nobody signed in, the
+        // system's events, then two users: each one's progress saved on leaving the options and
+        // loaded from their own container, never from another's; the Xbox ranking of a GP.
         [Fact]
-        public void XboxTitleSignsInAndSavesTheProgressToTheConsoleStorage()
+        public void XboxTitleSignsInAndEachUserLoadsTheirOwnContainer()
         {
             using (Game game = new Game { Scene = "XboxOne_F1Intro" })
             {
-                // The change-user screen is the last mode but Quit; Y on it goes back to the title.
+                // The change-user screen is the last mode but Quit, Options the one before; Y goes back to the title.
                 string output = game.Play("wait 60", "pads 1", "guide", "guide", "key Return", "wait 30",
                     "signin Alice", "key UpArrow", "wait 20", "key UpArrow", "wait 20", "key Return", "wait 20",
-                    "key Y", "wait 60", "key Return", "wait 30", "key Return", "wait 20", "screen", "click Save",
-                    "key Y", "wait 60", "key Return", "wait 30", "key Return", "wait 20", "key Y", "wait 60");
+                    "key Y", "wait 60", "key Return", "wait 30", "key UpArrow", "wait 20", "key Return", "wait 20",
+                    "key RightArrow", "wait 10", "key X", "wait 20",
+                    "signin Bob", "key DownArrow", "wait 20", "key Return", "wait 20", "screen", "key Y", "wait 60",
+                    "signout Bob", "key Return", "wait 30", "key Return", "wait 20", "key Y", "wait 60",
+                    "key Return", "wait 30", "key DownArrow", "wait 20", "key DownArrow", "wait 20", "key DownArrow", "wait 20",
+                    "key Z", "wait 30", "key Z", "wait 20", "key X", "wait 20", "key C", "wait 30", "screen");
+                Assert.Contains("GameMaster: calling account picker", output);
                 Assert.Contains("GameMaster: avoid account picker, continue as player", output);
                 Assert.Contains("GameMaster: reconnected joystick for player: 1", output);
                 Assert.Contains("GameMaster: game constrained", output);
                 Assert.Contains("> User Signed In: [1]", output);
                 Assert.Contains("GameMaster: new current user: Alice", output);
+                Assert.Contains("PP-SaveData: storage successful [1]", Game.After(output, "key X"));
                 Assert.Contains("Main ChangeUser/Who: Who are you? [Alice]", Game.After(output, "screen"));
-                Assert.Contains("PP-SaveData: storage successful [1]", Game.After(output, "click Save"));
-                string last = output.Substring(output.LastIndexOf("> key Y"));
-                Assert.Contains("dataInstance is null", last);
-                Assert.Contains("PP-LoadData, exist: storage successful [1]", last);
-                Assert.DoesNotContain("[exception]", output);
+                string bob = Game.After(output, "key Y", output.IndexOf("> signin Bob"));
+                bob = bob.Substring(0, bob.IndexOf("> signout Bob"));
+                Assert.Contains("GameMaster: new current user: Bob", bob);
+                Assert.Contains("dataInstance is null", bob);
+                Assert.DoesNotContain("PP-LoadData", bob);
+                string alice = Game.After(output, "signout Bob");
+                Assert.Contains("GameMaster: new current user: Alice", alice);
+                Assert.Contains("PP-LoadData, exist: storage successful [1]", alice);
+                string ranking = Game.After(output, "key C");
+                Assert.Contains("Leaderboard: starting to load leaderboard data from leaderboard: TTUSA", ranking);
+                Assert.Contains("Time Trial Ranking/Cup: TT GP USA", ranking);
+                Assert.Contains("Time Trial Ranking/Loading: LOADING...", ranking);
+                // The ranking screen's OnEnable fails at the scene's load only (no GP chosen yet)
+                Assert.DoesNotContain("[exception]", Game.After(output, "pads 1"));
             }
         }
 

@@ -1,22 +1,27 @@
-// Stand-in for the Xbox One plugin's ConsoleUtils: no service configuration, title or sandbox is set
-// for this program, so each id is empty.
+// Stand-in for the Xbox One plugin's ConsoleUtils: the title's service configuration id, title id
+// and sandbox, as the program that runs the game configures them (empty until it does).
 namespace ConsoleUtils
 {
     public static class ConsoleUtilsManager
     {
+        // The host's part: the ids of the title and of the sandbox it runs in
+        public static string ServiceConfigId = "";
+        public static string TitleId = "";
+        public static string Sandbox = "";
+
         public static string PrimaryServiceConfigId()
         {
-            return "";
+            return ServiceConfigId;
         }
 
         public static string TitleIdHex()
         {
-            return "";
+            return TitleId;
         }
 
         public static string SandboxId()
         {
-            return "";
+            return Sandbox;
         }
     }
 }
