@@ -48,6 +48,11 @@ namespace Example
             Add<Rigidbody>(car);
             RGKCar_Setup setup = Add<RGKCar_Setup>(car);
             setup.EngineData.EngineMaxRPM = 8000f;
+            setup.EngineData.EngineMaxTorque = 400f;
+            setup.EngineData.GearFinalRatio = 4f;
+            setup.WheelData.FrontBrakeTorque = 1500f;
+            setup.WheelData.RearBrakeTorque = 1000f;
+            setup.WheelData.HandBrakeTorque = 1000f;
             setup.EngineData.Automatic = true;
             setup.Nitro.NitroEnable = true;
             setup.Nitro.InitialAmount = 5f;
@@ -267,7 +272,6 @@ namespace Example
             Animation breaking = Add<Animation>(barrel);
             breaking.clip = Host.AnimationClip("Barrel_Break", 2f);
             DestructibleObject destructible = Add<DestructibleObject>(barrel);
-            destructible.minCollisionSpeed = 0f;
             destructible.clipsFXToPlayBreakObject = new AudioClip[0];
             GameObject sparks = Obj("SparksManager");
             Add<SparksManager>(sparks);

@@ -418,7 +418,11 @@ public partial class CarController
             return;
         }
 
-        engine.throttle = input.GetXboxForwardIntensity(0);
+        // The special turbo (TriggerTurbo) holds the throttle down while it lasts
+        if (!engine.UseSpecialNitro)
+        {
+            engine.throttle = input.GetXboxForwardIntensity(0);
+        }
         engine.brake = -input.GetXboxBackwardIntensity(0);
 
         float steer = Manager_Input.GetAnalogStickValue(joystickNum, Manager_Input.ANALOG_SIDE.Left, Manager_Input.ANALOG_AXIS.X);

@@ -80,7 +80,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GarageMovesATokenKeepsTheStatsAndTheModeSelectResetsThem()
+        public void GarageMovesATokenKeepsTheStatsIntoTheRaceAndTheModeSelectResetsThem()
         {
             string[] screens = Play(RallyMultiplayer,
                 new[] { "key win_joystick2_button_0", "wait 30", "key win_joystick3_button_0", "wait 30" },
@@ -96,6 +96,19 @@ namespace Tests
             Assert.DoesNotContain(bars + "Acceleration/5: #", screens[1]);
             Assert.DoesNotContain(bars + "MaxSpeed/6: #", screens[2]);
             Assert.Contains(bars + "Acceleration/5: #", screens[2]);
+
+            // In the race, with the throttle held, player 1's car (a token moved into MaxSpeed) reaches
+            // a higher top speed than player 2's, both in the top gear
+            const string rig = "Camerarig_Rally_2Players(Clone)/";
+            string race = Play(RallyMultiplayer,
+                new[] { "key win_joystick2_button_0", "wait 30", "key win_joystick3_button_0", "wait 30" },
+                DPad(2, "vertical", -1), DPad(2, "horizontal", -1), DPad(2, "vertical", 1), DPad(2, "horizontal", 1),
+                new[] { "key win_joystick2_button_1", "wait 20", "key win_joystick3_button_1", "wait 20", "key win_joystick2_button_1", "wait 20",
+                    "key DownArrow", "wait 20", "key Z", "wait 20", "key Return", "wait 300",
+                    "axis win_joystick2_right_trigger 1", "axis win_joystick3_right_trigger 1", "wait 1000", "screen" })[0];
+            Assert.True(int.Parse(Value(race, rig + "_UI0/Speed")) > int.Parse(Value(race, rig + "_UI1/Speed")), race);
+            Assert.Contains(rig + "_UI0/Gear: 6", race);
+            Assert.Contains(rig + "_UI1/Gear: 6", race);
         }
     
         // F1: two players join by themselves; the laps chosen in the race options are the race's laps.

@@ -53,20 +53,27 @@ namespace Tests
         {
             using (Game game = new Game())
             {
-                string output = game.Play(OffroadRace.Concat(new[] { "screen", "key Return", "wait 10", "screen", "key Return", "wait 10" })
+                string output = game.Play(OffroadRace.Concat(new[] { "screen", "hold G", "key Q", "wait 50", "screen", "wait 50", "screen",
+                        "release G", "wait 50", "screen", "key Return", "wait 10", "screen", "key Return", "wait 10" })
                     .Concat(Lap("Jeep(Clone)")).Concat(new[] { "screen" }).Concat(Lap("Jeep(Clone)"))
                     .Concat(new[] { "wait 150", "screen" }).Concat(Continue).Concat(new[] { "scene" }).ToArray());
                 string[] screens = output.Split("> screen");
                 Assert.Contains("[scene] Track_Canyon", screens[0]);
                 Assert.Contains("CameraRig/_UI0/Position: 8", screens[1]);
                 Assert.Contains("CameraRig/_UI0/LapCounter/Lap: 1 / 2", screens[1]);
-                Assert.Contains("_UI/PauseMenu/Continue/Label: CONTINUE", screens[2]);
-                Assert.DoesNotContain("PauseMenu", screens[3]);
-                Assert.Contains("CameraRig/_UI0/LapCounter/Lap: 2 / 2", screens[3]);
-                Assert.Contains("_UI/Results/Names/P1: Player", screens[4]);
-                Assert.Contains("_UI/Results/Times/P2: OUT", screens[4]);
-                Assert.Contains("_UI/ChampionshipLeaderboard/Row1/Won: +10", screens[5]);
-                Assert.Contains("[scene] Track_Forest", screens[5]);
+                Assert.Contains("CameraRig/_UI0/Gear: N", screens[1]);
+                // The throttle in first gear (Q shifts up): the speed rises, then falls without throttle
+                int[] speed = Enumerable.Range(1, 4).Select(i => int.Parse(screens[i].Split("CameraRig/_UI0/Speed: ")[1].Split('\n')[0])).ToArray();
+                Assert.Equal(0, speed[0]);
+                Assert.True(speed[1] > speed[0] && speed[2] > speed[1] && speed[3] < speed[2], string.Join(" ", speed));
+                Assert.Contains("CameraRig/_UI0/Gear: 1", screens[3]);
+                Assert.Contains("_UI/PauseMenu/Continue/Label: CONTINUE", screens[5]);
+                Assert.DoesNotContain("PauseMenu", screens[6]);
+                Assert.Contains("CameraRig/_UI0/LapCounter/Lap: 2 / 2", screens[6]);
+                Assert.Contains("_UI/Results/Names/P1: Player", screens[7]);
+                Assert.Contains("_UI/Results/Times/P2: OUT", screens[7]);
+                Assert.Contains("_UI/ChampionshipLeaderboard/Row1/Won: +10", screens[8]);
+                Assert.Contains("[scene] Track_Forest", screens[8]);
             }
         }
 
@@ -126,7 +133,8 @@ namespace Tests
                     "enter Jeep(Clone)/SignalChecker Signal", "enter Jeep(Clone) BridgeSwap", "wait 60",
                     "enter Barrier Jeep(Clone)/SideRight",
                     "enter Jeep(Clone) Shortcut", "inspect Jeep(Clone) CarController.pointsContainer",
-                    "key C", "hit Jeep(Clone) Barrel 20", "inspect Barrel Animation.isPlaying", "inspect Spark0 GameObject.activeSelf",
+                    "hit Jeep(Clone) Barrel 20", "inspect Barrel Animation.isPlaying", "inspect Spark0 GameObject.activeSelf",
+                    "key C", "wait 100", "hit Jeep(Clone) Barrel 20", "inspect Barrel Animation.isPlaying",
                     "enter Jeep(Clone)/ChasisCollider Mud", "inspect Jeep(Clone) CarController.cts",
                     "exit Jeep(Clone) TrackBounds", "wait 120", "inspect Jeep(Clone) CarController.counterRecovers",
                     "enter Jeep(Clone) FinishCamera", "wait 60", "inspect FinishCamera TriggerCamera.cameraTransformChanged", "screen",
@@ -141,6 +149,9 @@ namespace Tests
                 Assert.Contains("[log] DERECHA Jeep(Clone) Barrier", race);
                 Assert.Contains("pointsContainer: _WayPointsEx", race);
                 Assert.Contains("[log] ------salto pulsado!", race);
+                // The turbo holds the throttle: standing in neutral the car does not break the barrel, in
+                // first gear (C: jump and gear up) it is soon fast enough
+                Assert.Contains("Barrel Animation.isPlaying: False", race);
                 Assert.Contains("Barrel Animation.isPlaying: True", race);
                 Assert.Contains("Spark0 GameObject.activeSelf: True", race);
                 Assert.Contains("cts: Mud", race);
