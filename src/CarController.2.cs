@@ -553,6 +553,20 @@ public partial class CarController
         bool finished = racerRegister != null && racerRegister.IsRacerFinished;
         float time = finished ? raceManager.TimeTotal : 99999f;
 
+        // At the race end the cars that have not finished are placed in their standing order:
+        // the ones ahead of this car end their race first
+        if (!finished && raceManager.IsRaceFinished && racerRegister != null)
+        {
+            foreach (CarController other in FindObjectsOfType<CarController>())
+            {
+                if (!other.racerFinished && other.racerRegister != null && !other.racerRegister.IsRacerFinished &&
+                    other.racerRegister.RacerStanding < racerRegister.RacerStanding)
+                {
+                    other.EndRaceLogic();
+                }
+            }
+        }
+
         if (human)
         {
             if (finished)

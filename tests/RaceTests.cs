@@ -104,7 +104,7 @@ namespace Tests
                 string[] car = { "key Z", "wait 20", "key Z", "wait 20", "key Z", "wait 20", "key Z", "wait 400" };
                 string output = game.Play(Championship(2).Concat(car)
                     .Concat(new[] { "enter Rally1(Clone) WP2", "enter AI_1(Clone) WP1", "enter AI_1(Clone) WP2", "enter AI_1(Clone) WP3",
-                        "enter Rally1(Clone) WP1", "wait 60", "screen", "inspect AI_1(Clone) GameObject.activeSelf" })
+                        "enter Rally1(Clone) WP1", "wait 60", "screen", "inspect AI_1(Clone) GameObject.activeSelf", "enter AI_3(Clone) WP1" })
                     .Concat(Lap("Rally1(Clone)").Skip(1)).Concat(new[] { "screen" }).Concat(Lap("Rally1(Clone)")).Concat(new[] { "wait 150", "screen" }).ToArray());
                 string[] screens = output.Split("> screen");
                 Assert.Contains("[scene] Rally_Stage_1", screens[0]);
@@ -113,7 +113,8 @@ namespace Tests
                 Assert.Contains("AI_1(Clone) GameObject.activeSelf: True", screens[1]);
                 Assert.Contains("_1Player(Clone)/_UI0/LapCounter/Lap: 2 / 2", screens[2]);
                 Assert.Contains("_UI/Results/Names/P1: Player", screens[3]);
-                Assert.Contains("has ended in 2 position. Earns 8 points.", screens[2]);
+                Assert.Contains("Driver 2 has ended in 2 position. Earns 8 points.", screens[2]);
+                Assert.Contains("Driver 4 has ended in 3 position. Earns 6 points.", screens[2]);
             }
         }
 
