@@ -418,7 +418,11 @@ public partial class CarController
             return;
         }
 
-        engine.throttle = input.GetXboxForwardIntensity(0);
+        // The special turbo (TriggerTurbo) holds the throttle down while it lasts
+        if (!engine.UseSpecialNitro)
+        {
+            engine.throttle = input.GetXboxForwardIntensity(0);
+        }
         engine.brake = -input.GetXboxBackwardIntensity(0);
 
         float steer = Manager_Input.GetAnalogStickValue(joystickNum, Manager_Input.ANALOG_SIDE.Left, Manager_Input.ANALOG_AXIS.X);
@@ -548,6 +552,20 @@ public partial class CarController
         bool human = input != null;
         bool finished = racerRegister != null && racerRegister.IsRacerFinished;
         float time = finished ? raceManager.TimeTotal : 99999f;
+
+        // At the race end the cars that have not finished are placed in their standing order:
+        // the ones ahead of this car end their race first
+        if (!finished && raceManager.IsRaceFinished && racerRegister != null)
+        {
+            foreach (CarController other in FindObjectsOfType<CarController>())
+            {
+                if (!other.racerFinished && other.racerRegister != null && !other.racerRegister.IsRacerFinished &&
+                    other.racerRegister.RacerStanding < racerRegister.RacerStanding)
+                {
+                    other.EndRaceLogic();
+                }
+            }
+        }
 
         if (human)
         {
