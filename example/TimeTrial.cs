@@ -61,11 +61,12 @@ namespace Example
             List<CupManager> cups = new List<CupManager>();
             if (g.Type == GameType.OR)
             {
-                // A cup per difficulty, with its car and tracks (the championship's)
+                // A cup per difficulty, with its car, tracks and laps (the championship's)
                 foreach (CupInfo info in Cups(g))
                 {
                     CupManager cup = ModeCup(g, "TT_" + info.Difficulty, GameMode.TimeTrial, info.Difficulty, info.Tracks, 1);
                     cup.playerCar = info.Car;
+                    cup.laps = info.Laps;
                     cups.Add(cup);
                 }
             }

@@ -451,6 +451,7 @@ public class GameplayUIManager : MonoBehaviour {
 				{
 					if (!gameManager.Cup.Finished) {
 						gameManager.Laps = gameManager.Cup.ActualTrackLaps;
+						DirectorUp._numLaps = gameManager.Laps;
 
 						gameManager.NextScene = gameManager.Cup.ActualTrackScene;
 						gameManager.StageName = gameManager.Cup.ActualTrackName;
@@ -1525,6 +1526,7 @@ public class GameplayUIManager : MonoBehaviour {
 						Debug.Log ("FATAL");
 						gameManager.Cup.ActualTrack = 0;
 						gameManager.Laps = gameManager.Cup.ActualTrackLaps;
+						DirectorUp._numLaps = gameManager.Laps;
 						gameManager.NextScene = gameManager.Cup.ActualTrackScene;
 						gameManager.StageName = gameManager.Cup.ActualTrackName;
 

@@ -40,6 +40,7 @@ public class TimeTrialPreview : MonoBehaviour {
 		gameManager.StageName = gameManager.Cup.trackNames[0];
 		gameManager.NextScene = gameManager.Cup.trackScenes[0];
 		gameManager.Laps = gameManager.Cup.laps[0];
+		DirectorUp._numLaps = gameManager.Laps;
 		
 		cupsList[(int)gameManager.Cup.difficulty].SetActive(true);
 		carsList[(int)gameManager.PlayerCar(1)].SetActive(true);
