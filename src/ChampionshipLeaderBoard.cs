@@ -627,6 +627,7 @@ public class ChampionshipLeaderBoard : MonoBehaviour {
                 //resetting everything
                 if ( gameMaster.gameType == GameType.F1 || gameMaster.gameType == GameType.RALLY || gameMaster.gameType == GameType.NASCAR ) {
                     gameManager.Cup.actualTrack = 0;
+                    gameManager.Laps = gameManager.Cup.ActualTrackLaps;
                     if ( GameMaster.Instance.TwoPlayers ) {
                         GameMaster.Instance.previousStanding1 = gameMaster.circuitOrder1[ 0 ];
                         GameMaster.Instance.previousStanding2 = gameMaster.circuitOrder1[ 1 ];

@@ -102,18 +102,20 @@ namespace Tests
             }
         }
 
-        // The second player wins every GP and the season: the credits, then the winner named.
+        // The second player wins every GP and the season: the credits, then the winner named and the next season.
         [Fact]
         public void ASeasonWonByTheSecondPlayerNamesHimTheChampion()
         {
             using (Game game = new Game())
             {
                 List<string> lines = WholeSeason(true, null);
-                lines.AddRange(new[] { "wait 10s", "key Return", "wait 2s", "key Return", "wait 400", "screen" });
+                lines.AddRange(new[] { "wait 10s", "key Return", "wait 2s", "key Return", "wait 400", "screen", "key Z", "wait 60", "screen" });
                 string[] screens = game.Play(lines.ToArray()).Split("> screen");
-                Assert.Contains("_UI/ChampionshipLeaderboard/Row1/Name: Player 2", screens[screens.Length - 3]);
-                Assert.Contains("[scene] Credits", screens[screens.Length - 3]);
-                Assert.Contains("Championship CupWin/Winner: Player 2 win the Championship!", screens[screens.Length - 1]);
+                Assert.Contains("_UI/ChampionshipLeaderboard/Row1/Name: Player 2", screens[screens.Length - 4]);
+                Assert.Contains("[scene] Credits", screens[screens.Length - 4]);
+                Assert.Contains("Championship CupWin/Winner: Player 2 win the Championship!", screens[screens.Length - 2]);
+                // The next season starts again with the first GP's laps.
+                Assert.Contains("Championship Preview/Laps: Laps:2", screens[screens.Length - 1]);
             }
         }
     }
