@@ -41,6 +41,7 @@ namespace Example
             if (rally)
             {
                 cups[1].nameWinUnlockMenu = "Unlock_Sport";
+                cups[2].nameWinUnlockMenu = "Unlock_Sport";
             }
             else
             {

@@ -51,7 +51,7 @@ namespace Tests
             lines.AddRange(new[] { "wait 200", "screen", "key Return", "wait 400", "release G", "screen" });
         }
 
-        // A World Rally Cup stage (0 easy, 1 normal) with its two checkpoints.
+        // A World Rally Cup stage (0 easy, 1 normal, 2 hard) with its two checkpoints.
         static List<string> WorldRallyCup(int cup)
         {
             List<string> lines = ModeSelect(2);
@@ -87,11 +87,11 @@ namespace Tests
         {
             using (Game game = new Game())
             {
-                List<string> lines = WorldRallyCup(1);
+                List<string> lines = WorldRallyCup(2);
                 lines.AddRange(new[] { "enter Rally1(Clone) WP2", "enter Rally1(Clone) CheckPoint2", "wait 100",
                     "enter Rally1(Clone) WP3", "wait 100", "enter Rally1(Clone) WP0", "wait 100", "screen",
                     "key Return", "wait 600", "key Return", "wait 20", "key Return", "wait 200", "screen",
-                    "key Z", "wait 20", "key DownArrow", "wait 20", "screen" });
+                    "key Z", "wait 20", "key DownArrow", "wait 20", "key DownArrow", "wait 20", "screen" });
                 string output = game.Play(lines.ToArray());
                 Assert.Contains("TimeAttack/Time: 37", Game.After(output, "screen"));
                 Assert.Contains("TimeAttack/Extra: +10", Game.After(output, "screen"));
