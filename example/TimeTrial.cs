@@ -111,17 +111,26 @@ namespace Example
                 }
                 config.cupsList[i] = button;
             }
-            config.cupsList[0].GetComponent<UIKeyNavigation>().startsSelected = true;
+            // Offroad and F1: TimeTrialConfig selects the first cup, or the car once a cup is chosen.
+            config.cupsList[0].GetComponent<UIKeyNavigation>().startsSelected = rally;
             select._buttonMenu = config.cupsList;
             string[] carNames = g.Type == GameType.OR ? new[] { "Jeep", "Land", "Buggy", "Monster", "Speedy" } : new[] { "Black", "Blue" };
             config.carsList = new UIButton[rally ? 0 : carNames.Length];
+            GameObject cars = Obj("Cars", select.gameObject);
             for (int i = 0; i < config.carsList.Length; i++)
             {
-                config.carsList[i] = Button(carNames[i], Obj("Cars", select.gameObject), carNames[i].ToUpperInvariant());
+                config.carsList[i] = Button(carNames[i], cars, carNames[i].ToUpperInvariant());
                 Label("Lock", config.carsList[i].gameObject, "LOCKED", false);
             }
             config.playerName = Label("PlayerName", select.gameObject);
             config.playerBestTime = Label("BestTime", select.gameObject, "--:--:---");
+            if (g.Type == GameType.OR)
+            {
+                // NGUI's key navigation (a UICamera enabled with the screen) moves among the cups, and
+                // among the cars once a cup is chosen and the player comes back from the preview.
+                select.useInputsMoveButtons = false;
+                Add<UICamera>(select.gameObject);
+            }
             config.mainMenu = ctx.ModeSelect;
 
             GameObject next;
