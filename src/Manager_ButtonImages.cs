@@ -1,8 +1,8 @@
 using UnityEngine;
 
 // Shows the button images of the device the player uses: when WindowsInputManager detects
-// a gamepad or the keyboard, every ControlsImages of the scene shows that device's images
-// (ControlsImages order: 5 = Windows gamepad, 6 = Windows keyboard).
+// a gamepad or the keyboard, every ControlsImages of the scene, also on the menus not shown
+// yet, shows that device's images (ControlsImages order: 5 = Windows gamepad, 6 = Windows keyboard).
 public class Manager_ButtonImages : MonoBehaviour
 {
     private static int currentController = -1;
@@ -30,7 +30,7 @@ public class Manager_ButtonImages : MonoBehaviour
             return;
         }
 
-        foreach (ControlsImages images in FindObjectsOfType<ControlsImages>())
+        foreach (ControlsImages images in Resources.FindObjectsOfTypeAll<ControlsImages>())
         {
             images.defaultController = currentController;
         }
