@@ -113,6 +113,7 @@ namespace Example
                 cup.carsToUnlock = new GameObject[0];
                 cups[i] = cup;
             }
+            Achievement(cups[0], 4, false, 3);
             cupAssets[g.Type] = cups;
             return cups;
         }

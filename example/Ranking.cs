@@ -48,11 +48,18 @@ namespace Example
             return screen;
         }
 
-        // The game's achievements: the manager in the Managers, on for DirectorUp, and the targets of
-        // the achievements won by time (AchievementManager.database, by achievement id).
-        static void Achievements(GameObject managers)
+        // The game's achievements: the manager in the Managers, on for DirectorUp with the game's own
+        // collection (the saves' name: RA_Rally_Achievement_1), and the targets of the achievements
+        // won by time (AchievementManager.database, by achievement id).
+        static void Achievements(Game g, GameObject managers)
         {
-            managers.GetComponentInChildren<DirectorUp>(true).hasAchievements = true;
+            DirectorUp du = managers.GetComponentInChildren<DirectorUp>(true);
+            du.hasAchievements = true;
+            foreach (Game game in Games)
+            {
+                if (game.Type == g.Type)
+                    du.achievementCollection = game.Key;
+            }
             GameObject go = Obj("AchievementManager", managers, "AchievementManager");
             AchievementManager manager = Add<AchievementManager>(go);
             manager.database.achievements = new AchievementData[4];
@@ -61,12 +68,22 @@ namespace Example
             manager.database.achievements[3].value = 60f;
         }
 
-        // A cup's achievement on finishing a race: by time (finished within the target), else any finish.
-        static void Achievement(CupManager cup, int id, bool byTime = false)
+        // A cup's achievement on finishing a race: by time (finished within the target), by position
+        // (at most that place; in a championship, the place at the cup's end), else any finish.
+        static void Achievement(CupManager cup, int id, bool byTime = false, int byPosition = 0)
         {
             cup.achievementOnRaceFinish = true;
             cup.achievement = (AchievementID)id;
             cup.achievementByTime = byTime ? 1 : 0;
+            cup.achievementByPosition = byPosition;
+        }
+
+        // The cup's second achievement on finishing a race, by position.
+        static void SecondAchievement(CupManager cup, int id, int byPosition)
+        {
+            cup.achievementOnRaceFinish2 = true;
+            cup.achievement2 = (AchievementID)id;
+            cup.achievementByPosition2 = byPosition;
         }
     }
 }

@@ -130,7 +130,7 @@ namespace Example
             enabler.managers = managers;
             Add<Managers_SingletonMonoBehaviour>(managers);
             Director(g, Add<DirectorUp>("DirectorUp", managers));
-            Achievements(managers);
+            Achievements(g, managers);
             Manager_Boost boost = Add<Manager_Boost>("Manager_Boost", managers);
             boost.possibleResolutions = new[] { "1280x720", "1920x1080", "2560x1440" };
             boost.hideLanguageOptionsOnPc = false;

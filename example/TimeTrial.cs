@@ -85,6 +85,7 @@ namespace Example
                 }
             }
             Achievement(cups[0], 1);
+            SecondAchievement(cups[0], 5, 1);
 
             MenuBehaviour select = ctx.Screen("TimeTrial RaceSelect", "TIME TRIAL", ctx.ModeSelect);
             select.useInputs = false;
