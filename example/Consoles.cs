@@ -20,6 +20,9 @@ namespace Example
             Host.AddScene(XboxF1.MainMenu, XboxOneScene);
             Host.AddScene("XboxOneUsers", XboxUsersScene);
             Host.AddScene("WiiURanking", WiiURankingScene);
+            Host.AddScene("WiiUMatchMake", WiiUMatchMakeScene);
+            Host.AddScene("WiiUNetZ", WiiUNetZScene);
+            Host.AddScene("WiiUDataStore", WiiUDataStoreScene);
         }
 
         // F1's main menu as the Xbox One build has it: the title asks for a user, and the mode
@@ -72,6 +75,26 @@ namespace Example
             ranking.m_UpCategory = "1";
             ranking.m_GetCategory = "1";
             Add<WiiURankingRequests>(ranking.gameObject).score = 83500;
+        }
+
+        // The other Wii U online modules, each with the requests the game would make of it.
+        static void WiiUMatchMakeScene()
+        {
+            Add<WiiUMatchMakeRequests>(Add<WUNA_MatchMake>("WUNA_MatchMake").gameObject);
+        }
+
+        static void WiiUNetZScene()
+        {
+            Add<WiiUNetZRequests>(Add<WUNA_NetZ>("WUNA_NetZ").gameObject);
+        }
+
+        // The data store's two halves on one object: Z posts the data, X searches for data.
+        static void WiiUDataStoreScene()
+        {
+            GameObject dataStore = Obj("WUNC_DataStore");
+            Add<WUNC_DataStore_Upload>(dataStore);
+            Add<WUNC_DataStore_Download>(dataStore);
+            Add<WiiUDataStoreRequests>(dataStore).data = "00:08:700";
         }
     }
 
@@ -199,6 +222,70 @@ namespace Example
                 get.callback = (ret, result, netErrCode, returnCode) =>
                     Debug.Log("[WiiU] ranking: " + ret + ", " + result.rankDataCount + " rows, network error " + netErrCode + ", return code 0x" + returnCode.ToString("x"));
                 ranking.GetRankAsync(get);
+            }
+        }
+    }
+
+    // What the game's online race asks of the Wii U matchmaking: Z joins a session that fits, or
+    // opens one (auto match); the callback prints what comes back.
+    public class WiiUMatchMakeRequests : MonoBehaviour
+    {
+        void Update()
+        {
+            if (!Input.GetKeyDown(KeyCode.Z))
+                return;
+            WUNA_MatchMake matchMake = GetComponent<WUNA_MatchMake>();
+            WUNA_MatchMake.AUTOMATCH_ARG match = new WUNA_MatchMake.AUTOMATCH_ARG();
+            matchMake.GetAutoMatchParam(ref match.param, ref match.searchParam);
+            match.strMsg = "";
+            match.callback = (ret, result, sessionKey, netErrCode, returnCode) =>
+                Debug.Log("[WiiU] auto match: " + ret + ", gathering " + result.gatheringId + ", network error " + netErrCode + ", return code 0x" + returnCode.ToString("x"));
+            matchMake.AutoMatchAsync(match);
+        }
+    }
+
+    // What the game's online race asks of NetZ once a session is found: Z starts the NAT session
+    // between the consoles; the callback prints what comes back.
+    public class WiiUNetZRequests : MonoBehaviour
+    {
+        void Update()
+        {
+            if (!Input.GetKeyDown(KeyCode.Z))
+                return;
+            WUNA_NetZ.NATSTART_ARG start = new WUNA_NetZ.NATSTART_ARG();
+            start.callback = (ret, netErrCode, returnCode) =>
+                Debug.Log("[WiiU] NAT session: " + ret + ", network error " + netErrCode + ", return code 0x" + returnCode.ToString("x"));
+            GetComponent<WUNA_NetZ>().StartNATSession(start);
+        }
+    }
+
+    // What the game asks of the Wii U data store: Z posts the data, X searches for posted data;
+    // the callbacks print what comes back.
+    public class WiiUDataStoreRequests : MonoBehaviour
+    {
+        public string data;
+
+        void Update()
+        {
+            if (Input.GetKeyDown(KeyCode.Z))
+            {
+                WUNC_DataStore_Upload upload = GetComponent<WUNC_DataStore_Upload>();
+                WUNC_DataStore_Upload.POSTDATA_ARG post = new WUNC_DataStore_Upload.POSTDATA_ARG();
+                upload.GetPostParam(ref post.param);
+                post.dataArray = System.Text.Encoding.UTF8.GetBytes(data);
+                int size = post.dataArray.Length;
+                post.callback = (ret, dataId, netErrCode, returnCode) =>
+                    Debug.Log("[WiiU] post of " + size + " bytes: " + ret + ", data id " + dataId + ", network error " + netErrCode + ", return code 0x" + returnCode.ToString("x"));
+                upload.PostDataAsync(post);
+            }
+            if (Input.GetKeyDown(KeyCode.X))
+            {
+                WUNC_DataStore_Download download = GetComponent<WUNC_DataStore_Download>();
+                WUNC_DataStore_Download.SEARCHDATA_ARG search = new WUNC_DataStore_Download.SEARCHDATA_ARG();
+                download.GetSearchParam(ref search.param);
+                search.callback = (ret, result, netErrCode, returnCode) =>
+                    Debug.Log("[WiiU] search: " + ret + ", " + result.resultCount + " results, network error " + netErrCode + ", return code 0x" + returnCode.ToString("x"));
+                download.SearchDataAsync(search);
             }
         }
     }
