@@ -56,7 +56,9 @@ namespace Example
             MenuContext ctx = new MenuContext();
             ctx.Game = g;
             GameObject root = Obj("MenuManager");
-            Add<AudioSource>(root);
+            AudioSource music = Add<AudioSource>(root);
+            music.clip = Clip("menu_music", 120f);
+            music.loop = true;
             ctx.Manager = Add<MenuManager>(root);
             MenuManager mm = ctx.Manager;
             mm.fade = Fade("Fade", root);

@@ -17,6 +17,18 @@ namespace Example
             mb.useInputsMoveButtons = false;
             GameObject screen = mb.gameObject;
             Add<LocalizationGP>(screen.transform.Find("Title").gameObject);
+            if (ctx.Game == XboxF1)
+            {
+                // The console's options: the music and the effects only (F1MusicManager saves them).
+                F1MusicManager audio = Add<F1MusicManager>(screen);
+                audio.minAlpha = 0.4f;
+                audio.speed = 4f;
+                audio.musicLabels = Row(screen, "Music", "LABEL_MUSIC", true, out audio.musicSprites);
+                audio.effectsLabels = Row(screen, "Effects", "LABEL_EFFECTS", true, out audio.effectsSprites);
+                audio.musicSlider = audio.musicSprites[0].transform.parent.GetComponent<UISlider>();
+                audio.effectsSlider = audio.effectsSprites[0].transform.parent.GetComponent<UISlider>();
+                return screen;
+            }
             SettingsManager settings = Add<SettingsManager>(screen);
             settings.minAlpha = 0.4f;
             settings.speed = 4f;

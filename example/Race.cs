@@ -115,6 +115,7 @@ namespace Example
                 GameObject ui = Obj("_UI" + i, rig);
                 cr.UI[i] = ui;
                 cr.UIPanels[i] = Add<UIPanel>(ui);
+                HudScenery(cam, ui, i);
                 Add<Camera>("UICamera", ui);
                 CarUI hud = Add<CarUI>(ui);
                 hud.PlayerNumber = i;
@@ -153,6 +154,8 @@ namespace Example
             audio.BackgroundMusic = Clips("race_music", 2, 120f);
             audio.RaceStart = Clip("race_start");
             audio.RaceCountDown = Clip("race_countdown");
+            if (g.Type == GameType.F1)
+                Add<F1RaceMusicManager>(raceObject);
             race.TimerCountdownFrom = 3;
             race.AIRacerPrefab = new GameObject[MaxRacers];
 
@@ -188,6 +191,13 @@ namespace Example
             Animation lightsAnimation = Add<Animation>(lights);
             lightsAnimation.AddClip(Host.AnimationClip("Semaforo_Start", 3f), "Semaforo_Start");
             Add<F1SemaforoFix>(lights).delayTime = 4f;
+            for (int i = 0; i < 3; i++)
+            {
+                // Each lamp glows with a halo (Unity's own component, which scripts reach only by name).
+                GameObject lamp = Obj("Lamp" + i, lights);
+                lamp.AddComponent(typeof(Light).Assembly.GetType("UnityEngine.Halo"));
+                Add<F1DisableHalo>(lamp);
+            }
 
             Add<AudioSource>("Lanzador_Fireworks").clip = Clip("fireworks", 5f);
             RaceUI(g);
@@ -195,6 +205,21 @@ namespace Example
             if (DirectorUp._useCameraFromScene)
             {
                 FillRig(Obj("CameraRig", null, "camerarig"), 4);
+            }
+            else if (g.Type == GameType.F1)
+            {
+                // F1's fly-by over the grid; then it fades to the race cameras.
+                F1IntroCamera intro = Add<F1IntroCamera>("Presentation_Camera");
+                Add<Camera>(intro.gameObject);
+                Add<AudioListener>(intro.gameObject);
+                Obj("PostProcessing", intro.gameObject);
+                intro.duration = 1f;
+                intro.finishPosition = new Vector3(0f, 5f, -10f);
+                intro.finishRotation = new Vector3(15f, 0f, 0f);
+                intro.finishPositionMulti = new Vector3(0f, 10f, -20f);
+                intro.positionCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+                intro.rotationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+                intro.fade = Fade("Fade", intro.gameObject);
             }
             else
             {

@@ -1,6 +1,9 @@
 // The scene helpers that a track, a car or a menu holds beside the game's managers: minimap,
-// mirror, sun, spark pools, ambience and props on the tracks; the chassis helpers on the cars;
-// the blinking title, the controls images and the FPS display on the menus.
+// mirror, sun, spark pools, ambience, props, a TV camera and the guide points on the tracks; the
+// checkpoint arrow and compass in each player's view; the chassis helpers, steering wheel and
+// arrow controller on the cars; the blinking title, the controls images, the FPS display and
+// F1's menu music on the menus.
+using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 using static Example.Build;
@@ -57,6 +60,51 @@ namespace Example
             Add<SceneObjectsModifier>("SceneObjectsModifier", root);
             Add<SceneObjectsModifierGroup2>("SceneObjectsModifierGroup2", root);
             Add<SceneObjectsModifierGroup3>("SceneObjectsModifierGroup3", root);
+
+            // The minimap's panel fades in with the map and the cars' icons (tag "Minimap").
+            F1TweenFade minimapFade = Add<F1TweenFade>("MinimapPanel", root);
+            Add<UIPanel>(minimapFade.gameObject);
+            minimapFade.mapMaterial = Add<MeshRenderer>("MinimapMap", root).gameObject;
+            // A TV camera circling the start lights, zooming and rising and falling as it goes.
+            FollowAndRotateAroundTarget tv = Add<FollowAndRotateAroundTarget>("TVCamera", root);
+            Add<Camera>(tv.gameObject);
+            tv.objToRotate = tv.gameObject;
+            tv.target = GameObject.Find("Semaforo");
+            tv.followStartPos = new Vector3(0f, 6f, -20f);
+            tv.speedAngleRot = 10f;
+            tv.minFieldOfView = 40f;
+            tv.maxFieldOfView = 60f;
+            tv.minY = 4f;
+            tv.maxY = 8f;
+            tv.doAction = true;
+            // The gate's arm turns about its hinge, 2 m to its left, following the gate.
+            GameObject arm = Obj("GateArm", gate, false);
+            SmoothTransformConstraint follow = Add<SmoothTransformConstraint>(arm);
+            follow.constrainRotation = true;
+            follow._target = gate.transform;
+            Add<ChangeRotationPivot>(arm).newPivot = new Vector3(-2f, 0f, 0f);
+            arm.SetActive(true);
+            // The points the player's checkpoint arrow guides to, in order.
+            GameObject guide = Obj("_GuidePoints");
+            for (int i = 0; i < WayPointCount; i++)
+            {
+                GameObject point = Obj("GP" + i, guide, "Guidepoint");
+                point.transform.position = new Vector3(0f, 0f, 100f * i);
+                Add<GuidepointInfo>(point).orden = i;
+            }
+        }
+
+        // In a player's view (camera and HUD of a camera rig): the checkpoint arrow, and the first
+        // player's compass (one texture shown at a time).
+        static void HudScenery(GameObject camera, GameObject hud, int player)
+        {
+            Add<MeshRenderer>("CheckpointArrow_" + player.ToString("00"), camera);
+            if (player == 0)
+            {
+                GameObject compass = Obj("Brujula", hud);
+                Add<UITexture>("North", compass);
+                Add<UITexture>("Arrow", compass);
+            }
         }
 
         static void Spark(string name, GameObject parent)
@@ -73,11 +121,21 @@ namespace Example
             Add<FixCarRigidbody>(car).delayWork = 0.5f;
             Add<CenterOfMassMarker>("CenterOfMass", car);
             GameObject icon = Add<FixRotation>("MinimapIcon", car).gameObject;
+            icon.tag = "Minimap";
+            Add<MeshRenderer>(icon);
             Add<MinimapLayer>(icon);
             if (human)
+            {
                 Add<HumanCarUI>(car).targetTransform = car.transform.Find("_CameraTarget");
+                Add<SteeringWheelAnimation>("SteeringWheel", car).maxAngle = 70f;
+                // The arrow in the player's view points to the next guide point of the track.
+                Obj("_DistancePoint", car);
+                Add<CheckpointArrowController>(car).CheckpointArrowMode = CheckpointArrowController.CHECKPOINTARROW_MODE.Guidepoints;
+            }
             else
+            {
                 Add<AIDumpDetection>(car);
+            }
         }
 
         // What the title and the mode select hold besides their screens.
@@ -94,6 +152,12 @@ namespace Example
             for (int i = 0; i < names.Length; i++)
                 images.controllerImages[i] = Add<Image>(names[i], controls).gameObject;
             Add<Manager_ButtonImages>("Manager_ButtonImages");
+            NewUITextByCode title = Add<NewUITextByCode>(ctx.ModeSelect.transform.Find("Title").gameObject);
+            title.label = title.GetComponent<UILabel>();
+            title.currentText = "MODE SELECT";
+            // F1's menu music starts again when the mode select shows (the title stops it).
+            if (ctx.Game.Type == GameType.F1)
+                Add<F1MenuMusic>(ctx.ModeSelect);
         }
     }
 }

@@ -55,6 +55,7 @@ namespace Example
             Host.AddScene("LoadingScene", LoadingScene);
             RegisterTracks();
             RegisterConsoles();
+            Host.AddScene("XboxOnePairing", XboxPairingScene);
             Host.AddScene("Credits", CreditsScene);
             Host.AddScene("TrackGenerator", TrackGeneratorScene);
         }
@@ -87,7 +88,11 @@ namespace Example
                 }
                 Add<Text>("Name", logos[i]).text = Games[i].Key;
                 backgrounds[i] = Obj("Background_" + Games[i].Key, canvas);
-                Add<Image>(backgrounds[i]);
+                // Saved hidden, shown once the selector starts.
+                EnableImage show = Add<EnableImage>(backgrounds[i]);
+                show.image = Add<Image>(backgrounds[i]);
+                show.image.enabled = false;
+                show.enableAt = EnableImage.ENABLE_CONDITION.START;
             }
             // The selector sets up the pads before Manager_Input counts them (the keyboard is the last).
             BundleOptions bundle = Add<BundleOptions>("BundleOptions");
