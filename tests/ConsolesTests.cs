@@ -31,15 +31,21 @@ namespace Tests
             }
         }
 
-        // J21: a score upload and a ranking download end in the library's unreachable-network error.
-        [Fact]
-        public void WiiURankingRequestsEndInTheNetworkError()
+        // J21: each module's requests (a score upload and a ranking download, an auto match, the NAT
+        // session, a data post and search) end in the library's unreachable-network error.
+        [Theory]
+        [InlineData("WiiURanking", "[WiiU] upload of 83500: False", "[WiiU] ranking: False, 0 rows")]
+        [InlineData("WiiUMatchMake", "[WiiU] auto match: False, gathering 0", null)]
+        [InlineData("WiiUNetZ", "[WiiU] NAT session: False", null)]
+        [InlineData("WiiUDataStore", "[WiiU] post of 9 bytes: False, data id 0", "[WiiU] search: False, 0 results")]
+        public void WiiURequestsEndInTheNetworkError(string scene, string z, string x)
         {
-            using (Game game = new Game { Scene = "WiiURanking" })
+            using (Game game = new Game { Scene = scene })
             {
                 string output = game.Play("wait 5", "key Z", "key X");
-                Assert.Contains("[WiiU] upload of 83500: False, network error 1180101, return code 0x80010001", output);
-                Assert.Contains("[WiiU] ranking: False, 0 rows, network error 1180101, return code 0x80010001", output);
+                Assert.Contains(z + ", network error 1180101, return code 0x80010001", output);
+                if (x != null)
+                    Assert.Contains(x + ", network error 1180101, return code 0x80010001", output);
             }
         }
     }

@@ -41,9 +41,12 @@ namespace Tests
                 string first = game.Play(TimeTrialTests.RallyTimeTrial(100, 150));
                 Assert.Contains("setInt, key: RA_Rally_Achievement_1 value: 1", first);
                 Assert.Contains("AchievementManager: achievement 1 unlocked", first);
+                // The cup's second achievement, by position (first).
+                Assert.Contains("AchievementManager: achievement 5 unlocked", first);
                 string next = game.Play(TimeTrialTests.RallyTimeTrial(100, 150));
                 Assert.Contains("HECHO", next);
                 Assert.DoesNotContain("achievement 1 unlocked", next);
+                Assert.DoesNotContain("achievement 5 unlocked", next);
             }
         }
 

@@ -24,13 +24,17 @@ namespace Tests
         {
             using (Game game = new Game())
             {
-                string output = game.Play("wait 50", "key Return", "wait 300", "screen", "key Return", "wait 30", "screen");
+                string output = game.Play("wait 50", "key Return", "wait 300", "screen", "key Return", "wait 30", "screen",
+                    "inspect WinKeyboard GameObject.activeSelf", "inspect WinGamepad GameObject.activeSelf");
                 string title = Game.After(output, "screen");
                 Assert.Contains("Main Screen/PressStart: PRESS START", title);
                 Assert.DoesNotContain("MODE SELECT", title.Substring(0, title.IndexOf("> key Return")));
                 string menu = Game.After(output, "key Return", output.IndexOf("> screen"));
                 Assert.Contains("Gamepad #99 remaped as #1", menu);
                 Assert.Contains("Main ModeSelect/Title: MODE SELECT", menu);
+                // The mode select, hidden when the key was pressed, shows the keyboard's images.
+                Assert.Contains("WinKeyboard GameObject.activeSelf: True", menu);
+                Assert.Contains("WinGamepad GameObject.activeSelf: False", menu);
             }
         }
 
