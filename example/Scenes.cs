@@ -87,7 +87,11 @@ namespace Example
                 }
                 Add<Text>("Name", logos[i]).text = Games[i].Key;
                 backgrounds[i] = Obj("Background_" + Games[i].Key, canvas);
-                Add<Image>(backgrounds[i]);
+                // Saved hidden, shown once the selector starts.
+                EnableImage show = Add<EnableImage>(backgrounds[i]);
+                show.image = Add<Image>(backgrounds[i]);
+                show.image.enabled = false;
+                show.enableAt = EnableImage.ENABLE_CONDITION.START;
             }
             // The selector sets up the pads before Manager_Input counts them (the keyboard is the last).
             BundleOptions bundle = Add<BundleOptions>("BundleOptions");
@@ -130,7 +134,7 @@ namespace Example
             enabler.managers = managers;
             Add<Managers_SingletonMonoBehaviour>(managers);
             Director(g, Add<DirectorUp>("DirectorUp", managers));
-            Achievements(managers);
+            Achievements(g, managers);
             Manager_Boost boost = Add<Manager_Boost>("Manager_Boost", managers);
             boost.possibleResolutions = new[] { "1280x720", "1920x1080", "2560x1440" };
             boost.hideLanguageOptionsOnPc = false;
