@@ -17,7 +17,7 @@ namespace Tests
                 string output = game.Play("wait 60", "pads 1", "guide", "guide", "key Return", "wait 30",
                     "signin Alice", "key UpArrow", "wait 20", "key UpArrow", "wait 20", "key Return", "wait 20",
                     "key Y", "wait 60", "key Return", "wait 30", "key UpArrow", "wait 20", "key Return", "wait 20",
-                    "key RightArrow", "wait 10", "key X", "wait 20",
+                    "key LeftArrow", "wait 10", "key X", "wait 20",
                     "signin Bob", "key DownArrow", "wait 20", "key Return", "wait 20", "screen", "key Y", "wait 60",
                     "signout Bob", "key Return", "wait 30", "key Return", "wait 20", "key Y", "wait 60",
                     "key Return", "wait 30", "key DownArrow", "wait 20", "key DownArrow", "wait 20", "key DownArrow", "wait 20",
@@ -28,6 +28,7 @@ namespace Tests
                 Assert.Contains("GameMaster: game constrained", output);
                 Assert.Contains("> User Signed In: [1]", output);
                 Assert.Contains("GameMaster: new current user: Alice", output);
+                Assert.Contains("setFloat, key: musicVolume value: 0.9", Game.After(output, "key X"));
                 Assert.Contains("PP-SaveData: storage successful [1]", Game.After(output, "key X"));
                 Assert.Contains("Main ChangeUser/Who: Who are you? [Alice]", Game.After(output, "screen"));
                 string bob = Game.After(output, "key Y", output.IndexOf("> signin Bob"));
