@@ -100,6 +100,17 @@ namespace Example
                 cup.disableFarawayAI = false;
                 cup.forwardAISpawnWaypoints = 2;
                 cup.backwardAISpawnWaypoints = 2;
+                if (g.Type == GameType.RALLY || g.Type == GameType.NASCAR)
+                {
+                    // The player's car from the garage's stats (CarPerfomance.SetUpCarPlayer): each point
+                    // under 10 raises the final drive and takes off torque, brake and nitro force.
+                    cup.finalDriveHuman = 0.1f;
+                    cup.engineTorqueHuman = 10f;
+                    cup.frontBrakeTorqueHuman = 50f;
+                    cup.rearBrakeTorqueHuman = 50f;
+                    cup.rearHandBrakeTorqueHuman = 50f;
+                    cup.turboPowerHuman = 100f;
+                }
                 if (g.Type == GameType.RALLY || g.Type == GameType.NASCAR || g.Type == GameType.F1)
                 {
                     cup.aiCarPrefabs = new GameObject[info.Racers];
@@ -221,7 +232,8 @@ namespace Example
             screen._buttonMenu = menu.cars;
         }
 
-        // Rally and NASCAR: one player's car selector (left/right, confirm the car, then the traction).
+        // Rally and NASCAR: one player's car selector (left/right, confirm the car, then the traction) and
+        // the championship garage (PROGRESSIVE: the tokens won in the cup's races, GameMaster.saveCar*).
         static void CarSelect(MenuBehaviour screen, Game g)
         {
             Add<ChampionshipCarSelect>(screen.gameObject);
@@ -242,6 +254,9 @@ namespace Example
             }
             selector.nascarScrollButtons = new GameObject[0];
             selector.otherSelectors = new CarSelector[] { selector };
+            selector.customizationTitle = Label("GarageTitle", slots, "GARAGE", false).gameObject;
+            selector.customization = Garage(slots, 0);
+            selector.customization.GetComponent<GarageManager>().garageType = GarageManager.GarageType.PROGRESSIVE;
             go.SetActive(true);
         }
     }

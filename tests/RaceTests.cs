@@ -118,6 +118,29 @@ namespace Tests
             }
         }
 
+        // J16 in the rally championship: the tokens of a won race are shown on the next start's car
+        // select, a pad's D-pad right spends one on MaxSpeed, and the next race's car has a shorter
+        // final drive; the race's end saves the stats.
+        [Fact]
+        public void ChampionshipTokensAreSpentInTheGarageAndSetUpTheNextRace()
+        {
+            using (Game game = new Game())
+            {
+                string[] race = { "key Z", "wait 20", "key Z", "wait 20", "key Z", "wait 400", "inspect Rally1(Clone) RGKCar_Setup.EngineData.GearFinalRatio" };
+                string[] laps = Lap("Rally1(Clone)").Concat(Lap("Rally1(Clone)")).Concat(new[] { "wait 150" }).ToArray();
+                string first = game.Play(Championship(2).Concat(new[] { "key Z", "wait 20" }).Concat(race).Concat(laps).ToArray());
+                string next = game.Play(new[] { "pads 1" }.Concat(Championship(2)).Concat(new[] { "key Z", "wait 20", "screen",
+                    "axis win_dpad1horizontal 1", "wait 3", "axis win_dpad1horizontal 0", "wait 10", "screen" }).Concat(race).Concat(laps).ToArray());
+                Assert.Contains("GearFinalRatio: 5\n", first);
+                string[] screens = next.Split("> screen");
+                Assert.Contains("Garage/Tokens: Player 1 tokens: 4", screens[1]);
+                Assert.Contains("Garage/Tokens: Player 1 tokens: 3", screens[2]);
+                Assert.Contains("Garage/MaxSpeed/1: #", screens[2]);
+                Assert.Contains("GearFinalRatio: 4.9", screens[2]);
+                Assert.Contains("RA__CarMaxSpeed value: 1", screens[2]);
+            }
+        }
+
         [Fact]
         public void TrackTriggersDoTheirJobsWhenThePlayerEntersThem()
         {
