@@ -165,7 +165,7 @@ namespace Example
             switch (w[0])
             {
                 case "signin":
-                    Users.UsersManager.SignIn(w[1]);
+                    Users.UsersManager.SignIn(w[1], w.Length > 2 ? ulong.Parse(w[2]) : 1);
                     break;
                 case "signout":
                     Users.UsersManager.SignOut(w[1]);

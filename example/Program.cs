@@ -13,7 +13,8 @@
 //   display                print the window's size and mode and the quality level
 //   inspect <object> <Component>.<member>   print a value, as the inspector shows it
 //   quit
-//   signin <name> / signout <name>   Xbox One: a user signs in or out at the console's home
+//   signin <name> [pad] / signout <name>   Xbox One: a user signs in (with pad 1 if none given)
+//                          or out at the console's home
 //   guide                  Xbox One: the guide opens or closes
 //   steam offline|online   the Steam client loses or regains its connection (leaderboards fail)
 // Options: --data <folder> keeps the saves there (default: PersistentData beside the program).

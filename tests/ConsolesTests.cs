@@ -48,6 +48,21 @@ namespace Tests
             }
         }
 
+        // J24: the pad a user signs in with is paired with them, moves to the next user who signs in
+        // with it, and is unpaired when that user signs out.
+        [Fact]
+        public void PadPairsWithTheUserWhoSignsInWithIt()
+        {
+            using (Game game = new Game { Scene = "XboxOnePairing" })
+            {
+                string output = game.Play("wait 5", "signin Alice 1", "screen", "signin Bob 1", "signout Bob");
+                Assert.Contains("OnControllerPairingChanged: Windows.Xbox.Input.Gamepad:1 - <null>  ->  Alice", output);
+                Assert.Contains("UserList: [1]  Alice :  1,", output);
+                Assert.Contains(":1 - Alice  ->  Bob", Game.After(output, "signin Bob"));
+                Assert.Contains(":1 - Bob  ->  <null>", Game.After(output, "signout Bob"));
+            }
+        }
+
         // J21: each module's requests (a score upload and a ranking download, an auto match, the NAT
         // session, a data post and search) end in the library's unreachable-network error.
         [Theory]

@@ -1,8 +1,10 @@
 // Stand-in for the Xbox One plugin's Users namespace: a console on which nobody is signed in
 // until the player signs a user in or out from the console's home (SignIn/SignOut, the host's
-// part), which raises the plugin's events. A sign-in request (the account picker) ends at once:
-// with the user who signed in last, or with nobody (user id -1: the picker is dismissed). The
-// privacy and reputation services answer with the offline error and empty lists.
+// part), which raises the plugin's events. The controller a user signs in with is paired with
+// that user (taken from whoever had it); a user who signs out loses their controllers. A sign-in
+// request (the account picker) ends at once: with the user who signed in last, or with nobody
+// (user id -1: the picker is dismissed). The privacy and reputation services answer with the
+// offline error and empty lists.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -89,7 +91,9 @@ namespace Users
 
         // ---- the console's home, where the player signs a user in or out (not the plugin's API)
 
-        public static void SignIn(string onlineId)
+        const string Gamepad = "Windows.Xbox.Input.Gamepad";
+
+        public static void SignIn(string onlineId, ulong controllerId)
         {
             User user = accounts.Find(u => u.OnlineID == onlineId);
             if (user == null)
@@ -102,7 +106,10 @@ namespace Users
                 accounts.Add(user);
             }
             if (user.IsSignedIn)
+            {
+                Pair(controllerId, user);
                 return;
+            }
             user.IsSignedIn = true;
             users.Add(user);
             if (OnUsersChanged != null)
@@ -111,6 +118,7 @@ namespace Users
                 OnUserSignIn(user.Id);
             if (OnAppCurrentUserChanged != null)
                 OnAppCurrentUserChanged();
+            Pair(controllerId, user);
         }
 
         public static void SignOut(string onlineId)
@@ -122,12 +130,27 @@ namespace Users
                 OnSignOutStarted(user.Id, IntPtr.Zero);
             user.IsSignedIn = false;
             users.Remove(user);
+            foreach (ulong controllerId in user.pairedControllerIds.ToArray())
+                Pair(controllerId, null);
             if (OnUserSignOut != null)
                 OnUserSignOut(user.Id);
             if (OnUsersChanged != null)
                 OnUsersChanged(user.Id, false);
             if (OnAppCurrentUserChanged != null)
                 OnAppCurrentUserChanged();
+        }
+
+        static void Pair(ulong controllerId, User user)
+        {
+            User previous = accounts.Find(u => u.pairedControllerIds.Contains(controllerId));
+            if (previous == user)
+                return;
+            if (previous != null)
+                previous.pairedControllerIds.Remove(controllerId);
+            if (user != null)
+                user.pairedControllerIds.Add(controllerId);
+            if (OnControllerPairingChanged != null)
+                OnControllerPairingChanged(Gamepad, controllerId, previous, user);
         }
     }
 
