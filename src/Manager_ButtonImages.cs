@@ -3,6 +3,7 @@ using UnityEngine;
 // Shows the button images of the device the player uses: when WindowsInputManager detects
 // a gamepad or the keyboard, every ControlsImages of the scene, also on the menus not shown
 // yet, shows that device's images (ControlsImages order: 5 = Windows gamepad, 6 = Windows keyboard).
+// The detected device is kept across scenes: a new scene's images start with it.
 public class Manager_ButtonImages : MonoBehaviour
 {
     private static int currentController = -1;
@@ -10,6 +11,7 @@ public class Manager_ButtonImages : MonoBehaviour
     void OnEnable()
     {
         WindowsInputManager.OnDetectInputChange += OnDetectInputChange;
+        UpdateButtons();
     }
 
     void OnDisable()

@@ -25,7 +25,10 @@ namespace Tests
             using (Game game = new Game())
             {
                 string output = game.Play("wait 50", "key Return", "wait 300", "screen", "key Return", "wait 30", "screen",
-                    "inspect WinKeyboard GameObject.activeSelf", "inspect WinGamepad GameObject.activeSelf");
+                    "inspect WinKeyboard GameObject.activeSelf", "inspect WinGamepad GameObject.activeSelf",
+                    "key Z", "wait 20", "key Z", "wait 20", "key Return", "wait 20", "key Return", "wait 400",
+                    "key Return", "wait 10", "key DownArrow", "wait 10", "key DownArrow", "wait 10", "key Z", "wait 20", "key Z", "wait 300",
+                    "inspect Controls ControlsImages.defaultController");
                 string title = Game.After(output, "screen");
                 Assert.Contains("Main Screen/PressStart: PRESS START", title);
                 Assert.DoesNotContain("MODE SELECT", title.Substring(0, title.IndexOf("> key Return")));
@@ -35,6 +38,9 @@ namespace Tests
                 // The mode select, hidden when the key was pressed, shows the keyboard's images.
                 Assert.Contains("WinKeyboard GameObject.activeSelf: True", menu);
                 Assert.Contains("WinGamepad GameObject.activeSelf: False", menu);
+                // After a race left by the pause's EXIT, the mode select starts with the keyboard's images.
+                Assert.Contains("[scene] Track_Canyon", menu);
+                Assert.Contains("ControlsImages.defaultController: 6", Game.After(output, "inspect Controls"));
             }
         }
 
