@@ -91,6 +91,7 @@ namespace Example
                 cup.gameMode = GameMode.Championship;
                 cup.SeasonChampionship = info.Season;
                 cup.haveNitrous = true;
+                cup.useHandBrake = false;
                 cup.lastplayerTimer = 10f;
                 cup.secondsToShowUIFinish = 1f;
                 cup.includeAI = true;

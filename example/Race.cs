@@ -56,6 +56,7 @@ namespace Example
             setup.EngineData.Automatic = true;
             setup.Nitro.NitroEnable = true;
             setup.Nitro.InitialAmount = 5f;
+            setup.Nitro.ForceAdd = 3000f;
             setup.Nitro.RefillSpeed = 1f;
             setup.Nitro.maxNitroStock = 3;
             Add<RGKCar_Engine>(car);

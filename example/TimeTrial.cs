@@ -36,6 +36,7 @@ namespace Example
             cup.numRacersHighPerformance = g.ChampionshipPlayers;
             cup.playerCar = CarType.Jeep;
             cup.haveNitrous = true;
+            cup.useHandBrake = false;
             cup.lastplayerTimer = 10f;
             cup.secondsToShowUIFinish = 1f;
             cup.aiCarPrefabs = new GameObject[0];

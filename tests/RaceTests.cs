@@ -53,8 +53,8 @@ namespace Tests
         {
             using (Game game = new Game())
             {
-                string output = game.Play(OffroadRace.Concat(new[] { "screen", "hold G", "key Q", "wait 50", "screen", "wait 50", "screen",
-                        "release G", "wait 50", "screen", "key Return", "wait 10", "screen", "key Return", "wait 10" })
+                string output = game.Play(OffroadRace.Concat(new[] { "screen", "hold G", "key Q", "wait 25", "screen", "wait 25", "screen",
+                        "enter Jeep(Clone) TurboRefill", "hold Z", "wait 25", "screen", "release Z", "release G", "wait 50", "screen", "key Return", "wait 10", "screen", "key Return", "wait 10" })
                     .Concat(Lap("Jeep(Clone)")).Concat(new[] { "screen" }).Concat(Lap("Jeep(Clone)"))
                     .Concat(new[] { "wait 150", "screen" }).Concat(Continue).Concat(new[] { "scene" }).ToArray());
                 string[] screens = output.Split("> screen");
@@ -62,18 +62,19 @@ namespace Tests
                 Assert.Contains("CameraRig/_UI0/Position: 8", screens[1]);
                 Assert.Contains("CameraRig/_UI0/LapCounter/Lap: 1 / 2", screens[1]);
                 Assert.Contains("CameraRig/_UI0/Gear: N", screens[1]);
-                // The throttle in first gear (Q shifts up): the speed rises, then falls without throttle
-                int[] speed = Enumerable.Range(1, 4).Select(i => int.Parse(screens[i].Split("CameraRig/_UI0/Speed: ")[1].Split('\n')[0])).ToArray();
+                // The throttle in first gear (Q shifts up): the speed rises, more over the same frames with the
+                // nitro (Z, the tank refilled) held as well (beyond the HUD's rounding), then falls without throttle
+                int[] speed = Enumerable.Range(1, 5).Select(i => int.Parse(screens[i].Split("CameraRig/_UI0/Speed: ")[1].Split('\n')[0])).ToArray();
                 Assert.Equal(0, speed[0]);
-                Assert.True(speed[1] > speed[0] && speed[2] > speed[1] && speed[3] < speed[2], string.Join(" ", speed));
+                Assert.True(speed[1] > speed[0] && speed[3] - speed[2] > speed[2] - speed[1] + 1 && speed[4] < speed[3], string.Join(" ", speed));
                 Assert.Contains("CameraRig/_UI0/Gear: 1", screens[3]);
-                Assert.Contains("_UI/PauseMenu/Continue/Label: CONTINUE", screens[5]);
-                Assert.DoesNotContain("PauseMenu", screens[6]);
-                Assert.Contains("CameraRig/_UI0/LapCounter/Lap: 2 / 2", screens[6]);
-                Assert.Contains("_UI/Results/Names/P1: Player", screens[7]);
-                Assert.Contains("_UI/Results/Times/P2: OUT", screens[7]);
-                Assert.Contains("_UI/ChampionshipLeaderboard/Row1/Won: +10", screens[8]);
-                Assert.Contains("[scene] Track_Forest", screens[8]);
+                Assert.Contains("_UI/PauseMenu/Continue/Label: CONTINUE", screens[6]);
+                Assert.DoesNotContain("PauseMenu", screens[7]);
+                Assert.Contains("CameraRig/_UI0/LapCounter/Lap: 2 / 2", screens[7]);
+                Assert.Contains("_UI/Results/Names/P1: Player", screens[8]);
+                Assert.Contains("_UI/Results/Times/P2: OUT", screens[8]);
+                Assert.Contains("_UI/ChampionshipLeaderboard/Row1/Won: +10", screens[9]);
+                Assert.Contains("[scene] Track_Forest", screens[9]);
             }
         }
 

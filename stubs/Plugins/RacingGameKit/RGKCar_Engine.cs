@@ -1,11 +1,12 @@
 // Stand-in for Racing Game Kit's RGKCar_Engine, on each car: the driver's controls as the car's
 // controller sets them, and a plain engine model without positions or wheel physics. The throttle
 // raises SpeedAsKM (torque x gear x final drive of the car's RGKCar_Setup) up to the speed at which
-// the gear reaches EngineMaxRPM; without throttle the speed falls slowly, and the brake and
-// handbrake torques slow it. RPM follows the speed in the current gear (0 in neutral); automatic
-// gears leave neutral with the throttle and shift up and down at RPM limits, manual ones stay as
-// the controller sets them. It spends the nitro, one unit a second: Nitro.NitroLeft while UseNitro,
-// Nitro.SpecialNitroLeft while UseSpecialNitro with autoSpendNitro.
+// the gear reaches EngineMaxRPM, the nitro's force adding to the engine's push (Nitro.ForceAdd while
+// UseNitro, Nitro.SpecialForceAdd while UseSpecialNitro); without throttle the speed falls slowly,
+// and the brake and handbrake torques slow it. RPM follows the speed in the current gear (0 in
+// neutral); automatic gears leave neutral with the throttle and shift up and down at RPM limits,
+// manual ones stay as the controller sets them. It spends the nitro, one unit a second:
+// Nitro.NitroLeft while UseNitro, Nitro.SpecialNitroLeft while UseSpecialNitro with autoSpendNitro.
 using UnityEngine;
 
 namespace RacingGameKit.RGKCar
@@ -58,10 +59,10 @@ namespace RacingGameKit.RGKCar
             {
                 setup.Nitro.SpecialNitroLeft = Mathf.Max(0f, setup.Nitro.SpecialNitroLeft - Time.deltaTime);
             }
-            Run(setup.EngineData, setup.WheelData);
+            Run(setup.EngineData, setup.WheelData, setup.Nitro);
         }
 
-        void Run(RGKCar_Setup.EngineSettings data, RGKCar_Setup.WheelSettings wheels)
+        void Run(RGKCar_Setup.EngineSettings data, RGKCar_Setup.WheelSettings wheels, RGKCar_Setup.NitroSettings nitro)
         {
             int top = gearRatios.Length - 2;
             if (data.Automatic)
@@ -88,7 +89,8 @@ namespace RacingGameKit.RGKCar
                 float gearTop = data.EngineMaxRPM / drive * kmhPerRPM;
                 if (speed < gearTop)
                 {
-                    float force = throttle * data.EngineMaxTorque * drive / wheelRadius;
+                    float force = throttle * data.EngineMaxTorque * drive / wheelRadius +
+                        (UseNitro ? nitro.ForceAdd : 0f) + (UseSpecialNitro ? nitro.SpecialForceAdd : 0f);
                     speed = Mathf.Min(gearTop, speed + force / mass * 3.6f * Time.deltaTime);
                 }
             }
