@@ -418,10 +418,16 @@ public class F1CircuitDone : MonoBehaviour
                 positionLabel[0].transform.localPosition = new Vector3(-300f, positionLabel[0].transform.localPosition.y, positionLabel[0].transform.localPosition.z);
                 positionLabel[0].fontSize = 50;
                 positionLabel[0].text = Localization.Localize("LABEL_PLAYER_1_POSITION");
-                positionTexture[1].mainTexture = DirectorUp._positionTexture[gameMaster.previousStanding1 - 1];
+                if (position != "OUT")
+                {
+                    positionTexture[1].mainTexture = DirectorUp._positionTexture[gameMaster.previousStanding1 - 1];
+                }
                 positionLabel[0].fontSize = 50;
                 positionLabel[1].text = Localization.Localize("LABEL_PLAYER_2_POSITION");
-                positionTexture[2].mainTexture = DirectorUp._positionTexture[gameMaster.previousStanding2 - 1];
+                if (position2 != "OUT")
+                {
+                    positionTexture[2].mainTexture = DirectorUp._positionTexture[gameMaster.previousStanding2 - 1];
+                }
                 positionTexture[1].SetDimensions(350, 175);
                 positionTexture[2].SetDimensions(350, 175);
                 positionTexture[1].gameObject.SetActive(true);
