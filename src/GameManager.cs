@@ -41,7 +41,7 @@ public class GameManager : ScriptableObject
 		{
 			if(instance == null)
 			{
-				instance = new GameManager();
+				instance = ScriptableObject.CreateInstance<GameManager>();
 			}
 			return instance;
 		}
