@@ -1585,6 +1585,7 @@ public class GameMaster : MonoBehaviour {
 				OnScreenLog.Add("ADIOS AL AUDIO LISTENER");
 			}
 		} else { // unconstrain
+			AudioListener.volume = 1.0f;
 			if(_firstTime){
 				OnScreenLog.Add ("GameMaster: first time unconstrained");
 				_firstTime = false;
@@ -1802,7 +1803,7 @@ public class GameMaster : MonoBehaviour {
 		Debug.Log("GameMaster - Length savedTimeAttackTimes: "+GameManager.Instance.savedTimeAttackTimes[cupName].Length+" || Length newCheckPointValues: "+newCheckPointValues.Count);
 		for(int i = 1; i < GameManager.Instance.savedTimeAttackTimes[cupName].Length; i++){
 			Debug.Log("GameMaster - Adding new CheckPoint time: "+newCheckPointValues[i-1]);
-			GameManager.Instance.savedTimeAttackTimes[cupName][i] = newCheckPointValues[i];
+			GameManager.Instance.savedTimeAttackTimes[cupName][i] = newCheckPointValues[i-1];
 		}
 		foreach(string savedCupName in GameManager.Instance.savedTimeAttackTimes.Keys){
 			for(int i = 0; i < gameManager.savedTimeAttackTimes[savedCupName].Length; i++){
