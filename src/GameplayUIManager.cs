@@ -306,7 +306,7 @@ public class GameplayUIManager : MonoBehaviour {
 				// If finish, no need to check this
 				if (!raceManager.IsRaceFinished && !TimeAttackManager.isGameOver && !TimeAttackManager.isRaceFinished) {
 
-					bool isAllFinished=false;
+					bool isAllFinished=true;
 
 					foreach (CarController car in cars) {
 						if (car.isPlayer || car.input != null) {
