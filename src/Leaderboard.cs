@@ -114,6 +114,11 @@ public class Leaderboard : MonoBehaviour
                                 globalNames = new string[globalData.ResultObject.Rows.Length];
                                 globalScores = new float[globalData.ResultObject.Rows.Length];
                             }
+                            else
+                            {
+                                OnScreenLog.Add("Leaderboard: loading GlobalPosition failed");
+                                state = LeaderboardState.NONE;
+                            }
                         }
                     }
                 }
@@ -135,6 +140,11 @@ public class Leaderboard : MonoBehaviour
 
                                 downloaded = 2;
 
+                            }
+                            else
+                            {
+                                OnScreenLog.Add("Leaderboard: loading FriendsPosition failed");
+                                state = LeaderboardState.NONE;
                             }
                         }
                     }
@@ -158,6 +168,11 @@ public class Leaderboard : MonoBehaviour
 
                                 state = LeaderboardState.COMPLETE;
                                 downloaded = 0;
+                            }
+                            else
+                            {
+                                OnScreenLog.Add("Leaderboard: loading YourPosition failed");
+                                state = LeaderboardState.NONE;
                             }
                         }
                     }

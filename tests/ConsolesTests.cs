@@ -41,6 +41,7 @@ namespace Tests
                 Assert.Contains("PP-LoadData, exist: storage successful [1]", alice);
                 string ranking = Game.After(output, "key C");
                 Assert.Contains("Leaderboard: starting to load leaderboard data from leaderboard: TTUSA", ranking);
+                Assert.Contains("Leaderboard: loading GlobalPosition failed", ranking);
                 Assert.Contains("Time Trial Ranking/Cup: TT GP USA", ranking);
                 Assert.Contains("Time Trial Ranking/Loading: LOADING...", ranking);
                 // The ranking screen's OnEnable fails at the scene's load only (no GP chosen yet)
