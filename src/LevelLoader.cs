@@ -17,7 +17,7 @@ public class LevelLoader : MonoBehaviour
 
     void ShowLoadingText()
     {
-        loadingText.SetActive(true);
+        if (loadingText != null) loadingText.SetActive(true);
     }
 
     public void SetBlackTransition(bool black)
