@@ -39,7 +39,7 @@ public class LocalizeText : MonoBehaviour
         if (t != null) t.text = val;
         mLanguage = l.currentLanguage;
 
-        if (mLanguage != null && mLanguage.Equals("Japanese") && resizeFontOnce)
+        if (t != null && mLanguage != null && mLanguage.Equals("Japanese") && resizeFontOnce)
 		{
             Font japaneseFont = Resources.Load<Font>("fonts/Japan/Yasashisa");
             if (japaneseFont != null)
