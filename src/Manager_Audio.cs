@@ -287,7 +287,7 @@ public class Manager_Audio : MonoBehaviour
                 bool notFound = true;
                 foreach (var channel in audioSourceSFX_Channels)
                 {                                                            
-                    if(lastClipPlayedOneshot != null && lastClipPlayedOneshot.Equals(clip) && lastIndexChannelPlayedOneShot == i)
+                    if(lastClipPlayedOneshot != null && lastClipPlayedOneshot.Equals(clip) && lastIndexChannelPlayedOneShot == i && channel.isPlaying)
                     {
                         indexChannel = i;
                         notFound = false;
