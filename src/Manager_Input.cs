@@ -523,9 +523,9 @@ public class Manager_Input : MonoBehaviour
 
             if ( allNeedToDown )
             {
-                if ( buttonCheck && i == buttons.Length - 1 )
+                if ( !buttonCheck || i == buttons.Length - 1 )
                 {
-                    return true;
+                    return buttonCheck;
                 }
             }
             else
@@ -614,9 +614,9 @@ public class Manager_Input : MonoBehaviour
 
             if ( allNeedToDown )
             {
-                if ( buttonCheck && i == buttons.Length - 1 )
+                if ( !buttonCheck || i == buttons.Length - 1 )
                 {
-                    return true;
+                    return buttonCheck;
                 }
             }
             else
@@ -702,9 +702,9 @@ public class Manager_Input : MonoBehaviour
 
             if ( allNeedToDown )
             {
-                if ( buttonCheck && i == buttons.Length - 1 )
+                if ( !buttonCheck || i == buttons.Length - 1 )
                 {
-                    return true;
+                    return buttonCheck;
                 }
             }
             else
