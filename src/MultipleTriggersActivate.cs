@@ -18,12 +18,15 @@ public class MultipleTriggersActivate : MonoBehaviour {
 	bool soundIsPlaying;
 	bool secondSoundIsPlaying;
 	AudioSource source;
+	float baseVolume = 1f;
 	Racer_Register register;
 
 	bool doIt;
 
 	void Start(){
 		source = gameObject.GetComponent<AudioSource>();
+		if (source != null)
+			baseVolume = source.volume;
 	}
 
 	void OnTriggerEnter(Collider other) {
@@ -59,7 +62,7 @@ public class MultipleTriggersActivate : MonoBehaviour {
 					if (!soundIsPlaying) {
 						PlayPrimarySound();
 						soundIsPlaying = true;
-						Invoke ("CanPlaySoundAgain", (primarySound [0].length + 1));
+						Invoke ("CanPlaySoundAgain", ((primarySound.Length > 0 && primarySound [0] != null ? primarySound [0].length : 0) + 1));
 					}
 					if (secondarySound.Length > 0) {
 						if (!secondSoundIsPlaying) {
@@ -97,7 +100,7 @@ public class MultipleTriggersActivate : MonoBehaviour {
 			clip = primarySound [Random.Range (0, primarySound.Length)];
 			if (clip != null) {
 				if (source != null) {
-					source.volume *= GameMaster.Instance.effectsVolume;
+					source.volume = baseVolume * GameMaster.Instance.effectsVolume;
 					source.PlayOneShot (clip);
 				} else {
 					NGUITools.PlaySound (clip, GameMaster.Instance.effectsVolume);
@@ -110,7 +113,7 @@ public class MultipleTriggersActivate : MonoBehaviour {
 	void PlaySecondarySound(){
 		if (secondarySound.Length > 0) {
 			if (source != null) {
-				source.volume *= GameMaster.Instance.effectsVolume;
+				source.volume = baseVolume * GameMaster.Instance.effectsVolume;
 				source.PlayOneShot (secondarySound [Random.Range (0, secondarySound.Length)]);
 			} else {
 				NGUITools.PlaySound (secondarySound [Random.Range (0, secondarySound.Length)], GameMaster.Instance.effectsVolume);
