@@ -84,8 +84,8 @@ public class NavigationSystem : MonoBehaviour {
 	private bool canShow = true;
 	private static string labelText;
 	private AudioSource audioSourcesFX;
-    private Queue<SignalData> signalShowQueue;
-    private Queue<int> signalHideQueue;
+    private Queue<SignalData> signalShowQueue = new Queue<SignalData>();
+    private Queue<int> signalHideQueue = new Queue<int>();
 
     public struct SignalData
     {
@@ -127,7 +127,7 @@ public class NavigationSystem : MonoBehaviour {
 		if (follower == null && !angleByPiece)
 			FindFollower ();
 
-		if (signalShowQueue.Count > 0 && currentShow == -1 && canShow) {
+		if (sign != null && signalShowQueue.Count > 0 && currentShow == -1 && canShow) {
 			ShowNextSignal ();
 		}
         
