@@ -195,111 +195,111 @@ public class PlayerProgression
 
         GameMaster.Instance.allWin = false;
 
-        dataInstance.raceCircuit = 0;
-        dataInstance.lastUnlockedCircuit = 0;
-        dataInstance.championshipSession = 1;
+        GameMaster.Instance.raceCircuit = 0;
+        GameMaster.Instance.lastUnlockedCircuit = 0;
+        GameMaster.Instance.championshipSession = 1;
 
-        for (int i = 0; i < dataInstance.circuitOrder.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.circuitOrder.Length; i++)
         {
-            dataInstance.circuitOrder[i] = 0;
+            GameMaster.Instance.circuitOrder[i] = 0;
         }
 
-        for (int i = 0; i < dataInstance.circuitPoints.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.circuitPoints.Length; i++)
         {
-            dataInstance.circuitPoints[i] = 0;
+            GameMaster.Instance.circuitPoints[i] = 0;
         }
 
-        dataInstance.saveCarPoints = 0;
+        GameMaster.Instance.saveCarPoints = 0;
 
-        dataInstance.saveCarMaxSpeed = 1;
-        dataInstance.saveCarAcceleration = 1;
-        dataInstance.saveCarBrake = 1;
-        dataInstance.saveCarKers = 1;
-        dataInstance.saveCarDrag = 1;
-        dataInstance.saveCarTraction = 1;
+        GameMaster.Instance.saveCarMaxSpeed = 1;
+        GameMaster.Instance.saveCarAcceleration = 1;
+        GameMaster.Instance.saveCarBrake = 1;
+        GameMaster.Instance.saveCarKers = 1;
+        GameMaster.Instance.saveCarDrag = 1;
+        GameMaster.Instance.saveCarTraction = 1;
 
-        for (int i = 0; i < dataInstance.timeTrial1.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial1.Length; i++)
         {
-            dataInstance.timeTrial1[i] = 0.0f;
+            GameMaster.Instance.timeTrial1[i] = 0.0f;
         }
 
-        for (int i = 0; i < dataInstance.timeTrial2.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial2.Length; i++)
         {
-            dataInstance.timeTrial2[i] = 0.0f;
+            GameMaster.Instance.timeTrial2[i] = 0.0f;
         }
 
-        for (int i = 0; i < dataInstance.timeTrial3.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial3.Length; i++)
         {
-            dataInstance.timeTrial3[i] = 0.0f;
+            GameMaster.Instance.timeTrial3[i] = 0.0f;
         }
 
-        for (int i = 0; i < dataInstance.timeTrial4.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial4.Length; i++)
         {
-            dataInstance.timeTrial4[i] = 0.0f;
+            GameMaster.Instance.timeTrial4[i] = 0.0f;
         }
 
-        for (int i = 0; i < dataInstance.timeTrial5.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial5.Length; i++)
         {
-            dataInstance.timeTrial5[i] = 0.0f;
+            GameMaster.Instance.timeTrial5[i] = 0.0f;
         }
 
-        for (int i = 0; i < dataInstance.timeTrial6.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial6.Length; i++)
         {
-            dataInstance.timeTrial6[i] = 0.0f;
+            GameMaster.Instance.timeTrial6[i] = 0.0f;
         }
 
-        for (int i = 0; i < dataInstance.timeTrial7.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial7.Length; i++)
         {
-            dataInstance.timeTrial7[i] = 0.0f;
+            GameMaster.Instance.timeTrial7[i] = 0.0f;
         }
 
-        for (int i = 0; i < dataInstance.timeTrial8.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial8.Length; i++)
         {
-            dataInstance.timeTrial8[i] = 0.0f;
+            GameMaster.Instance.timeTrial8[i] = 0.0f;
         }
 
-        for (int i = 0; i < dataInstance.timeTrial9.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial9.Length; i++)
         {
-            dataInstance.timeTrial9[i] = 0.0f;
+            GameMaster.Instance.timeTrial9[i] = 0.0f;
         }
 
-        for (int i = 0; i < dataInstance.timeTrial10.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.timeTrial10.Length; i++)
         {
-            dataInstance.timeTrial10[i] = 0.0f;
+            GameMaster.Instance.timeTrial10[i] = 0.0f;
         }
 
-        dataInstance.raceCircuit1 = 0;
-        dataInstance.championshipSession1 = 1;
+        GameMaster.Instance.raceCircuit1 = 0;
+        GameMaster.Instance.championshipSession1 = 1;
 
-        dataInstance.circuitOrder1 = new int[20];
-        dataInstance.circuitPoints1 = new int[20];
+        GameMaster.Instance.circuitOrder1 = new int[GameMaster.Instance.circuitOrder1.Length];
+        GameMaster.Instance.circuitPoints1 = new int[GameMaster.Instance.circuitPoints1.Length];
 
-        for (int i = 0; i < dataInstance.circuitOrder1.Length; i++)
+        for (int i = 0; i < GameMaster.Instance.circuitOrder1.Length; i++)
         {
-            dataInstance.circuitOrder1[i] = 0;
-            dataInstance.circuitPoints1[i] = 0;
+            GameMaster.Instance.circuitOrder1[i] = 0;
+            GameMaster.Instance.circuitPoints1[i] = 0;
         }
 
-        dataInstance.saveCarPoints1 = 0;
+        GameMaster.Instance.saveCarPoints1 = 0;
 
-        dataInstance.saveCarMaxSpeed1 = 1;
-        dataInstance.saveCarAcceleration1 = 1;
-        dataInstance.saveCarBrake1 = 1;
-        dataInstance.saveCarKers1 = 1;
-        dataInstance.saveCarDrag1 = 1;
-        dataInstance.saveCarTraction1 = 1;
+        GameMaster.Instance.saveCarMaxSpeed1 = 1;
+        GameMaster.Instance.saveCarAcceleration1 = 1;
+        GameMaster.Instance.saveCarBrake1 = 1;
+        GameMaster.Instance.saveCarKers1 = 1;
+        GameMaster.Instance.saveCarDrag1 = 1;
+        GameMaster.Instance.saveCarTraction1 = 1;
 
-        dataInstance.saveCarPoints2 = 0;
+        GameMaster.Instance.saveCarPoints2 = 0;
 
-        dataInstance.saveCarMaxSpeed2 = 1;
-        dataInstance.saveCarAcceleration2 = 1;
-        dataInstance.saveCarBrake2 = 1;
-        dataInstance.saveCarKers2 = 1;
-        dataInstance.saveCarDrag2 = 1;
-        dataInstance.saveCarTraction2 = 1;
+        GameMaster.Instance.saveCarMaxSpeed2 = 1;
+        GameMaster.Instance.saveCarAcceleration2 = 1;
+        GameMaster.Instance.saveCarBrake2 = 1;
+        GameMaster.Instance.saveCarKers2 = 1;
+        GameMaster.Instance.saveCarDrag2 = 1;
+        GameMaster.Instance.saveCarTraction2 = 1;
 
-        dataInstance.musicVolume = 0.5f;
-        dataInstance.effectsVolume = 1.0f;
+        GameMaster.Instance.musicVolume = 0.5f;
+        GameMaster.Instance.effectsVolume = 1.0f;
 
         SaveData();
 
