@@ -203,7 +203,7 @@ public class RankingMenu : MonoBehaviour
                 }
                 else
                 {
-                    for (i = selectedPosition; i < friendsRanking.Count; i++)
+                    for (i = 5; i < friendsRanking.Count; i++)
                     {
                         friendsRanking[i].gameObject.SetActive(false);
                     }
@@ -219,7 +219,7 @@ public class RankingMenu : MonoBehaviour
                 }
                 else
                 {
-                    for (i = selectedPosition + 1; i < friendsRanking.Count; i++)
+                    for (i = 6; i < friendsRanking.Count; i++)
                     {
                         friendsRanking[i].gameObject.SetActive(false);
                     }
@@ -235,7 +235,7 @@ public class RankingMenu : MonoBehaviour
                 }
                 else
                 {
-                    for (i = selectedPosition + 2; i < friendsRanking.Count; i++)
+                    for (i = 7; i < friendsRanking.Count; i++)
                     {
                         friendsRanking[i].gameObject.SetActive(false);
                     }
