@@ -196,7 +196,7 @@ public class SceneObjectsModifier : MonoBehaviour
 
         foreach (string tag in searchIds)
         {
-            foreach (var go in GameObject.FindGameObjectsWithTag(tag))
+            foreach (var go in Resources.FindObjectsOfTypeAll<GameObject>().Where(obj => obj.scene.rootCount != 0 && obj.tag.Equals(tag)))
             {
                 gameObjectsFounded.Add(go);
             }
@@ -238,7 +238,7 @@ public class SceneObjectsModifier : MonoBehaviour
 
         foreach (string type in searchIds)
         {
-            foreach (var go in Resources.FindObjectsOfTypeAll<GameObject>().Where(obj => obj.scene.rootCount != 0 && obj.GetType().Name.Equals(type)))
+            foreach (var go in Resources.FindObjectsOfTypeAll<GameObject>().Where(obj => obj.scene.rootCount != 0 && obj.GetComponent(type) != null))
             {
                 gameObjectsFounded.Add(go);
             }
