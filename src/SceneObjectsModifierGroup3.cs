@@ -238,7 +238,7 @@ public class SceneObjectsModifierGroup3 : MonoBehaviour
 
         foreach (string type in searchIds)
         {
-            foreach (var go in Resources.FindObjectsOfTypeAll<GameObject>().Where(obj => obj.scene.rootCount != 0 && obj.GetType().Name.Equals(type)))
+            foreach (var go in Resources.FindObjectsOfTypeAll<GameObject>().Where(obj => obj.scene.rootCount != 0 && obj.GetComponent(type) != null))
             {
                 gameObjectsFounded.Add(go);
             }
