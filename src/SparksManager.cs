@@ -42,7 +42,14 @@ public class SparksManager : MonoBehaviour
         }
         if (base.transform.childCount > used)
         {
-            targetSpark = base.transform.GetChild(used).gameObject;
+            for (int j = 0; j < base.transform.childCount; j++)
+            {
+                if (!base.transform.GetChild(j).gameObject.activeSelf)
+                {
+                    targetSpark = base.transform.GetChild(j).gameObject;
+                    break;
+                }
+            }
         }
         if (targetSpark == null)
         {
