@@ -133,9 +133,14 @@ public class SparksTerrainManager : MonoBehaviour
 
         if (used < count)
         {
-            if (t.childCount > used)
+            targetSpark = null;
+            for (int i = 0; i < t.childCount; i++)
             {
-                targetSpark = t.GetChild(used).gameObject;
+                if (!t.GetChild(i).gameObject.activeSelf)
+                {
+                    targetSpark = t.GetChild(i).gameObject;
+                    break;
+                }
             }
             if (targetSpark == null)
             {
