@@ -743,7 +743,8 @@ public class TimeAttackManager : MonoBehaviour
 
             //Save times
 
-            bestCheckPointTimes[counterCheckPoints] = totalTime;
+            if (bestCheckPointTimes[counterCheckPoints] == 0 || totalTime < bestCheckPointTimes[counterCheckPoints])
+                bestCheckPointTimes[counterCheckPoints] = totalTime;
 
             if (gameManager.savedTimeAttackTimes == null)
             {
@@ -751,7 +752,7 @@ public class TimeAttackManager : MonoBehaviour
             }
             else
             {
-                gameManager.savedTimeAttackTimes[DirectorUp._cup.name][counterCheckPoints] = totalTime;
+                gameManager.savedTimeAttackTimes[DirectorUp._cup.name][counterCheckPoints] = bestCheckPointTimes[counterCheckPoints];
             }
 
             _checkPointSceneRefs_Passed[counterCheckPoints] = true;
