@@ -1948,6 +1948,7 @@ public class TrackGenerator : MonoBehaviour
                         Transform child = listaPiezas[p].transform.GetChild(c);
                         if (child.name.Contains("waypoint"))
                         {
+                            Vector3 wpPosition = child.position;
                             if (isobstacle && obstacle != null)
                             {
                                 absoluteOffset = Mathf.Abs(piecesList[p].objectPosition.x) - piecesList[p].objectScale.x / 2;
@@ -1960,15 +1961,16 @@ public class TrackGenerator : MonoBehaviour
 
                                 if (Mathf.Abs(offset) - 2 < piecesList[p].objectScale.z / 2)
                                 {
-                                    child.localPosition = new Vector3(child.localPosition.x + trackInflate, child.localPosition.y, child.localPosition.z);
+                                    wpPosition = listaPiezas[p].transform.TransformPoint(new Vector3(child.localPosition.x + trackInflate, child.localPosition.y, child.localPosition.z));
                                 }
                             }
 
-                            listaPostions.Add(listaPiezas[p].transform.GetChild(c).transform.position);
+                            listaPostions.Add(wpPosition);
                             listaRotations.Add(listaPiezas[p].transform.GetChild(c).transform.rotation);
                         }
                     }
 
+                    Vector3 salidaPosition = listaPiezas[p].transform.Find("salida").transform.position;
                     if (isobstacle && obstacle != null)
                     {
                         absoluteOffset = Mathf.Abs(piecesList[p].objectPosition.x) - piecesList[p].objectScale.x / 2;
@@ -1983,11 +1985,11 @@ public class TrackGenerator : MonoBehaviour
                         float trackInflate = (trackWidth - absoluteOffset) / 2 * (isLeft ? 1 : -1);
                         if (Mathf.Abs(offset) - 2 < piecesList[p].objectScale.z / 2)
                         {
-                            t.localPosition = new Vector3(t.localPosition.x + trackInflate, t.localPosition.y, t.localPosition.z);
+                            salidaPosition = listaPiezas[p].transform.TransformPoint(new Vector3(t.localPosition.x + trackInflate, t.localPosition.y, t.localPosition.z));
                         }
                     }
 
-                    listaPostions.Add(listaPiezas[p].transform.Find("salida").transform.position);
+                    listaPostions.Add(salidaPosition);
                     listaRotations.Add(listaPiezas[p].transform.Find("salida").transform.rotation);
                 }
 
