@@ -405,6 +405,11 @@ public class TriggerSkybox : MonoBehaviour {
         Color startFogColor = RenderSettings.fogColor;
         float startFogDensity = RenderSettings.fogDensity;
 
+        if (fogSettings.fog)
+        {
+            RenderSettings.fog = true;
+        }
+
         while (elapsed < fogSettings.duration)
         {
             // Typical Lerp formula
@@ -425,6 +430,7 @@ public class TriggerSkybox : MonoBehaviour {
         // Failsafe, this way we ensure that our object is exactly at the end value
         RenderSettings.fogColor = fogSettings.fogColor;
         RenderSettings.fogDensity = fogSettings.fogDensity;
+        RenderSettings.fog = fogSettings.fog;
     }
 
     void OnTriggerEnter(Collider other)
@@ -463,6 +469,10 @@ public class TriggerSkybox : MonoBehaviour {
                     DoTriggerFunctions(other);
                 }
             }
+        }
+        else
+        {
+            DoTriggerFunctions(other);
         }
     }
 
