@@ -301,7 +301,7 @@ public class TriggerSounds : MonoBehaviour
             {
                 for (int i = 0; i < namesObjectsToDetect.Length; i++)
                 {
-                    if (other.tag.Equals(namesObjectsToDetect[i]))
+                    if (other.name.Equals(namesObjectsToDetect[i]))
                     {
                         DoTriggerFunctions();
                     }
