@@ -206,7 +206,7 @@ public class TriggerSwapGameObject : MonoBehaviour
             {
                 for (int i = 0; i < namesObjectsToDetect.Length; i++)
                 {
-                    if (other.tag.Equals(namesObjectsToDetect[i]))
+                    if (other.name.Equals(namesObjectsToDetect[i]))
                     {
                         DoTriggerFunctions(other.gameObject);
                     }
