@@ -147,7 +147,7 @@ public class TriggerUI : MonoBehaviour
             {
                 for (int i = 0; i < namesObjectsToDetect.Length; i++)
                 {
-                    if (other.tag.Equals(namesObjectsToDetect[i]))
+                    if (other.name.Equals(namesObjectsToDetect[i]))
                     {
                         DoTriggerFunctions(other);
                     }
