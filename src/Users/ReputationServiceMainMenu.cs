@@ -13,6 +13,7 @@ namespace Users
                                       + "This demo attempts to demonstrate some of the methods associated with the reputation service\n";
 
         bool firstTime = true;
+        bool signInRequested = false;
         SignOutDeferral deferral;
         User CurrentUser;
         
@@ -54,7 +55,11 @@ namespace Users
                 if (!UsersManager.IsSomeoneSignedIn)
                 {
                     errorMsg = "\n\nNOTE: Someone must be signed in to use this demo, please sign someone in!";
-                    UsersManager.RequestSignIn();
+                    if (!signInRequested)
+                    {
+                        UsersManager.RequestSignIn();
+                        signInRequested = true;
+                    }
                 }
                 else
                 {
@@ -74,6 +79,7 @@ namespace Users
                                "\n    >> Current is: " + ConsoleUtils.ConsoleUtilsManager.TitleIdHex();
                 }
 
+                bool blocking = !String.IsNullOrEmpty(errorMsg);
                 if( (ConsoleUtils.ConsoleUtilsManager.SandboxId() != "XDKS.1")  &&  (ConsoleUtils.ConsoleUtilsManager.SandboxId() != "UTDK.0"))
                 {
                     errorMsg += "\n\n ** WARNING you must have your SandboxId set to a valid sandbox for the TID and SCID provided to use the Privacy APIs, we would suggest UTDK.0" +
@@ -81,7 +87,7 @@ namespace Users
                 }
 
                 DisplayText(defaultDisplayString + errorMsg);
-                firstTime = !String.IsNullOrEmpty(errorMsg);
+                firstTime = blocking;
             }
         }
 
