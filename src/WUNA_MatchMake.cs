@@ -1950,6 +1950,12 @@ public class WUNA_MatchMake : WUNC_Core {
 										}
 									}
 								}
+							} else {
+								for(int j = m_SessionInfoList.Count - 1; j >= 0; j--) {
+									if(m_SessionInfoList[j].asyncid == asyncResult.asyncId) {
+										m_SessionInfoList.Remove(m_SessionInfoList[j]);
+									}
+								}
 							}
 							m_JoinLobbyAsyncStructList[i].callback?.Invoke(ret, sessionKey, m_NetErrCode, m_ReturnCode);
 							m_JoinLobbyAsyncStructList.Remove(m_JoinLobbyAsyncStructList[i]);
