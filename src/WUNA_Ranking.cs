@@ -1626,6 +1626,15 @@ public class WUNA_Ranking : WUNC_Core {
     public void RankingGUI(GETRANK_ARG getArg) {
         if (m_GetResult == GETRNK_PROGRESS.NONE) {
             m_GetResult = GETRNK_PROGRESS.NOW;
+            RankingGetCB userCallback = getArg.callback;
+            getArg.callback = (bool ret, WiiUNexPlugin.WUNP_RANKINGRESULT result, uint neterrcode, int returncode) => {
+                if (!ret) {
+                    m_GetResult = GETRNK_PROGRESS.ERROR;
+                }
+                if (userCallback != null) {
+                    userCallback.Invoke(ret, result, neterrcode, returncode);
+                }
+            };
             GetRankAsync(getArg);
         } else if (m_GetResult == GETRNK_PROGRESS.NOW) {
         } else if (m_GetResult == GETRNK_PROGRESS.ERROR) {
