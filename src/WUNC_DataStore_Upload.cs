@@ -205,7 +205,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
 								if (res.pParam1.ToInt64() != 0)
 								{
-									dataId = (uint)Marshal.ReadInt64(res.pParam1);
+									dataId = (ulong)Marshal.ReadInt64(res.pParam1);
 								}
 							}
 							if (m_PostAsyncArgList[i].callback != null)
@@ -240,7 +240,7 @@ public class WUNC_DataStore_Upload : WUNC_Core
 
 								if (res.pParam1.ToInt64() != 0)
 								{
-									dataId = (uint)Marshal.ReadInt64(res.pParam1);
+									dataId = (ulong)Marshal.ReadInt64(res.pParam1);
 								}
 							}
 							if (m_PostAsyncArgList[i].callback != null)
