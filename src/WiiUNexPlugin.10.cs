@@ -535,7 +535,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     wrk_string = pName + "\x0";
     if (wrk_string.Length > WUNP_NOTIFICATION_TYPE_MESBIN) {
-      wrk_string = wrk_string.Remove(WUNP_NOTIFICATION_TYPE_MESBIN);
+      wrk_string = wrk_string.Remove(WUNP_NOTIFICATION_TYPE_MESBIN - 1) + "\x0";
     }
     c_arr = wrk_string.ToCharArray();
 
