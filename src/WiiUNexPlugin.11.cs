@@ -21,8 +21,9 @@ public partial class WiiUNexPlugin : MonoBehaviour
         //	Managed Code から Unmanaged Code
         if( length > 0 )
         {
-            ptrSessionName = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf( typeof(char) ) * length);
+            ptrSessionName = System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(char) * (length + 1));
             System.Runtime.InteropServices.Marshal.Copy(pName.ToCharArray(), 0, ptrSessionName, length);
+            System.Runtime.InteropServices.Marshal.WriteInt16(ptrSessionName, sizeof(char) * length, 0);
         }
         bool result = NetZ_CreateSessionInt(ptrSessionName, ref pNetErrCode, ref pReturnCode);
         if( ptrSessionName != System.IntPtr.Zero ) System.Runtime.InteropServices.Marshal.FreeHGlobal( ptrSessionName );
