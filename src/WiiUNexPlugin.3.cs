@@ -224,7 +224,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         pDst.dataId = pSrcInt.dataId;
         pDst.ownerId = pSrcInt.ownerId;
         pDst.size = pSrcInt.size;
-        pDst.name = Marshal.PtrToStringUni(pSrcInt.pName, 64);
+        pDst.name = Marshal.PtrToStringUni(pSrcInt.pName, 64).Split('\0')[0];
         pDst.dataType = pSrcInt.dataType;
         pDst.period = pSrcInt.period;
         // アクセス権限
@@ -285,7 +285,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
             System.IntPtr pTagsIntPtr = new System.IntPtr(pSrcInt.pTags.ToInt32());
             for (int i = 0; i < pSrcInt.tagsCount; i++)
             {
-                pDst.tags[i] = Marshal.PtrToStringUni(pTagsIntPtr, 24);
+                pDst.tags[i] = Marshal.PtrToStringUni(pTagsIntPtr, 24).Split('\0')[0];
                 pTagsIntPtr = new System.IntPtr(pTagsIntPtr.ToInt32() + 48);
             }
         }
