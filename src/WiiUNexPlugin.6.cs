@@ -169,8 +169,8 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 				if (tmpUint != 0) {
 					pDst.useAttribute[index] = true;
 				}
-				// Advance the flag pointer by one byte in unmanaged memory
-				ptr1 = new IntPtr(ptr1.ToInt32() + 1);
+				// Advance the flag pointer by one uint in unmanaged memory
+				ptr1 = new IntPtr(ptr1.ToInt32() + 4);
 
 				pDst.attribute[index] = (uint)Marshal.PtrToStructure(ptr2, typeof(uint));
 				// Advance pointer into pointer in unmanaged memory
@@ -325,7 +325,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		// Allocate
 		IntPtr pStrPtr = Marshal.AllocHGlobal(sizeof(char) * 256);
 		char[] charMsg = (pStrMsg + "\0").ToCharArray();
-		Marshal.Copy(charMsg, 0, pStrPtr, charMsg.Length);
+		Marshal.Copy(charMsg, 0, pStrPtr, Math.Min(charMsg.Length, 256));
 
 		bool ret = Matchmake_AutoMatchmakeInt(pSrcParamTmp, pSrcParamPtr, pSessionKeyPtr, pStrPtr, ref pNetErrCode, ref pReturnCode);
 
@@ -368,7 +368,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 
 		IntPtr pStrPtr = Marshal.AllocHGlobal(sizeof(char) * 256);
 		char[] charMsg = (pStrMsg + "\0").ToCharArray();
-		Marshal.Copy(charMsg, 0, pStrPtr, charMsg.Length);
+		Marshal.Copy(charMsg, 0, pStrPtr, Math.Min(charMsg.Length, 256));
 
 		asyncId = PublishAsyncId();
 		bool ret = Matchmake_AutoMatchmakeAsyncInt(pSrcParamTmp, pStrPtr, asyncId);
@@ -451,7 +451,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		// Allocate
 		IntPtr pStrPtr = Marshal.AllocHGlobal(sizeof(char) * 256);
 		char[] charMsg = (pStrMsg + "\0").ToCharArray();
-		Marshal.Copy(charMsg, 0, pStrPtr, charMsg.Length);
+		Marshal.Copy(charMsg, 0, pStrPtr, Math.Min(charMsg.Length, 256));
 
 		bool ret = Matchmake_AutoSearchMatchmakeInt(pSearchParamTmp, pCreateParamTmp, pResultPtr, pSessionKeyPtr, pStrPtr, ref pNetErrCode, ref pReturnCode);
 
@@ -507,7 +507,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 
 		IntPtr pStrPtr = Marshal.AllocHGlobal(sizeof(char) * 256);
 		char[] charMsg = (pStrMsg + "\0").ToCharArray();
-		Marshal.Copy(charMsg, 0, pStrPtr, charMsg.Length);
+		Marshal.Copy(charMsg, 0, pStrPtr, Math.Min(charMsg.Length, 256));
 
 		asyncId = PublishAsyncId();
 		bool ret = Matchmake_AutoSearchMatchmakeAsyncInt(pSearchParamTmp, pCreateParamTmp, pStrPtr, asyncId);
@@ -561,7 +561,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		// Allocate
 		IntPtr pStrPtr = Marshal.AllocHGlobal(sizeof(char) * 256);
 		char[] charMsg = (pStrMsg + "\0").ToCharArray();
-		Marshal.Copy(charMsg, 0, pStrPtr, charMsg.Length);
+		Marshal.Copy(charMsg, 0, pStrPtr, Math.Min(charMsg.Length, 256));
 
 		bool ret = Matchmake_CreateSessionInt(pCreateParamTmp, ref pGatheringId, pSessionKeyPtr, pStrPtr, ref pNetErrCode, ref pReturnCode);
 
@@ -598,7 +598,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 
 		IntPtr pStrPtr = Marshal.AllocHGlobal(sizeof(char) * 256);
 		char[] charMsg = (pStrMsg + "\0").ToCharArray();
-		Marshal.Copy(charMsg, 0, pStrPtr, charMsg.Length);
+		Marshal.Copy(charMsg, 0, pStrPtr, Math.Min(charMsg.Length, 256));
 
 		asyncId = PublishAsyncId();
 		bool ret = Matchmake_CreateSessionAsyncInt(pCreateParamTmp, pStrPtr, asyncId);
