@@ -158,7 +158,7 @@ public partial class WiiUNexPlugin:MonoBehaviour{
         resultInternal.count=(uint)pRange.size;
         // WUNP_MATCHMAKEGATHERING
         sizeGathering=Marshal.SizeOf(typeof(WUNP_MATCHMAKEGATHERING_INT));
-        sizeString=Marshal.SizeOf(typeof(char))*256;
+        sizeString=sizeof(char)*256;
         // WUNP_MATCHMAKEGATHERINGHOLDER
         for(int i=0;i<256;i++){
             descriptionBufArray[i]='\0';
@@ -274,7 +274,7 @@ public partial class WiiUNexPlugin:MonoBehaviour{
         for(int i=0;i<WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE;i++){
             initByteArray[i]=0;
         }
-        sizeString=Marshal.SizeOf(typeof(Char))*256;
+        sizeString=sizeof(Char)*256;
         for(int i=0;i<256;i++){
             initCharArray[i]='\0';
         }
