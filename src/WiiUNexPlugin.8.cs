@@ -19,7 +19,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		IntPtr pSessionKeyAry = Marshal.AllocHGlobal((Marshal.SizeOf(typeof(byte)) * 32));
 		Marshal.Copy(pSessionKey, 0, pSessionKeyAry, 32);
 
-		IntPtr pStrMsgBuf = Marshal.AllocHGlobal((Marshal.SizeOf(typeof(char)) * 256));
+		IntPtr pStrMsgBuf = Marshal.AllocHGlobal((sizeof(char) * 256));
 		char[] strBuffer = new char[256];
 		for (int i = 0; i < 256; ++i)
 		{
@@ -29,7 +29,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		
 		// Set input string
 		strBuffer = (pStrMsg + '\0').ToCharArray();
-		Marshal.Copy(strBuffer, 0, pStrMsgBuf, strBuffer.Length);
+		Marshal.Copy(strBuffer, 0, pStrMsgBuf, Math.Min(strBuffer.Length, 255));
 
 		bool ret = Matchmake_JoinSessionInt(gatheringId,
 											pSessionKeyAry,
@@ -52,7 +52,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 												  string pStrMsg,
 												  ref uint asyncId)
 	{
-		IntPtr pStrMsgBuf = Marshal.AllocHGlobal((Marshal.SizeOf(typeof(char)) * 256));
+		IntPtr pStrMsgBuf = Marshal.AllocHGlobal((sizeof(char) * 256));
 		char[] strBuffer = new char[256];
 		for (int i = 0; i < 256; ++i)
 		{
@@ -77,7 +77,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 												  ref uint pNetErrCode,
 												  ref int pReturnCode)
 	{
-		IntPtr pStrMsgBuf = Marshal.AllocHGlobal((Marshal.SizeOf(typeof(char)) * 256));
+		IntPtr pStrMsgBuf = Marshal.AllocHGlobal((sizeof(char) * 256));
 		char[] strBuffer = new char[256];
 		for (int i = 0; i < 256; ++i)
 		{
@@ -101,7 +101,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 													   string pStrMsg,
 													   ref uint asyncId)
 	{
-		IntPtr pStrMsgBuf = Marshal.AllocHGlobal((Marshal.SizeOf(typeof(char)) * 256));
+		IntPtr pStrMsgBuf = Marshal.AllocHGlobal((sizeof(char) * 256));
 		char[] strBuffer = new char[256];
 		for (int i = 0; i < 256; ++i)
 		{
@@ -367,7 +367,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		char[]  description;
 		int     descriptionMemSize;
 		int     descriptionSize;
-		descriptionSize		    = Marshal.SizeOf(typeof(char));
+		descriptionSize		    = sizeof(char);
 		descriptionMemSize      = (descriptionSize * 256);
 		attributeAry		    = new int[6];
 		for (int i = 0; i < 6; i++)
@@ -567,7 +567,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		for (int i = 0; i < totalCount; ++i)
 		{
 			participantData[i].nameLen = (uint)256;
-			participantBufferSize	= Marshal.SizeOf(typeof(char)) * (int)participantData[i].nameLen;
+			participantBufferSize	= sizeof(char) * (int)participantData[i].nameLen;
 			participantData[i].pName= Marshal.AllocHGlobal(participantBufferSize);
 			char[] str;
 			str = new char[participantData[i].nameLen];
@@ -578,7 +578,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			Marshal.Copy(str, 0, participantData[i].pName, (int)participantData[i].nameLen);
 
 			participantData[i].msgLen = 256;
-			participantBufferSize	= Marshal.SizeOf(typeof(char)) * (int)participantData[i].msgLen;
+			participantBufferSize	= sizeof(char) * (int)participantData[i].msgLen;
 			participantData[i].pMsg = Marshal.AllocHGlobal(participantBufferSize);
 			str = new char[participantData[i].msgLen];
 			for (int j = 0; j < participantData[i].msgLen; j++)
