@@ -16,6 +16,10 @@ public class WindowsGamepad
 
     private bool vibrating = false;
 
+    private bool[] dpadPrev = new bool[4];
+    private bool[] dpadPressed = new bool[4];
+    private bool[] dpadReleased = new bool[4];
+
     public int RealJoystickID { get => realJoystickID; set => realJoystickID = value; }
 
     public WindowsGamepad()
@@ -55,6 +59,14 @@ public class WindowsGamepad
             {
                 StopRumble();
             }
+        }
+
+        bool[] dpadNow = { DPadDown, DPadUp, DPadLeft, DPadRight };
+        for (int i = 0; i < 4; i++)
+        {
+            dpadPressed[i] = dpadNow[i] && !dpadPrev[i];
+            dpadReleased[i] = !dpadNow[i] && dpadPrev[i];
+            dpadPrev[i] = dpadNow[i];
         }
 
         if (L2Pressed == false)
@@ -206,21 +218,21 @@ public class WindowsGamepad
 
     public virtual bool DPadRight => Input.GetAxis("win_dpad" + realJoystickID + "horizontal") > DEADZONE;
 
-    public virtual bool DPadDownDown => Input.GetAxis("win_dpad" + realJoystickID + "vertical") < -DEADZONE;
+    public virtual bool DPadDownDown => dpadPressed[0];
 
-    public virtual bool DPadUpDown => Input.GetAxis("win_dpad" + realJoystickID + "vertical") > DEADZONE;
+    public virtual bool DPadUpDown => dpadPressed[1];
 
-    public virtual bool DPadLeftDown => Input.GetAxis("win_dpad" + realJoystickID + "horizontal") < -DEADZONE;
+    public virtual bool DPadLeftDown => dpadPressed[2];
 
-    public virtual bool DPadRightDown => Input.GetAxis("win_dpad" + realJoystickID + "horizontal") > DEADZONE;
+    public virtual bool DPadRightDown => dpadPressed[3];
 
-    public virtual bool DPadDownUp => Input.GetAxis("win_dpad" + realJoystickID + "vertical") < -DEADZONE;
+    public virtual bool DPadDownUp => dpadReleased[0];
 
-    public virtual bool DPadUpUp => Input.GetAxis("win_dpad" + realJoystickID + "vertical") > DEADZONE;
+    public virtual bool DPadUpUp => dpadReleased[1];
 
-    public virtual bool DPadLeftUp => Input.GetAxis("win_dpad" + realJoystickID + "horizontal") < -DEADZONE;
+    public virtual bool DPadLeftUp => dpadReleased[2];
 
-    public virtual bool DPadRightUp => Input.GetAxis("win_dpad" + realJoystickID + "horizontal") > DEADZONE;
+    public virtual bool DPadRightUp => dpadReleased[3];
 
     public virtual Vector2 LeftStick
     {
