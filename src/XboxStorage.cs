@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using Users;
@@ -414,6 +415,7 @@ public class XboxStorage: MonoBehaviour
 				byte[] contents = op.Map.GetBuffer("NewBuffer");
 				MemoryStream ms = new MemoryStream();
 				BinaryFormatter bf = new BinaryFormatter();
+				bf.Binder = new SaveStructBinder();
 
 				ms.Write(contents, 0, contents.Length);
 				ms.Seek(0, SeekOrigin.Begin);
@@ -448,4 +450,16 @@ public class XboxStorage: MonoBehaviour
 	private const int 						kBufferSize = 4 * 1024 * 1024;
 	private static SaveStruct 				gameProgress;
 	private static XboxStorage				_instance;
+
+	private sealed class SaveStructBinder : SerializationBinder
+	{
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			if (typeName == typeof(SaveStruct).FullName)
+			{
+				return typeof(SaveStruct);
+			}
+			throw new SerializationException("Unexpected type in save data: " + typeName);
+		}
+	}
 }
