@@ -14,11 +14,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     i_size = 256;
 
-    p_str_msg = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(char)) * i_size);
+    p_str_msg = Marshal.AllocHGlobal(sizeof(char) * i_size);
     c_arr = ToTerminatedChars(pStrMsg, i_size);
     Marshal.Copy(c_arr, 0, p_str_msg, c_arr.Length);
 
-    p_str_pass = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(char)) * i_size);
+    p_str_pass = Marshal.AllocHGlobal(sizeof(char) * i_size);
     c_arr = ToTerminatedChars(pStrPass, i_size);
     Marshal.Copy(c_arr, 0, p_str_pass, c_arr.Length);
 
@@ -47,7 +47,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     i_size = 256;
 
-    p_str = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(char)) * i_size);
+    p_str = Marshal.AllocHGlobal(sizeof(char) * i_size);
     c_arr = ToTerminatedChars(pStr, i_size);
     Marshal.Copy(c_arr, 0, p_str, c_arr.Length);
 
@@ -66,7 +66,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     i_size = 256;
 
-    p_str = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(char)) * i_size);
+    p_str = Marshal.AllocHGlobal(sizeof(char) * i_size);
     c_arr = ToTerminatedChars(pStr, i_size);
     Marshal.Copy(c_arr, 0, p_str, c_arr.Length);
 
@@ -134,7 +134,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     IntPtr p_i_result;
 
     max_result_count = 50;
-    str_buff_size = Marshal.SizeOf(typeof(char)) * 256;
+    str_buff_size = sizeof(char) * 256;
     init_buff = new char[256];
     for (int i = 0; i < 256; ++i) {
       init_buff[i] = '\0';
@@ -229,14 +229,14 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     pSendDataInt = new WUNP_MESSAGETEXTMESSAGE_INT();
     pSendDataInt.textBodyLen = pSendData.textBodyLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int)pSendDataInt.textBodyLen;
+    struct_size = sizeof(char) * (int)pSendDataInt.textBodyLen;
     pSendDataInt.pTextBody = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.textBody.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pTextBody, Math.Min(c_arr.Length, (int)pSendDataInt.textBodyLen));
     struct_size = Marshal.SizeOf(typeof(WUNP_DATETIME));
     pSendDataInt.pReception = Marshal.AllocHGlobal(struct_size);
     pSendDataInt.subjectLen = pSendData.subjectLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int)pSendDataInt.subjectLen;
+    struct_size = sizeof(char) * (int)pSendDataInt.subjectLen;
     pSendDataInt.pSubject = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.subject.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pSubject, Math.Min(c_arr.Length, (int)pSendDataInt.subjectLen));
@@ -263,14 +263,14 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     pSendDataInt = new WUNP_MESSAGETEXTMESSAGE_INT();
     pSendDataInt.textBodyLen = pSendData.textBodyLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int)pSendDataInt.textBodyLen;
+    struct_size = sizeof(char) * (int)pSendDataInt.textBodyLen;
     pSendDataInt.pTextBody = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.textBody.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pTextBody, Math.Min(c_arr.Length, (int)pSendDataInt.textBodyLen));
     struct_size = Marshal.SizeOf(typeof(WUNP_DATETIME));
     pSendDataInt.pReception = Marshal.AllocHGlobal(struct_size);
     pSendDataInt.subjectLen = pSendData.subjectLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int)pSendDataInt.subjectLen;
+    struct_size = sizeof(char) * (int)pSendDataInt.subjectLen;
     pSendDataInt.pSubject = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.subject.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pSubject, Math.Min(c_arr.Length, (int)pSendDataInt.subjectLen));
@@ -328,7 +328,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     struct_size = Marshal.SizeOf(typeof(WUNP_DATETIME));
     pSendDataInt.pReception = Marshal.AllocHGlobal(struct_size);
     pSendDataInt.subjectLen = pSendData.subjectLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int) pSendDataInt.subjectLen;
+    struct_size = sizeof(char) * (int) pSendDataInt.subjectLen;
     pSendDataInt.pSubject = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.subject.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pSubject, Math.Min(c_arr.Length, (int) pSendDataInt.subjectLen));
@@ -361,7 +361,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     struct_size = Marshal.SizeOf(typeof(WUNP_DATETIME));
     pSendDataInt.pReception = Marshal.AllocHGlobal(struct_size);
     pSendDataInt.subjectLen = pSendData.subjectLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int) pSendDataInt.subjectLen;
+    struct_size = sizeof(char) * (int) pSendDataInt.subjectLen;
     pSendDataInt.pSubject = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.subject.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pSubject, Math.Min(c_arr.Length, (int) pSendDataInt.subjectLen));
@@ -389,14 +389,14 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     pSendDataInt = new WUNP_MESSAGETEXTMESSAGE_INT();
     pSendDataInt.textBodyLen = pSendData.textBodyLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int)pSendDataInt.textBodyLen;
+    struct_size = sizeof(char) * (int)pSendDataInt.textBodyLen;
     pSendDataInt.pTextBody = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.textBody.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pTextBody, Math.Min(c_arr.Length, (int)pSendDataInt.textBodyLen));
     struct_size = Marshal.SizeOf(typeof(WUNP_DATETIME));
     pSendDataInt.pReception = Marshal.AllocHGlobal(struct_size);
     pSendDataInt.subjectLen = pSendData.subjectLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int)pSendDataInt.subjectLen;
+    struct_size = sizeof(char) * (int)pSendDataInt.subjectLen;
     pSendDataInt.pSubject = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.subject.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pSubject, Math.Min(c_arr.Length, (int)pSendDataInt.subjectLen));
@@ -423,14 +423,14 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
     pSendDataInt = new WUNP_MESSAGETEXTMESSAGE_INT();
     pSendDataInt.textBodyLen = pSendData.textBodyLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int)pSendDataInt.textBodyLen;
+    struct_size = sizeof(char) * (int)pSendDataInt.textBodyLen;
     pSendDataInt.pTextBody = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.textBody.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pTextBody, Math.Min(c_arr.Length, (int)pSendDataInt.textBodyLen));
     struct_size = Marshal.SizeOf(typeof(WUNP_DATETIME));
     pSendDataInt.pReception = Marshal.AllocHGlobal(struct_size);
     pSendDataInt.subjectLen = pSendData.subjectLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int)pSendDataInt.subjectLen;
+    struct_size = sizeof(char) * (int)pSendDataInt.subjectLen;
     pSendDataInt.pSubject = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.subject.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pSubject, Math.Min(c_arr.Length, (int)pSendDataInt.subjectLen));
@@ -464,7 +464,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     struct_size = Marshal.SizeOf(typeof(WUNP_DATETIME));
     pSendDataInt.pReception = Marshal.AllocHGlobal(struct_size);
     pSendDataInt.subjectLen = pSendData.subjectLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int) pSendDataInt.subjectLen;
+    struct_size = sizeof(char) * (int) pSendDataInt.subjectLen;
     pSendDataInt.pSubject = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.subject.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pSubject, Math.Min(c_arr.Length, (int) pSendDataInt.subjectLen));
@@ -497,7 +497,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     struct_size = Marshal.SizeOf(typeof(WUNP_DATETIME));
     pSendDataInt.pReception = Marshal.AllocHGlobal(struct_size);
     pSendDataInt.subjectLen = pSendData.subjectLen;
-    struct_size = Marshal.SizeOf(typeof(char)) * (int) pSendDataInt.subjectLen;
+    struct_size = sizeof(char) * (int) pSendDataInt.subjectLen;
     pSendDataInt.pSubject = Marshal.AllocHGlobal(struct_size);
     c_arr = pSendData.subject.ToCharArray();
     Marshal.Copy(c_arr, 0, pSendDataInt.pSubject, Math.Min(c_arr.Length, (int) pSendDataInt.subjectLen));
@@ -539,7 +539,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     }
     c_arr = wrk_string.ToCharArray();
 
-    p_name = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(char)) * c_arr.Length);
+    p_name = Marshal.AllocHGlobal(sizeof(char) * c_arr.Length);
     Marshal.Copy(c_arr, 0, p_name, c_arr.Length);
     i_size = pSessionKey.Length;
     if (i_size > 32) {

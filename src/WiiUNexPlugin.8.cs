@@ -62,7 +62,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		
 		// Set input string
 		strBuffer = (pStrMsg + '\0').ToCharArray();
-		Marshal.Copy(strBuffer, 0, pStrMsgBuf, strBuffer.Length);
+		Marshal.Copy(strBuffer, 0, pStrMsgBuf, Math.Min(strBuffer.Length, 255));
 
 		asyncId = PublishAsyncId();
 		bool ret = Matchmake_JoinSessionAsyncInt(gatheringId,
@@ -87,7 +87,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		
 		// Set input string
 		strBuffer = (pStrMsg + '\0').ToCharArray();
-		Marshal.Copy(strBuffer, 0, pStrMsgBuf, strBuffer.Length);
+		Marshal.Copy(strBuffer, 0, pStrMsgBuf, Math.Min(strBuffer.Length, 255));
 
 		bool ret = Matchmake_EndParticipationInt(gatheringId,
 												 pStrMsgBuf,
@@ -111,7 +111,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		
 		// Set input string
 		strBuffer = (pStrMsg + '\0').ToCharArray();
-		Marshal.Copy(strBuffer, 0, pStrMsgBuf, strBuffer.Length);
+		Marshal.Copy(strBuffer, 0, pStrMsgBuf, Math.Min(strBuffer.Length, 255));
 
 		asyncId = PublishAsyncId();
 		bool ret = Matchmake_EndParticipationAsyncInt(gatheringId,
