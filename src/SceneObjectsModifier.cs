@@ -103,6 +103,14 @@ public class SceneObjectsModifier : MonoBehaviour
             }
         }
     }
+    private void OnDisable()
+    {
+        if (actionEventFunction.Equals(ACTION_EVENT_FUNCTION.OnDisable))
+        {
+            GetGameObjectsBySearchConditions();
+            PerformActionOnObjects();
+        }
+    }
     private void OnDestroy()
     {
         if (actionEventFunction.Equals(ACTION_EVENT_FUNCTION.OnDestroy))

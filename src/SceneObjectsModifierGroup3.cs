@@ -103,6 +103,14 @@ public class SceneObjectsModifierGroup3 : MonoBehaviour
             }
         }
     }
+    private void OnDisable()
+    {
+        if (actionEventFunction.Equals(ACTION_EVENT_FUNCTION.OnDisable))
+        {
+            GetGameObjectsBySearchConditions();
+            PerformActionOnObjects();
+        }
+    }
     private void OnDestroy()
     {
         if (actionEventFunction.Equals(ACTION_EVENT_FUNCTION.OnDestroy))
@@ -196,7 +204,7 @@ public class SceneObjectsModifierGroup3 : MonoBehaviour
 
         foreach (string tag in searchIds)
         {
-            foreach (var go in GameObject.FindGameObjectsWithTag(tag))
+            foreach (var go in Resources.FindObjectsOfTypeAll<GameObject>().Where(obj => obj.scene.rootCount != 0 && obj.tag.Equals(tag)))
             {
                 gameObjectsFounded.Add(go);
             }
