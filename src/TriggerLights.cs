@@ -90,5 +90,9 @@ public class TriggerLights : MonoBehaviour
                 }
             }
         }
+        else
+        {
+            DoTriggerFunctions(other);
+        }
     }
 }
