@@ -9,7 +9,7 @@
 #define NET_ERR_CODE 1180101u
 #define RETURN_CODE ((int)0x80010001u)
 
-/* WUNP_NGSINFO, passed by value (src/WiiUNexPlugin.12.cs) */
+/* WUNP_NGSINFO, passed by value (src/WiiUNexPlugin.RankingAndStructs.cs) */
 typedef struct
 {
     unsigned int gameServerId;
