@@ -530,10 +530,10 @@ public class GameManager : ScriptableObject
 		}
 	}
 	#region Score
-	public string FormatTime (float TimeValue, bool edit = true, float FractionDecimals = 3f, bool FractionMinutes = false)
+	public string FormatTime (float TimeValue, bool ShowFraction = true, float FractionDecimals = 3f, bool FractionMinutes = false)
 	{
 		string Result = "--:--:---";
-		if (!edit)
+		if (!ShowFraction)
 		{
 			Result = "--:--";
 		}
@@ -557,7 +557,7 @@ public class GameManager : ScriptableObject
 			{
 				Milliseconds = 0f;
 			}
-			if (edit)
+			if (ShowFraction)
 			{
 				if (FractionDecimals == 2)
 				{

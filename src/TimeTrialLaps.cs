@@ -50,7 +50,7 @@ public class TimeTrialLaps : MonoBehaviour
         }
         if (showLabels)
         {
-            labels[usedSlots].text = gameManager.FormatTime(time, edit: true, 3f);
+            labels[usedSlots].text = gameManager.FormatTime(time, ShowFraction: true, 3f);
         }
         gameMaster.timeTrialActual[usedSlots] = time;
         if (gameMaster.gameType == GameType.RALLY || gameMaster.gameType == GameType.NASCAR)
@@ -216,12 +216,12 @@ public class TimeTrialLaps : MonoBehaviour
         if (auxDifference > 0f && showLabels)
         {
             bestLabels[usedSlots].color = worseColor;
-            bestLabels[usedSlots].text = "+ " + gameManager.FormatTime(Mathf.Abs(auxDifference), edit: true, 3f);
+            bestLabels[usedSlots].text = "+ " + gameManager.FormatTime(Mathf.Abs(auxDifference), ShowFraction: true, 3f);
         }
         else if (auxDifference < 0f && showLabels)
         {
             bestLabels[usedSlots].color = bestColor;
-            bestLabels[usedSlots].text = "- " + gameManager.FormatTime(Mathf.Abs(auxDifference), edit: true, 3f);
+            bestLabels[usedSlots].text = "- " + gameManager.FormatTime(Mathf.Abs(auxDifference), ShowFraction: true, 3f);
         }
         gameMaster.timeTrialDifference[usedSlots] = auxDifference;
         if (previous != 0f && showLabels)
