@@ -306,7 +306,7 @@ public class GameplayUIManager : MonoBehaviour {
 				// If finish, no need to check this
 				if (!raceManager.IsRaceFinished && !TimeAttackManager.isGameOver && !TimeAttackManager.isRaceFinished) {
 
-					bool isAllFinished=true;
+					bool noPlayerFinished=true;
 
 					foreach (CarController car in cars) {
 						if (car.isPlayer || car.input != null) {
@@ -327,13 +327,13 @@ public class GameplayUIManager : MonoBehaviour {
 							}
 
 							if (finishPlayer) {
-								isAllFinished = false;
+								noPlayerFinished = false;
 								break;
 							}
 						}
 					}
 
-					if (isAllFinished) {
+					if (noPlayerFinished) {
 						//We suspend the game.
 						if (!gameplayManager.Pause) {
 							ActivePause (1);
