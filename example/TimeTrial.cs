@@ -58,7 +58,7 @@ namespace Example
         static GameObject TimeTrial(MenuContext ctx)
         {
             Game g = ctx.Game;
-            bool rally = g.Type == GameType.RALLY || g.Type == GameType.NASCAR;
+            bool rallyOrNascar = g.Type == GameType.RALLY || g.Type == GameType.NASCAR;
             List<CupManager> cups = new List<CupManager>();
             if (g.Type == GameType.OR)
             {
@@ -82,7 +82,7 @@ namespace Example
                     cup.numTrack = i;
                     cup.playerCar = g.Type == GameType.F1 ? CarType.Black : infos[0].Car;
                     cups.Add(cup);
-                    if (rally)
+                    if (rallyOrNascar)
                         RankingCategory(ctx, cup.name, (uint)(g.Type == GameType.RALLY ? 31 + i : 51 + i));
                 }
             }
@@ -98,7 +98,7 @@ namespace Example
             {
                 UIButton button = Button("Cup" + i, select.gameObject, cups[i].trackNames.Length == 1 ? cups[i].trackNames[0] : cups[i].cupName);
                 GameObject lockLabel = Label("Lock", button.gameObject, "LOCKED", false).gameObject;
-                if (rally)
+                if (rallyOrNascar)
                 {
                     TrackSelector track = Add<TrackSelector>(button.gameObject);
                     track.locked = lockLabel;
@@ -114,10 +114,10 @@ namespace Example
                 config.cupsList[i] = button;
             }
             // Offroad and F1: TimeTrialConfig selects the first cup, or the car once a cup is chosen.
-            config.cupsList[0].GetComponent<UIKeyNavigation>().startsSelected = rally;
+            config.cupsList[0].GetComponent<UIKeyNavigation>().startsSelected = rallyOrNascar;
             select._buttonMenu = config.cupsList;
             string[] carNames = g.Type == GameType.OR ? new[] { "Jeep", "Land", "Buggy", "Monster", "Speedy" } : new[] { "Black", "Blue" };
-            config.carsList = new UIButton[rally ? 0 : carNames.Length];
+            config.carsList = new UIButton[rallyOrNascar ? 0 : carNames.Length];
             GameObject cars = Obj("Cars", select.gameObject);
             for (int i = 0; i < config.carsList.Length; i++)
             {
@@ -136,7 +136,7 @@ namespace Example
             config.mainMenu = ctx.ModeSelect;
 
             GameObject next;
-            if (rally)
+            if (rallyOrNascar)
             {
                 MenuBehaviour carSelect = ctx.Screen("TimeTrial CarSelect", "CHOOSE A CAR", select.gameObject);
                 carSelect.useInputs = false;
