@@ -47,7 +47,6 @@ public class FriendsLeaderboard : MonoBehaviour
     
     public void OnFriendsListRefreshComplete(int uid, SocialGroupType type, FriendsList list)
     {
-        string ssssss = System.Enum.GetName(typeof(SocialGroupType), type);
         
         SetUserId(uid);
         SetSocialGroupType(type);

@@ -727,8 +727,7 @@ public class GarageManager : MonoBehaviour
     }
 
     private bool Share() {
-        bool share = false;
-        return share;
+        return false;
     }
 
     private bool Up() {

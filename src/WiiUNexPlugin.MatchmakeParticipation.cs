@@ -563,10 +563,10 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		participantData = new WUNP_MATCHMAKEPARTICIPANTDETAILS_INT[totalCount];
 		
 		IntPtr pgdpd;
-		pgdpd = new IntPtr(((System.IntPtr)getDetailedParticipantsData.pResult).ToInt32());		
+		pgdpd = new IntPtr(getDetailedParticipantsData.pResult.ToInt32());		
 		for (int i = 0; i < totalCount; ++i)
 		{
-			participantData[i].nameLen = (uint)256;
+			participantData[i].nameLen = 256;
 			participantBufferSize	= sizeof(char) * (int)participantData[i].nameLen;
 			participantData[i].pName= Marshal.AllocHGlobal(participantBufferSize);
 			char[] str;
