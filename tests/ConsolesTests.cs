@@ -71,14 +71,14 @@ namespace Tests
         [InlineData("WiiUMatchMake", "[WiiU] auto match: False, gathering 0", null)]
         [InlineData("WiiUNetZ", "[WiiU] NAT session: False", null)]
         [InlineData("WiiUDataStore", "[WiiU] post of 9 bytes: False, data id 0", "[WiiU] search: False, 0 results")]
-        public void WiiURequestsEndInTheNetworkError(string scene, string z, string x)
+        public void WiiURequestsEndInTheNetworkError(string scene, string afterZ, string afterX)
         {
             using (Game game = new Game { Scene = scene })
             {
                 string output = game.Play("wait 5", "key Z", "key X");
-                Assert.Contains(z + ", network error 1180101, return code 0x80010001", output);
-                if (x != null)
-                    Assert.Contains(x + ", network error 1180101, return code 0x80010001", output);
+                Assert.Contains(afterZ + ", network error 1180101, return code 0x80010001", output);
+                if (afterX != null)
+                    Assert.Contains(afterX + ", network error 1180101, return code 0x80010001", output);
             }
         }
     }
