@@ -571,7 +571,7 @@ public class WUNA_NetZ : WUNC_Core
         int returncode = 0;
 
         byte[] msg = Encoding.UTF8.GetBytes(sendArg.message);
-        bRet = WiiUNexPlugin.NetZ_SendUnreliableAll<byte>(ref msg, ref neterrcode, ref returncode);
+        bRet = WiiUNexPlugin.NetZ_SendUnreliable<byte>(sendArg.stationid, ref msg, ref neterrcode, ref returncode);
         Console.WriteLine("U::NetZ SendUnreliable res:" + bRet);
 
         CHAT_DATA data = new CHAT_DATA();
